@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour yet.
+/// </summary>
+public class DiceTilting : MonoBehaviour {
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DisableSystemUI : MonoBehaviour {
+
+	public static void DisableNavUI(){
+
+	}
+}

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SBJson;
 
 // 대전 순위표 Script
 public class BattleRanking : MonoBehaviour

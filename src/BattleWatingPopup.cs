@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using com.garvalia.tp.client;
+using com.timecontents.tp.client;
 
 /// <summary>
 /// Waiting popup that loads both players' rank and study book info from the server, fills each

@@ -14,7 +14,7 @@ public class CheckBoxStateNormalMember : MonoBehaviour
 
         StartCoroutine("StartIndicator");
         WWW www = WWWFactory.create("tp1021");
-        WWWRetry retry = new WWWRetry(www, "tp1021", null);
+        WWWRetry retry = new WWWRetry(www, "tp1021", (Hashtable)null);
         yield return StartCoroutine(WWWFactory.isResult(retry));
         www = retry.WWW;
         if (!string.IsNullOrEmpty(www.error)) {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TimeContent;
 using System;
 
 /// <summary>
@@ -46,7 +45,7 @@ public class CollectionController : MonoBehaviour
 		StartIndicator ();
 
 		WWW www = WWWFactory.create (jobId);
-		WWWRetry retry = new WWWRetry (www, jobId, null);
+		WWWRetry retry = new WWWRetry (www, jobId, (Hashtable)null);
 		// Waits for the retry helper to finish; retry.WWW may then be a different request from the
 		// one created above.
 		yield return StartCoroutine (WWWFactory.isResult (retry));

@@ -72,7 +72,7 @@ public class CommonClickReceiver : MonoBehaviour
 				}
 
 				if (obj != null) {
-					BattleSocketManager.ChangeChannelState (com.garvalia.tp.client.SessionStateType.SVSTATE_FREE);
+					BattleSocketManager.ChangeChannelState (com.timecontents.tp.client.SessionStateType.SVSTATE_FREE);
 					obj.SendMessage ("BookSelectStudyStart", targetValue);
 					return;
 				}

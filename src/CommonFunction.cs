@@ -264,7 +264,7 @@ public class CommonFunction : MonoBehaviour
 		CommonFunction.BGMPlayStop();
 		
 		if (SceneManager.getInstance() != null) {
-			BattleSocketManager.ChangeChannelState(com.garvalia.tp.client.SessionStateType.SVSTATE_WITH);
+			BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.SVSTATE_WITH);
 			SceneManager.getInstance().LoadScene(Scene.SC_STU_MAN.Attribute());
 		}
 	}
@@ -391,7 +391,7 @@ public class CommonFunction : MonoBehaviour
 		}
 		
 		if (SceneManager.getInstance() != null) {
-			BattleSocketManager.ChangeChannelState(com.garvalia.tp.client.SessionStateType.SVSTATE_WITH);
+			BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.SVSTATE_WITH);
 			SceneManager.getInstance ().LoadScene (Scene.SC_STU_MAN.Attribute());
 		}
 	}

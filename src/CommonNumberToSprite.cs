@@ -19,7 +19,7 @@ public class CommonNumberToSprite : MonoBehaviour {
 	/// integer part is grouped, the sign comes from the raw string and the percent from either the
 	/// string or per.
 	/// </summary>
-	public float NumberToString(string num, string per) 
+	public float NumberToString(string num, string per = "") 
 	{
 		// A null isSystemStatus passes this check and makes int.Parse throw; an empty string
 		// leaves isStatus unchanged from the last call.

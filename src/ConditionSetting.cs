@@ -28,7 +28,7 @@ public class ConditionSetting : MonoBehaviour {
 		StartCoroutine("StartIndicator");
 
 		WWW web = WWWFactory.create("tp1030");
-		WWWRetry retry = new WWWRetry(web, "tp1030", null);
+		WWWRetry retry = new WWWRetry(web, "tp1030", (Hashtable)null);
 		yield return StartCoroutine(WWWFactory.isResult(retry));
 		web = retry.WWW;
 		
@@ -125,7 +125,7 @@ public class ConditionSetting : MonoBehaviour {
 		StartCoroutine ("StartIndicator");
 
 		WWW web = WWWFactory.create("tp1043");
-		WWWRetry retry = new WWWRetry(web, "tp1043", null);
+		WWWRetry retry = new WWWRetry(web, "tp1043", (Hashtable)null);
 		yield return StartCoroutine(WWWFactory.isResult(retry));
 		web = retry.WWW;
 		

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using GameDataEditor;
 using com.timecontents.tp.client;
 
 public class DictTuto_Main_Setting : MonoBehaviour 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using torvoto;
 
 public class DictTuto_Seq01_Setting : MonoBehaviour
 {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using com.timecontents.tp.manager.data;
-using timecontents;
-using GameDataEditor;
 
 public class Dict_Step_Celar_Handler : MonoBehaviour
 {

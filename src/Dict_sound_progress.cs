@@ -5,10 +5,10 @@ using System.Collections;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
-using com.garvalia.tp.client;
-using com.garvalia.tp.common.vo;
-using com.garvalia.tp.common.vo.request;
-using com.garvalia.tp.common.vo.response;
+using com.timecontents.tp.client;
+using com.timecontents.tp.common.vo;
+using com.timecontents.tp.common.vo.request;
+using com.timecontents.tp.common.vo.response;
 
 /// <summary>
 /// Runs one dictation round: it loads sentences, plays the recording with a draining gauge, builds

@@ -82,7 +82,7 @@ public static class ExtensionMethods
 	/// A missing key and a null value both return defValue; a value of another type throws on the
 	/// cast.
 	/// </summary>
-	public static T get<T>(this Hashtable hs, string key, T defValue) {
+	public static T get<T>(this Hashtable hs, string key, T defValue = default(T)) {
 		if (!hs.ContainsKey(key)) {
 			return defValue;
 		} else {
@@ -128,7 +128,7 @@ public static class ExtensionMethods
 		}
 	}
 	
-	public static T get<T>(this IDictionary dic, string key, T defValue) {
+	public static T get<T>(this IDictionary dic, string key, T defValue = default(T)) {
 		if (!dic.Contains(key)) {
 			return defValue;
 		} else {

@@ -36,5 +36,10 @@ public enum Item
 	ITEM_PLAY_AGAIN,
 	
 	[Description("ITM010")]
-	ITEM_ONE_ANSWER
+	ITEM_ONE_ANSWER,
+
+	// Initial and no item (joined from ItemManager.cs's declaration)
+	NoItem,
+	ITEM_ALPHABET_STERN,
+	ITEM_123
 }

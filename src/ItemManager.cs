@@ -1,21 +1,5 @@
 using UnityEngine;
 
-public enum Item
-{
-    NoItem,         //Initial and no item
-    ITEM_LIFE_PLUS_ONE,    //Increase one heart 
-    ITEM_ONE_ANSWER,   //If the mistake is selected, the first answer
-    ITEM_TIME_HOLD,      //Hold the game for a certain period of time
-    ITEM_ITEM_INVALID,
-    ITEM_ITEM_REFLECT,
-    ITEM_BLACK_INK,       //Display the screen in black
-    ITEM_ITEM_SUBSTITUTE,
-    ITEM_PLAY_AGAIN,
-    ITEM_EARTHQUAKE,      //Mix the picture and the letter
-    ITEM_ALPHABET_STERN,
-	ITEM_123
-}
-
 /// <summary>
 /// Item manager.
 /// This Script is Containing All Function for Item , Each Function must be call when specific event trigger.

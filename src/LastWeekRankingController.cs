@@ -103,7 +103,7 @@ public class LastWeekRankingController : MonoBehaviour
 	}
 
 	private void Start() {
-		SoundManager.PlaySound(Sound.BGM_UI_BASE);
+		SoundManager.PlaySound(Sound.BGM_COM_BC);
 
 		service_type = "TS";
 		// Empty list_type lets the first World() or Campus() call pass its "already selected"

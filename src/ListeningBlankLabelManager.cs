@@ -64,9 +64,9 @@ public class ListeningBlankLabelManager : MonoBehaviour
 	{		
 		this.BlankType = type;
 		
-		// DEFULT and any unlisted type hide everything except the OX mark and the keyboard, which
+		// NOTHING and any unlisted type hide everything except the OX mark and the keyboard, which
 		// are left as they are. Only LABEL also hides the keyboard.
-		if(type == ListeningBlankType.DEFULT)
+		if(type == ListeningBlankType.NOTHING)
 		{
 			Bg.SetActive(false);
 			Label.SetActive(false);

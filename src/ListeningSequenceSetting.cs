@@ -217,12 +217,12 @@ public class ListeningSequenceSetting : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The sprite name for the speed badge; SEQ_1 to SEQ_1_3 use fixed speeds and the later stages
+	/// The sprite name for the speed badge; SEQ_1_1 to SEQ_1_3 use fixed speeds and the later stages
 	/// read from the configured speeds.
 	/// </summary>
 	private string OnVelocitySetting(ListeningSequenceType type)
 	{
-			if(type == ListeningSequenceType.SEQ_1)
+			if(type == ListeningSequenceType.SEQ_1_1)
 			{
 					return "li_2_0";
 			}

@@ -158,14 +158,14 @@ public class ListeningSoundPlay : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Pitch stands in for speed: SEQ_1 plays at 2x, and SEQ_2 to SEQ_6 use config slots 0 to
+		/// Pitch stands in for speed: SEQ_1_1 plays at 2x, and SEQ_2 to SEQ_6 use config slots 0 to
 		/// 4.
 		/// </summary>
 		public void OnPinch(ListeningSequenceType value)
 		{	
 				_pinch = 1;
 			
-				if(value == ListeningSequenceType.SEQ_1)
+				if(value == ListeningSequenceType.SEQ_1_1)
 				{
 						_pinch = 2f;
 				}

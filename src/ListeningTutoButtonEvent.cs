@@ -30,14 +30,14 @@ public class ListeningTutoButtonEvent : MonoBehaviour
                 PlayerPrefs.SetString("LISTENING_BASIC_TUTORIAL_PLAYED", "Y");
                 if (SceneManager.getInstance() != null)
                 {
-                    SceneManager.getInstance().LoadScene(Scene.SC_LISTENING.Attribute<CalbezoSceneAttribute>().Path, false);
+                    SceneManager.getInstance().LoadScene(Scene.SC_LISTENING.Attribute(), false);
                 }
             }
             else
             {
                 if (SceneManager.getInstance() != null)
                 {
-                    SceneManager.getInstance().LoadScene(Scene.SC_LISTENING.Attribute<CalbezoSceneAttribute>().Path, false);
+                    SceneManager.getInstance().LoadScene(Scene.SC_LISTENING.Attribute(), false);
                 }
             }
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using timecontent_unity;
 using com.timecontents.tp.client;
 
 /// <summary>

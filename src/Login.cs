@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TimECpaths;
-using timecontent_unity;
-using VoxelBusters.NativePlugins;
 using System;
 using ArabicSupport;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Newtonsoft.Json.Linq;
-using DarkTonic.MasterAudio; 
 
 public class LoginButton : MonoBehaviour {
 

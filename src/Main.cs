@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Solmevia.ExtensionMethodsLibarary;
 
 
 /// <summary>
@@ -297,8 +296,8 @@ public class Main : MonoBehaviour {
 				}
 			}
 
-			if(!Solmevia.BattleAppLibrary.BattleSocketManager.IsChannelOpened){
-				Solmevia.BattleAppLibrary.BattleSocketManager.Connect2BattleServer(PlayerPrefs.GetString("SECURE_TOKEN"), PlayerPrefs.GetString("SESSION_SERVER"));
+			if(!BattleSocketManager.IsChannelOpened){
+				BattleSocketManager.Connect2BattleServer(PlayerPrefs.GetString("SECURE_TOKEN"), PlayerPrefs.GetString("SESSION_SERVER"));
 
 			}
 		}else if(isLoginType.Equals("guest")){
@@ -306,8 +305,8 @@ public class Main : MonoBehaviour {
 		}else if(isLoginType.Equals("free")){
 			StartCoroutine("LoadData", "tp1140");
 
-			if(!Solmevia.BattleAppLibrary.BattleSocketManager.IsChannelOpened){
-				Solmevia.BattleAppLibrary.BattleSocketManager.Connect2BattleServer(PlayerPrefs.GetString("SECURE_TOKEN"), PlayerPrefs.GetString("SESSION_SERVER"));
+			if(!BattleSocketManager.IsChannelOpened){
+				BattleSocketManager.Connect2BattleServer(PlayerPrefs.GetString("SECURE_TOKEN"), PlayerPrefs.GetString("SESSION_SERVER"));
 			}
 		}
         ContentsHelper.DeleteProduct("SetupFile");
@@ -368,7 +367,7 @@ public class Main : MonoBehaviour {
         // WWW url에 WWW 정보를 넣어준다.
         WWW www = WWWFactory.create(jobId);
         // retry 처리
-        WWWRetry retry = new WWWRetry(www , jobId, null);
+        WWWRetry retry = new WWWRetry(www , jobId, (Hashtable)null);
         // retry로 처리된 결과값을 처리한다.
         yield return StartCoroutine(WWWFactory.isResult(retry));
         www = retry.WWW;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Solmevia.BattleAppLibrary;
 
 /*
 스크립트 기능 - 해당 화면에 필요한 아리어이네 적용되는 클릭 이벤트 정의

@@ -12,7 +12,7 @@ public class MissionChapterClear : MonoBehaviour {
     public GameObject btnList;
     public GameObject btnOK;
 
-    public static IList missionClearLst;
+    public static List<MissionChapterClearProtocol> missionClearLst;
     Hashtable hashResult;
 
     // Use this for initialization
@@ -33,12 +33,12 @@ public class MissionChapterClear : MonoBehaviour {
 
         if (ExtensionMethods.getObject(ht, "mission_pass_yn", "N").ToString().Equals("Y"))//"강제미션PASS여부"
         {
-            Hashtable mission = new Hashtable();
+            MissionChapterClearProtocol mission = new MissionChapterClearProtocol();
             mission["reward_point"] = ExtensionMethods.getObject(ht, "mission_reward_point", "").ToString();//강제미션보상포인트
             mission["mission_name"] = ExtensionMethods.getObject(ht, "mission_name", "").ToString();//강제미션이름
 
             // A new list is made each time, so only the latest passed mission is kept.
-            missionClearLst = new List<IDictionary>();
+            missionClearLst = new List<MissionChapterClearProtocol>();
             missionClearLst.Add(mission);
 
             btnNext.SetActive(false);

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 
-using com.garvalia.tp.client;
+using com.timecontents.tp.client;
 
 using UnityEngine;
 

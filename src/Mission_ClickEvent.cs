@@ -1,5 +1,5 @@
 using UnityEngine;
-using com.garvalia.tp.common.message;
+using com.timecontents.tp.common.message;
 
 public class Mission_ClickEvent : MonoBehaviour
 {

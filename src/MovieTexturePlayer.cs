@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.IO;
-using com.garvalia.tp.client;
+using com.timecontents.tp.client;
 using UnityEngine.Video;
 
 public class MovieTexturePlayer : MonoBehaviour {

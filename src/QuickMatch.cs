@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
-using com.spocky.projects;
 using ArabicSupport;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Sellabex;
-using SimpleJSON;
 
 public class SearchMultiScreen : MonoBehaviour {
     public GameObject NEW;

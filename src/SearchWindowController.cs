@@ -194,7 +194,7 @@ public class SearchWindowController : MonoBehaviour {
 		len = RANGE;
 		WWW w = WWWFactory.create(jobId);
 		
-		WWWRetry wwwRetry = new WWWRetry(w, jobId, null);
+		WWWRetry wwwRetry = new WWWRetry(w, jobId, (Hashtable)null);
 		yield return StartCoroutine(WWWFactory.isResult(wwwRetry));
 		w = (WWW)wwwRetry.WWW;
 		if (string.IsNullOrEmpty(w.error)){

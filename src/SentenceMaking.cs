@@ -3,7 +3,7 @@ using System.IO;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using com.torvotos.tp.client;
+using com.timecontents.tp.client;
 
 /// <summary>
 /// Drives one expert-mode sentence round: loads the chapter, picks a sentence, starts the gauge,

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
-using com.spocky.projects;
 using System.Collections;
 using System.Collections.Generic;
-using HanReader2;
 
 /// <summary>
 /// Runs one sentence-building round: feeds sentences in order, starts the timer and reports the

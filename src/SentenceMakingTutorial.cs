@@ -1,5 +1,5 @@
 using UnityEngine;
-using com.torvotos.tp.client;
+using com.timecontents.tp.client;
 
 public class SentenceMakingTutorial : MonoBehaviour
 {

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
 using System;
-using com.garvalia.tp.client;
+using com.timecontents.tp.client;
 
 public class Sentence_LM_Setting : MonoBehaviour {
     #region Params

@@ -328,7 +328,7 @@ public class ShopDetailController : MonoBehaviour
 	private IEnumerator LoadUserInfo(string jobId){
 
 		WWW www = WWWFactory.create(jobId);
-		WWWRetry retry = new WWWRetry(www, jobId, null);
+		WWWRetry retry = new WWWRetry(www, jobId, (Hashtable)null);
 		yield return StartCoroutine(WWWFactory.isResult(retry));
 		
 		www = retry.WWW;
@@ -427,7 +427,7 @@ public class ShopDetailController : MonoBehaviour
 			destroyShopCard();
 			
 			www = WWWFactory.create(jobId);
-			WWWRetry retry = new WWWRetry(www, jobId, null);
+			WWWRetry retry = new WWWRetry(www, jobId, (Hashtable)null);
 			yield return StartCoroutine(WWWFactory.isResult(retry));
 			
 			www = retry.WWW;

@@ -233,7 +233,7 @@ public class SoundManager : MonoBehaviour {
 
         return source;
     }
-    public static AudioSource PlaySVOSound(Sound sound, bool isNeedStoreAudioSource)
+    public static AudioSource PlaySVOSound(Sound sound, bool isNeedStoreAudioSource = false)
     {
         
         AudioSource source = PlaySound(sound);
@@ -257,7 +257,7 @@ public class SoundManager : MonoBehaviour {
 
         return source;
     }
-    public static AudioSource PlaySVOBGSound(Sound sound, bool isNeedStoreAudioSource)
+    public static AudioSource PlaySVOBGSound(Sound sound, bool isNeedStoreAudioSource = true)
     {
 
         AudioSource source = PlayBGSound(sound);
@@ -349,7 +349,7 @@ public class SoundManager : MonoBehaviour {
     
 
     }
-    public static void TweenPitchTo(AudioSource source, float toValue, float time)
+    public static void TweenPitchTo(AudioSource source, float toValue, float time = 0f)
     {
         tweenSource = source;
         iTween.ValueTo(Instance.gameObject, iTween.Hash("from", source.pitch, "to", toValue, "onupdatetarget", Instance.gameObject, "onupdate", "TweenPitchUpdate", "time", time));

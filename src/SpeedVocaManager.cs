@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using com.garvalia.tp.client;
+using com.timecontents.tp.client;
 using Pathfinding.Serialization.JsonFx;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using com.torvotos.tp.client;
+using com.timecontents.tp.client;
 
 // SpeedVoca 튜토리얼
 public class SpeedVocaTutorial : MonoBehaviour

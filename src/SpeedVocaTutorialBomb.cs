@@ -169,7 +169,7 @@ public class SpeedVocaTutorialBomb : MonoBehaviour {
 
         // With the "kid" company bomb type, the bomb and fuse particle stay hidden, but the
         // timing, sounds and events still run.
-        if (ValueManager.getInstance.OnCompanyOption.getObject<string>("speed_voca_bomb_type", "").ToString().Equals("kid")){
+        if (ValueManager.getInstance.OnCompanyOption.getObject("speed_voca_bomb_type", "").ToString().Equals("kid")){
             _currentBomb.SetActive(false);
         }
         else{
@@ -225,7 +225,7 @@ public class SpeedVocaTutorialBomb : MonoBehaviour {
         _currentBomb.transform.localPosition = new Vector3(0f, 0f, -1f);
 
         yield return new WaitForSeconds(0.1f);
-        if (ValueManager.getInstance.OnCompanyOption.getObject<string>("speed_voca_bomb_type", "").ToString().Equals("kid")){
+        if (ValueManager.getInstance.OnCompanyOption.getObject("speed_voca_bomb_type", "").ToString().Equals("kid")){
             SimParticle.SetActive(false);
         }
         else{
@@ -249,7 +249,7 @@ public class SpeedVocaTutorialBomb : MonoBehaviour {
     }
 
     private IEnumerator OnSimAnimationStart() {
-        if (ValueManager.getInstance.OnCompanyOption.getObject<string>("speed_voca_bomb_type", "").ToString().Equals("kid")){
+        if (ValueManager.getInstance.OnCompanyOption.getObject("speed_voca_bomb_type", "").ToString().Equals("kid")){
             SimParticle.SetActive(false);
         }
         else{
@@ -310,7 +310,7 @@ public class SpeedVocaTutorialBomb : MonoBehaviour {
         yield return new WaitForSeconds(0.1f);
         SoundManager.PlaySVOSound(Sound.EFF_SVO_08, false);
         SimParticle.SetActive(false);
-        if (ValueManager.getInstance.OnCompanyOption.getObject<string>("speed_voca_bomb_type", "").ToString().Equals("kid")){
+        if (ValueManager.getInstance.OnCompanyOption.getObject("speed_voca_bomb_type", "").ToString().Equals("kid")){
             BombParticleKid.SetActive(true);
         }
         else{

@@ -9,8 +9,8 @@ using UnityEngine;
 using System.IO;
 using System.Net.Sockets;
 
-using com.garvalia.tp.client;
-using ExtensionMethods;
+using com.timecontents.tp.client;
+using static ExtensionMethods;
 
 public class TP300_BookList : MonoBehaviour {
 

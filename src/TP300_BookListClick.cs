@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using ExtensionMethods;
+using static ExtensionMethods;
 
 public class TP300_BookListClick : MonoBehaviour {
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using com.garvalia.tp.client;
+using com.timecontents.tp.client;
 
 /// <summary>
 /// Library screen controller: switches between the learner's own shelf, the program list and

@@ -40,7 +40,7 @@ public class TP300_ClickEventReceiver : MonoBehaviour
 
 	private void OnClick()
 	{
-		SoundManager.PlaySound(Sound.EFF_BTN_CLK, -1f, null);
+		SoundManager.PlaySound(Sound.EFF_BTN_CLK);
 		if ("btn_my".Equals(targetName))
 		{
 			ValueManager.getInstance.MainSelectMenuData = "btn_my";

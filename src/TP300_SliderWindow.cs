@@ -76,7 +76,7 @@ public class TP300_SliderWindow : MonoBehaviour {
         {
             if (SceneManager.getInstance() != null)
             {
-                SceneManager.getInstance().LoadScene(SceneManager.Scene.SC_LIB_MAIN.Attribute<SceneDataAttribute>().Name);
+                SceneManager.getInstance().LoadScene(Scene.SC_LIB_MAIN.Attribute());
                 if (ValueManager.getInstance != null)
                 {
                     ValueManager.getInstance.isMissionToBookDetail = false;

@@ -277,7 +277,7 @@ public class TP407_ChapterClear : MonoBehaviour {
             // Spawns the controller prefab; RankingChangeController.Instance is expected to be set
             // by the new instance before the next line runs.
             UnityEngine.Object animObject = UnityEngine.Resources.Load("Prefabs/RankingChangeController");
-            UnityEngine.Instantiate(animObject);
+            UnityEngine.Object.Instantiate(animObject);
 
             RankingChangeController.Instance.RankingChangeFadeIn(rankingMyInfo, rankingBeforeInfo);
         }

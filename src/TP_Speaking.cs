@@ -114,7 +114,7 @@ public class TP_Speaking : MonoBehaviour
 
 	void Awake ()
 	{
-		BattleSocketManager.ChangeChannelState(com.garvalia.tp.client.SessionStateType.IN_GAME_LANGUAGE_TRAINING);
+		BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.IN_GAME_LANGUAGE_TRAINING);
 		interfase_IMicrophoneHelper = GameObject.Find("MicrophoneObject").GetComponent<MicrophoneHelper>();
 		// The study BGM is started at volume 0.
 		SoundManager.TweenVolumeTo(SoundManager.PlaySound(Sound.BGM_STU_SM, true),0,0);
@@ -1772,7 +1772,7 @@ public class TP_Speaking : MonoBehaviour
 		MP3Player.OnOpenFinished -= new EventHandler(OnOpenFinished);
 		MP3Player.OnPlayError    -= new EventHandler(OnPlayError);
 
-		BattleSocketManager.ChangeChannelState(com.garvalia.tp.client.SessionStateType.IN_BATTLE_ROOM);
+		BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.IN_BATTLE_ROOM);
 
 		// Recordings are temporary, and the whole record folder is deleted when the scene closes.
 		string savePath       = Consts.contentsRootPath + "record";

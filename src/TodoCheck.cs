@@ -163,7 +163,7 @@ public class TodoCheck : MonoBehaviour
         Debug.Log("LOG7 :versioncheck" + jobId);
         LoadingMessage.text = "Version Check ...";
         WWW www = WWWFactory.create(jobId);
-        WWWRetry retry_www = new WWWRetry(www, jobId, null);
+        WWWRetry retry_www = new WWWRetry(www, jobId, (Hashtable)null);
 
         yield return StartCoroutine(WWWFactory.isResult(retry_www));
         www = retry_www.WWW;
@@ -320,8 +320,8 @@ public class TodoCheck : MonoBehaviour
             PlayerPrefs.SetString("LOGIN_TOKEN", allelixToken);
 
             _allelixLogin = Instantiate(Resources.Load("Prefabs/Login")) as GameObject;
-            _allelixLogin.GetComponent<Login>().IsAllelixLoginState = true;
-            _allelixLogin.GetComponent<Login>().OnAllelixAutoLogin();
+            _allelixLogin.GetComponent<Login>().IsPturnLoginState = true;
+            _allelixLogin.GetComponent<Login>().OnPturnAutoLogin();
         }
         else
         {

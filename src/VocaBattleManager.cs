@@ -2,13 +2,12 @@
  * VocaBattle 핵심 로직 + VocaBattle
  */
 
-using Constants;
 using Pathfinding.Serialization.JsonFx;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
-using com.torvotos.tp.client;
+using com.timecontents.tp.client;
 using UnityEngine;
 
 /// <summary>
@@ -66,7 +65,7 @@ public class VocaBattleManager : MonoBehaviour, IItemUseable
 
         _room = BattleSocketManager._room;
         _room.setRPCTarget(this);
-        _room.OnServerValueChanged += new EventHandler<com.torvotos.tp.client.ServerValueChangedEventArgs>(OnServerValueChanged);
+        _room.OnServerValueChanged += new EventHandler<com.timecontents.tp.client.ServerValueChangedEventArgs>(OnServerValueChanged);
 
         BattleSocketManager.battleRoundCount = 1;
         int playerIndex = -1;
@@ -100,7 +99,7 @@ public class VocaBattleManager : MonoBehaviour, IItemUseable
         // lookups in Num_CubeParentPositionSetting go out of range.
         foreach (IDictionary row in (BattleSocketManager.sentenceDataHolder["list"] as IList))
         {
-            if (Constants.Language.Arabic.ToString().Equals(PlayerPrefs.GetString("Language")))
+            if (Language.Arabic.ToString().Equals(PlayerPrefs.GetString("Language")))
                 _arrNineKorWords.Add(row["l_trans_sent_kr"].ToString().ConvertToArabic());
             else
             {
@@ -717,7 +716,7 @@ public class VocaBattleManager : MonoBehaviour, IItemUseable
     }
 
 
-    private void OnServerValueChanged(object sender, com.torvotos.tp.client.ServerValueChangedEventArgs e)
+    private void OnServerValueChanged(object sender, com.timecontents.tp.client.ServerValueChangedEventArgs e)
     {
         if (e.Name == "vsgauage")
         {
@@ -847,7 +846,7 @@ public class VocaBattleManager : MonoBehaviour, IItemUseable
     /// 서버로 부터 RPC를 통해 큐브 정보를 전달받아 갱신하는 함수
     /// </summary>
     /// <param name="str">Cube Information(serialized json format)</param>
-    [com.torvotos.tp.RPCMethod]
+    [com.timecontents.tp.RPCMethod]
     public void SetCubeInfo(String str)
     {
         try
@@ -872,7 +871,7 @@ public class VocaBattleManager : MonoBehaviour, IItemUseable
     }
 
 
-    [com.torvotos.tp.RPCMethod]
+    [com.timecontents.tp.RPCMethod]
     public void UseItem(String sItem)
     {
         Perform.OnMainThread(new Task(() =>

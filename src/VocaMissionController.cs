@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Text;
 using NAudio.Wave;
 using NAudio;
-using com.torvotos.tp.client;
+using com.timecontents.tp.client;
 using ArabicSupport;
 
 public class VocaMissionController : MonoBehaviour {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using com.torvotos.tp.client;
+using com.timecontents.tp.client;
 
 /// <summary>
 /// Drives the tutorial stages as a chain of SendMessage calls from other objects; each stage turns

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using com.garvalia.tp.client;
+using com.timecontents.tp.client;
 using UnityEngine;
 
 public class VocaWindowController : MonoBehaviour {

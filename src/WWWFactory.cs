@@ -71,7 +71,7 @@ public class WWWFactory : MonoBehaviour
         data["$secure_token"] = _secure_token;
         data["$language"] = systemLanguage;
         
-        string jdata = data.HashtableToJSONString();
+        string jdata = JSonUtils.HashtableToJSONString(data);
         byte[] pData = Encoding.UTF8.GetBytes(jdata);
 
         Hashtable headers = new Hashtable();

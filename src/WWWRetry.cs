@@ -19,7 +19,7 @@ public class WWWRetry
     /// </summary>
     public int RetryCount = 2;
 
-    public WWWRetry(WWW www, string jobid, Hashtable hashdata)
+    public WWWRetry(WWW www, string jobid, Hashtable hashdata = null)
     {
         this.WWW = www;
         this.JobId = jobid;

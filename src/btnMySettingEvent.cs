@@ -160,7 +160,7 @@ public class btnMySettingEvent : MonoBehaviour
     {
         StartCoroutine("StartIndicator");
         WWW www = WWWFactory.create("tp1050");
-        WWWRetry retry = new WWWRetry(www, "tp1050", null);
+        WWWRetry retry = new WWWRetry(www, "tp1050", (Hashtable)null);
 
         yield return StartCoroutine(WWWFactory.isResult(retry));
 

@@ -177,6 +177,9 @@ public class Dict_EventHandler : MonoBehaviour {
 
 	void TimeGauageLifeCount( object sender, System.EventArgs e )
 	{
+		// The gauge sends its life count; sequence 1 and the step result read it from DICT_LIFE_COUNT.
+		PlayerPrefs.SetInt( "DICT_LIFE_COUNT", (int)sender );
+
 		if ( Se01 != null )
 		{
 			// The sender's string "1" signals that one life is left.

@@ -13,7 +13,7 @@ public class NetworkCheck : MonoBehaviour {
 
     void Awake() {
         if (instance != null && instance != this) {
-            Destroy(instance);
+            Destroy(this);
         } else {
             instance = this;
             DontDestroyOnLoad(this);

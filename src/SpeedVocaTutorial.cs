@@ -226,13 +226,13 @@ public class SpeedVocaTutorial : MonoBehaviour
                             // Jumps the step index to 6 so the next "Next" shows the round 2
                             // messages.
                             _tutorialIndex = 6;
+                            // Clearing this makes the first miss of round 2 show the miss message
+                            // again.
+                            IsFirstIncorrect = false;
                             OnTutorialStep("Next");
                         }
                         else if (_currentRound == Round.ROUND_2)
                         {
-                            // Clearing this makes the first miss of round 2 show the miss message
-                            // again.
-                            IsFirstIncorrect = false;
                             OnTutorialStep("Next");
                         }
                         // Returns before any word is marked right, so no round is started until

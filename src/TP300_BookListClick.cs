@@ -45,6 +45,8 @@ public class TP300_BookListClick : MonoBehaviour {
 					vm.hashValue["gram_yn"]	 		= "N";
 					vm.hashValue["speak_yn"] 		= "N";
 					vm.hashValue["lc_yn"]	 		= "N";
+					vm.hashValue["dic_yn"]	 		= "N";
+					vm.hashValue["svoca_yn"]	 	= "N";
 					vm.hashValue["mov_yn"]	 		= "Y";
 				}
 				StartCoroutine("startMybookAdd", gameObject.name);

@@ -21,7 +21,7 @@ public class TP300_CategoryClick : MonoBehaviour {
 		ht.Add ("category_group", category_group);
 		ht.Add ("category_code", category_code);
 
-		GameObject.FindGameObjectWithTag("UIRoot").SendMessage ("BookListSearchCategory", ht);
+		GameObject.FindGameObjectWithTag("UIRoot").SendMessage ("BookListSearchItem", ht);
 	}
 
 }

@@ -17,6 +17,7 @@ namespace com.timecontents.tp.client
     internal sealed class TpLink
     {
         private const int WaitMilliseconds = 10000;
+        private const int OpenPauseMilliseconds = 30;
 
         private readonly string _endpoint;
         private readonly Action<JObject> _onFrame;
@@ -41,8 +42,9 @@ namespace com.timecontents.tp.client
         public bool IsOpen { get { return !Disposed && _ws != null && _ws.ReadyState == WebSocketState.Open; } }
 
         // Connects, sends the greeting and returns the server's answer to it. WebSocketSharp's server drops a
-        // new connection whose first frame comes while it is still opening it (it calls BeginInvoke, which
-        // .NET does not support), so a connection dropped before the answer is made again.
+        // new connection whose first frame comes before it has finished opening it (it then calls
+        // BeginInvoke, which .NET does not support), so the greeting waits a little after the connect, and a
+        // connection dropped before the answer is made again.
         public JToken Open(JObject hello)
         {
             for (int attempt = 1; ; attempt++)
@@ -63,13 +65,14 @@ namespace com.timecontents.tp.client
                     throw new InvalidOperationException("cannot connect to " + _endpoint);
                 }
 
+                Thread.Sleep(OpenPauseMilliseconds * attempt);
                 try
                 {
                     JToken answer = Request(hello);
                     _opened = true;
                     return answer;
                 }
-                catch (InvalidOperationException) when (attempt < 3 && ws.ReadyState != WebSocketState.Open)
+                catch (InvalidOperationException) when (attempt < 4 && ws.ReadyState != WebSocketState.Open)
                 {
                 }
             }

@@ -90,7 +90,8 @@ namespace UnityEngine
         static bool loopRec;
         static float recStart;
 
-        public static string[] devices => new[] { DeviceName };
+        // Settable so the host or a test can unplug the microphone (an empty list).
+        public static string[] devices { get; set; } = { DeviceName };
 
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
@@ -103,6 +104,6 @@ namespace UnityEngine
         public static void End(string deviceName) => recording = null;
         public static bool IsRecording(string deviceName) => recording != null && (loopRec || Time.time - recStart < recording.length);
         public static void GetDeviceCaps(string deviceName, out int minFreq, out int maxFreq) { minFreq = 0; maxFreq = 0; }
-        internal static void ResetState() => recording = null;
+        internal static void ResetState() { recording = null; devices = new[] { DeviceName }; }
     }
 }

@@ -107,7 +107,8 @@ namespace UnityEngine
                 var m = MonoBehaviour.FindMethod(b.GetType(), methodName, value, false);
                 if (m == null) continue;
                 received = true;
-                MonoBehaviour.Call(b, m, value);
+                // As in Unity, a receiver that returns an IEnumerator runs as a coroutine.
+                if (MonoBehaviour.Call(b, m, value) is System.Collections.IEnumerator e) b.StartCoroutine(e);
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");

@@ -18,12 +18,13 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = FindMethod(GetType(), methodName, value, false);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
+            if (m == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            return Coroutines.Start(this, (IEnumerator)Call(this, m, value), methodName);
+            // As in Unity, a method that returns no IEnumerator is simply called.
+            return Call(this, m, value) is IEnumerator e ? Coroutines.Start(this, e, methodName) : null;
         }
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.methodName == methodName);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.routine == routine);

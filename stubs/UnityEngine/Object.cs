@@ -68,7 +68,9 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (var c in go.comps) if (type.IsInstanceOfType(c)) found.Add(c);
             }
-            return found.ToArray();
+            var typed = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
 
         public static Object Instantiate(Object original) => Clone(original, null, false);

@@ -42,7 +42,7 @@ static class Program
         ["MissionChapterList"] = new[] { "UIRoot=MissionChapterList" },
         ["MyOptionSetting"] = new[] { "btnMySettingEvent" },
         ["Library"] = new[] { "TP300_BookMain" },
-        ["ChapterList"] = new[] { "TP406_ChapterList" },
+        ["ChapterList"] = new[] { "TP406_ChapterList+TP406_ChapterListMovie" },
         ["ChapterClear"] = new[] { "UIRootChapterClear=TP407_ChapterClear" },
         ["ServiceClear"] = new[] { "UIRootEducationClear=TP408_EducationClear" },
         ["BattleLobby"] = new[] { "BattleLobby" },

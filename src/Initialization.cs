@@ -18,7 +18,7 @@ public class Initialization : MonoBehaviour {
          Hashtable param = new Hashtable();
          param.Add("key"    , "value");
 
-         WWW www = WWWFactory.create("t1012", param);
+         WWW www = WWWFactory.create("tp1012", param);
          WWWRetry retry = new WWWRetry(www, "tp1012", param);
 
          yield return StartCoroutine(WWWFactory.isResult(retry));

@@ -1,21 +1,37 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// 리스닝 진행 컨트롤 (ListeningRoot). Checks the learner's answers against the blank labels that
-/// ListeningWordMakeManager lays out under LISTENING_BLANK_PARENT: a multiple-choice word for the
-/// next SIMILAR blank, typed text for the next LINKING blank.
+/// 리스닝 진행 컨트롤 (ListeningRoot). Loads the chapter's sentences (tp4016) and takes each through
+/// the parts on this object: ListeningWordMakeManager lays out its blanks under
+/// LISTENING_BLANK_PARENT, ListeningSequenceSetting and ListeningSoundPlay run the listening
+/// sequences SEQ_1_1 to SEQ_6 at their speeds, and ListeningStarManager takes a star for each
+/// sequence from SEQ_2 on that ends with blanks left. Answers go to the next SIMILAR blank (a
+/// multiple-choice word) or the next LINKING blank (typed text); the last sentence leads to the
+/// chapter clear.
 /// </summary>
 public class ListeningManager : MonoBehaviour
 {
     public GameObject CalbezoExplain;                                               // CalbezoExplain
     public GameObject ChoiceButtonParent;                                           // 객관식 버튼 부모
 
+    private ArrayList _sentenceList;                                                // 문장 목록
+    private int _sentenceIndex;
+    private Hashtable _sentence;
+    private ArrayList _labels;                                                      // 단어 라벨
+    private ListeningSequenceType _sequenceType;
+
     private void Start()
     {
         CustomKeyboardManager.OnWordReceiver += OnWordReceiver;
         CustomKeyboardManager.OnSubmitPress += OnSubmitButton;
         CustomKeyboardManager.OnBackSpacePress += OnBackSpaceButton;
+
+        ListeningSoundPlay.OnPlay3TimeFinished += OnPlayFinished;
+        ListeningSoundPlay.OnMpFileNotFoundError += OnMp3NotFound;
+
+        StartCoroutine(LoadData());
     }
 
     void OnDestroy()
@@ -23,6 +39,165 @@ public class ListeningManager : MonoBehaviour
         CustomKeyboardManager.OnWordReceiver -= OnWordReceiver;
         CustomKeyboardManager.OnSubmitPress -= OnSubmitButton;
         CustomKeyboardManager.OnBackSpacePress -= OnBackSpaceButton;
+
+        ListeningSoundPlay.OnPlay3TimeFinished -= OnPlayFinished;
+        ListeningSoundPlay.OnMpFileNotFoundError -= OnMp3NotFound;
+    }
+
+    IEnumerator LoadData()
+    {
+        Hashtable ht_input = new Hashtable();
+        ht_input["goods_code"] = ValueManager.getInstance.hashValue["goods_code"];
+        ht_input["chapter_code"] = ValueManager.getInstance.hashValue["chapter_code"];
+        ht_input["country_code"] = ValueManager.getInstance.OnCountryCode;
+
+        WWW www = WWWFactory.create("tp4016", ht_input);
+        WWWRetry retry = new WWWRetry(www, "tp4016", ht_input);
+        yield return StartCoroutine(WWWFactory.isResult(retry));
+
+        www = retry.WWW;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            throw new Exception(www.error);
+        }
+
+        _sentenceList = JSonUtils.JSONStringToHashtable(www.text)["list"] as ArrayList;
+        OnSentence(0);
+    }
+
+    /// <summary>
+    /// 문장 셋팅: blanks, the explanation (shown from SEQ_6), the choices for the SIMILAR blanks and
+    /// full stars, then the first sequence. Past the last sentence the chapter is cleared.
+    /// </summary>
+    private void OnSentence(int index)
+    {
+        if (index >= _sentenceList.Count)
+        {
+            new CommonFunction().ChapterClearGo();
+            return;
+        }
+
+        _sentenceIndex = index;
+        _sentence = _sentenceList[index] as Hashtable;
+        _labels = GetComponent<ListeningWordMakeManager>().OnSearchLinkingAndSimilarAndEtcWord(_sentence);
+
+        CalbezoExplain.SetActive(true);
+        CalbezoExplain.SendMessage("setLabel", _sentence.getObject("l_trans_sent_kr", "").ToString(), SendMessageOptions.DontRequireReceiver);
+        CalbezoExplain.SetActive(false);
+
+        OnChoiceButtonSetting();
+        GetComponent<ListeningStarManager>().OnStarInit();
+        OnSequence(ListeningSequenceType.SEQ_1_1);
+    }
+
+    /// <summary>
+    /// 객관식 버튼: the similar words of every SIMILAR blank, shuffled onto the buttons under
+    /// ChoiceButtonParent from left to right; buttons left over are hidden.
+    /// </summary>
+    private void OnChoiceButtonSetting()
+    {
+        ArrayList words = new ArrayList();
+        foreach (GameObject label in _labels)
+        {
+            ListeningBlankLabelManager blank = label.GetComponent<ListeningBlankLabelManager>();
+            foreach (DictionaryEntry similar in GetComponent<ListeningWordMakeManager>().SimilarWord)
+            {
+                if (blank.BlankType == ListeningBlankType.SIMILAR && similar.Key.ToString().ToLower().Equals(blank.CorrectWord.ToLower()))
+                {
+                    words.AddRange((string[])similar.Value);
+                }
+            }
+        }
+        object[] choices = words.ToArray();
+        choices.ShuffleArray();
+
+        ChoiceButtonParent.SetActive(choices.Length > 0);
+        float x = 0f;
+        ListeningMultipleChoiceMakeButton[] buttons = ChoiceButtonParent.GetComponentsInChildren<ListeningMultipleChoiceMakeButton>(true);
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            buttons[i].gameObject.SetActive(i < choices.Length);
+            if (i < choices.Length)
+            {
+                buttons[i].transform.localPosition = new Vector3(x, buttons[i].transform.localPosition.y, buttons[i].transform.localPosition.z);
+                x += buttons[i].OnLabelSetting(choices[i].ToString());
+            }
+        }
+    }
+
+    /// <summary>
+    /// 시퀀스 시작: the sequence's words and speed badge, its pitch, then one play of the sentence.
+    /// Blanks start blinking from SEQ_2, once the sentence has been heard three times.
+    /// </summary>
+    private void OnSequence(ListeningSequenceType type)
+    {
+        _sequenceType = type;
+        _labels = GetComponent<ListeningSequenceSetting>().OnEachSequenceSetting(_labels, type);
+
+        if (type == ListeningSequenceType.SEQ_2)
+        {
+            foreach (GameObject label in _labels)
+            {
+                ListeningBlankLabelManager blank = label.GetComponent<ListeningBlankLabelManager>();
+                if (blank.BlankType == ListeningBlankType.SIMILAR || blank.BlankType == ListeningBlankType.LINKING)
+                {
+                    blank.OnBlankAnimation();
+                }
+            }
+        }
+
+        GetComponent<ListeningSoundPlay>().OnPinch(type);
+        GetComponent<ListeningSoundPlay>().OnSettingSoundFileAndPlay(_sentence.getObject("sound_nm", "").ToString());
+    }
+
+    /// <summary>
+    /// One play has ended: the next sequence follows, costing a star from SEQ_2 on; the sentence
+    /// ends after SEQ_6 or with the last star.
+    /// </summary>
+    private void OnPlayFinished(object sender, EventArgs e)
+    {
+        if (_sequenceType < ListeningSequenceType.SEQ_2)
+        {
+            OnSequence(_sequenceType + 1);
+        }
+        else if (GetComponent<ListeningStarManager>().IsStarMinusAndContinueGame() && _sequenceType < ListeningSequenceType.SEQ_6)
+        {
+            OnSequence(_sequenceType + 1);
+        }
+        else
+        {
+            OnSentenceFinished();
+        }
+    }
+
+    /// <summary>
+    /// A missing MP3 is reported and the sequences go on without it.
+    /// </summary>
+    private void OnMp3NotFound(object sender, EventArgs e)
+    {
+        PopupManager.AlertWindow(PopupManager.Hash("Controller_Name", "Prefabs/AlertWindowController", "Event_OK_Target", this.gameObject, "Event_OK_Message", "OnMp3NotFoundOK", "Set_Label", "COM_MSG_MP3_ERROR"));
+    }
+
+    private void OnMp3NotFoundOK()
+    {
+        OnPlayFinished(this, null);
+    }
+
+    private void OnSentenceFinished()
+    {
+        GetComponent<ListeningSoundPlay>().OnStopMp3();
+        StopAllCoroutines();
+        StartCoroutine(OnNextSentence());
+    }
+
+    /// <summary>
+    /// The last mark's animation plays out before the next sentence is laid out.
+    /// </summary>
+    IEnumerator OnNextSentence()
+    {
+        yield return new WaitForSeconds(1f);
+
+        OnSentence(_sentenceIndex + 1);
     }
 
     /// <summary>
@@ -117,6 +292,11 @@ public class ListeningManager : MonoBehaviour
         blank.Label.GetComponent<UILabel>().text = blank.CorrectWord;
         blank.OnOXAnimation(true);
         blank.OnWordState(ListeningBlankType.LABEL);
+
+        if (NextBlank(ListeningBlankType.SIMILAR) == null && NextBlank(ListeningBlankType.LINKING) == null)
+        {
+            OnSentenceFinished();
+        }
     }
 
     /// <summary>

@@ -23,8 +23,8 @@ public class LoginButton : MonoBehaviour {
 	public static extern short GetKeyState(int keyCode);
 	
 	void Start() {
-		// Reads the key's toggle state once at start; Update then flips it on each key press.
-		isCapsLockOn = ((ushort)GetKeyState(0x14) & 0xffff) != 0;
+		// Reads the key's toggle state once at start (user32 exists on Windows only); Update then flips it on each key press.
+		isCapsLockOn = (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor) && ((ushort)GetKeyState(0x14) & 0xffff) != 0;
 		
 		if(isCapsLockOn) CapsLockLabel.GetComponent<UILabel>().text = "CapsLock";
 		else CapsLockLabel.GetComponent<UILabel>().text = "";

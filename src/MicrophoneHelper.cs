@@ -102,15 +102,13 @@ public class MicrophoneHelper : MonoBehaviour , IMicrophoneHelper
 		nRecodingTime = nTime;
 		RecodingClip = null;
 		PlayClip = null;
-		StartCoroutine( BeginRecding() );
+		StartCoroutine( "BeginRecding" );
 	}
 	
 	public void RecordingStop()
 	{
 		if( RecodingClip != null )
 		{
-			// StopCoroutine with a string only stops coroutines started by name; BeginRecding is
-			// started with an IEnumerator.
 			StopCoroutine( "BeginRecding" );
 			
 			RecodingClip = null;

@@ -160,6 +160,7 @@ public class SentenceManager : MonoBehaviour
         labelA = GameObject.FindGameObjectWithTag("SentenceA").GetComponent<UILabel>();
         labelA.text = "";
         labelA.width = (int)QuestionSheet.sheetWidth - 75;
+        currentWordIndex = 0;
     }
 
     void ResetCameraPosition()

@@ -217,7 +217,7 @@ public class TP300_BookMain : MonoBehaviour {
 				
 				UILocalize Sort = GameObject.Find("TP300_ItemList/sort/Label").GetComponent<UILocalize>();
 				Sort.key = "LIB_BTN_COM_SORT";
-				Level.value = Localization.Get( Level.key );
+				Sort.value = Localization.Get( Sort.key );
 				GameObject.Find("TP300_ItemList/sort/LabelData").GetComponent<UILabel>().text = "";
 			}
 			btn_my_button.GetComponent<UIToggle>().value = true;
@@ -243,8 +243,9 @@ public class TP300_BookMain : MonoBehaviour {
 				Level.key = "LIB_BTN_COM_PROGRAM";
 				Level.value = Localization.Get( Level.key );
 				GameObject.Find("TP300_ItemList/goods_level/LabelData").GetComponent<UILabel>().text = "";
-				GameObject.Find("TP300_ItemList/sort/Label").GetComponent<UILocalize>().key = "LIB_BTN_COM_SORT";
-				Level.value = Localization.Get( Level.key );
+				UILocalize Sort = GameObject.Find("TP300_ItemList/sort/Label").GetComponent<UILocalize>();
+				Sort.key = "LIB_BTN_COM_SORT";
+				Sort.value = Localization.Get( Sort.key );
 				GameObject.Find("TP300_ItemList/sort/LabelData").GetComponent<UILabel>().text = "";
 			}
 			ProgramListStart();

@@ -236,10 +236,9 @@ public class TP407_ChapterClear : MonoBehaviour {
             }
         }
 
-        if (rankingBeforeInfo != null && rankingMyInfo != null) {
-            if (rankingMyInfo.Count > 0 && rankingBeforeInfo.Count > 0) {
-                RankingChange();
-            }
+        if (rankingBeforeInfo != null && rankingMyInfo != null &&
+                rankingMyInfo.Count > 0 && rankingBeforeInfo.Count > 0) {
+            RankingChange();
         }
         else {
             setStarCount();

@@ -284,8 +284,8 @@ public class TP_Speaking : MonoBehaviour
 
 		tutorialMode = false;
 		
-		// _runtime is created only here and not in tutorial mode; other handlers call it without a
-		// null check.
+		// _runtime is created only here and not in tutorial mode (nor without a microphone), so
+		// OnDestroy stops it only when it was made.
 		_runtime = gameObject.AddComponent<StudyRunTimeCalculator> ();
 		SpeakingInit();
 		getSentenceData();
@@ -1740,7 +1740,10 @@ public class TP_Speaking : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		_runtime.Stop ();
+		if(_runtime != null)
+		{
+			_runtime.Stop ();
+		}
 		
 		StopAllCoroutines();
 		

@@ -1866,7 +1866,7 @@ public class VocaWindowController : MonoBehaviour {
 		_runtime.Pause();
 		_isPcModeStudy5State = false;
 		Hashtable ht = (Hashtable)list[this.cubeIndex];
-		chap_sent_cd = ht.getObject ( "", "" ).ToString();
+		chap_sent_cd = ht.getObject ( "chap_sent_cd", "" ).ToString();
 
 		if(Study02 != null && Study02.activeSelf == true)
 			Study02.SendMessage("SetPause", true);

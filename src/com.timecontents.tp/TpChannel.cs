@@ -133,7 +133,7 @@ namespace com.timecontents.tp.client
         // The room opens its own connection first; its events wait until OnJoined has been raised.
         private void Join(string roomId, PlayType playType)
         {
-            TpRoom room = new TpRoom(roomId, playType);
+            TpRoom room = new TpRoom(roomId, playType, SessionId);
             try
             {
                 room.Open(_endpoint, _token);

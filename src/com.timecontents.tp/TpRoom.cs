@@ -13,15 +13,17 @@ namespace com.timecontents.tp.client
     // [RPCMethod] on the room's socket thread, so RPC blocks the caller without waiting for a frame.
     public class TpRoom : IDisposable
     {
+        private readonly string _sessionId;
         private TpLink _link;
-        private string _sessionId;
         private SessionStateType _state = SessionStateType.Waiting;
         private object _target;
         private List<Action> _held = new List<Action>();
 
-        internal TpRoom(string roomId, PlayType playType)
+        // A member's session in the room has the id of its channel.
+        internal TpRoom(string roomId, PlayType playType, string sessionId)
         {
             RoomId = roomId;
+            _sessionId = sessionId;
             PlayType = playType;
             JoinedList = new TpSession[0];
         }
@@ -117,7 +119,7 @@ namespace com.timecontents.tp.client
                 }
                 Post(() => Raise(OnClose, e));
             });
-            _sessionId = (string)_link.Open(new JObject { ["t"] = "room", ["room"] = RoomId, ["token"] = token })["sid"];
+            _link.Open(new JObject { ["t"] = "room", ["room"] = RoomId, ["token"] = token });
             Post(() => Raise(OnOpen, EventArgs.Empty));
             Post(() => Raise(OnSessionInit, EventArgs.Empty));
         }

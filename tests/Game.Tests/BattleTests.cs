@@ -18,25 +18,20 @@ using Xunit;
 
 public class BattleTests : IDisposable
 {
-    readonly GameServer server;
-    readonly string replies = Directory.CreateTempSubdirectory().FullName;
-    readonly TpChannel rival;
+    readonly GameFixture game = new GameFixture();
+    readonly TpChannel rival = new TpChannel("200");
     readonly Dictionary<string, object> rivalValues = new Dictionary<string, object>();
     TpRoom rivalRoom;
 
     public BattleTests()
     {
-        EngineHost.Reset();
-        File.WriteAllText(Path.Combine(replies, "battle_sentlist.json"), "{\"list\":[{\"eng_sentence\":\"I am a boy\"}]}");
-        server = new GameServer(replies);
-        server.Start();
-        string endpoint = "ws://127.0.0.1:" + server.Port + "/battle";
-        new GameObject("Perform").AddComponent<Perform>();
-        new GameObject("BattleSocketManager").AddComponent<BattleSocketManager>();
+        File.WriteAllText(Path.Combine(game.Server.RepliesFolder, "battle_sentlist.json"), "{\"list\":[{\"eng_sentence\":\"I am a boy\"}]}");
+        string endpoint = "ws://127.0.0.1:" + game.Server.Port + "/battle";
+        game.Root<Perform>();
+        game.Root<BattleSocketManager>();
         BattleSocketManager._room = null;
         ValueManagerBattle.Battle_Service_Type = "VO";
         BattleSocketManager.Connect2BattleServer("100", endpoint);
-        rival = new TpChannel("200");
         rival.Connect(endpoint);
         rival.OnJoined += (s, e) =>
         {
@@ -51,26 +46,22 @@ public class BattleTests : IDisposable
         BattleSocketManager.BattleSessionLogout();
         rivalRoom?.Dispose();
         rival.Dispose();
-        server.Stop();
-        Directory.Delete(replies, true);
+        game.Dispose();
     }
 
-    static void RunUntil(Func<bool> done)
+    void RunUntil(Func<bool> done)
     {
-        for (int i = 0; i < 500 && !done(); i++)
-        {
-            EngineHost.RunFrame();
-            Thread.Sleep(10);
-        }
-        Assert.True(done());
+        Assert.True(game.RunUntil(done, 1000));
     }
 
-    // The game invites the rival, who accepts; the game's offer result resets RoundReadyCount.
+    // The game invites the rival, who accepts; the game's own answer handler resets RoundReadyCount.
     void Join()
     {
+        bool answered = false;
+        BattleSocketManager._channel.OnOfferResult += (s, e) => answered = true;
         rival.OnOffer += (s, e) => e.Accept();
         BattleSocketManager.InviteFriends("200");
-        RunUntil(() => rivalRoom != null && rivalValues.ContainsKey("RoundReadyCount"));
+        RunUntil(() => answered && rivalRoom != null && rivalRoom.JoinedList.Length == 2);
     }
 
     [Fact]
@@ -105,7 +96,7 @@ public class BattleTests : IDisposable
             };
         };
         rival.OfferQuickMatch(PlayType.SocialDice);
-        Thread.Sleep(200); // the rival waits first, so the game comes second and fetches the layout
+        Thread.Sleep(300); // the rival waits first, so the game comes second and fetches the layout
         BattleSocketManager.QuickMatch("");
 
         RunUntil(() => BattleSocketManager._room?.SessionState == SessionStateType.SingleBattleReady);
@@ -118,7 +109,7 @@ public class BattleTests : IDisposable
     {
         Join();
         BattleSocketManager.AddServerValue("RoundReadyCount", 1);
-        RunUntil(() => Equals(rivalValues["RoundReadyCount"], 1.0));
+        RunUntil(() => Equals(rivalValues.GetValueOrDefault("RoundReadyCount"), 1.0));
         rivalRoom.AddServerValue("RoundReadyCount", 1);
 
         RunUntil(() => BattleSocketManager._room.SessionState == SessionStateType.DualBattleReady);

@@ -28,7 +28,7 @@ static class VocaScene
         return Make(path, parent).AddComponent<T>();
     }
 
-    // Persistent managers, the chosen chapter, and its word sounds as short silent MP3s.
+    // Persistent managers, the chosen chapter, its word sounds as short silent MP3s, and the cube scene's roots.
     public static void Start(GameFixture game, string scene, string missionSeq = "0")
     {
         PlayerPrefs.SetString("SECURE_TOKEN", "secure-token-1001");
@@ -47,7 +47,7 @@ static class VocaScene
         foreach (string word in new[] { "cat", "dog" })
             File.WriteAllBytes(Consts.contentsRootPath + "G100/" + word + ".mp3", SilentMp3(19));
         Prefabs();
-        Root(scene);
+        if (scene != "VocabularyTutorial") Root(scene);
     }
 
     // MPEG-1 layer III frames of silence (128 kbit/s, 44.1 kHz, mono), about 26 ms each.
@@ -102,8 +102,9 @@ static class VocaScene
         if (mission) Add<VocaListenHelper>(panel, "05Study");
         for (int i = 1; i <= 3; i++)
         {
-            GameObject button = Make("05Study/AnswerBtn0" + i, panel);
+            GameObject button = Make((mission ? "05Study/Answer_Panel/AnswerBtn0" : "05Study/AnswerBtn0") + i, panel);
             button.AddComponent<BoxCollider>();
+            button.AddComponent<UIButton>();
             if (mission) button.AddComponent<VocaMissonClickEventReceiver>().target = "Answer_BTN0" + i;
             else button.AddComponent<VocaClickEventReceiver>().target = "Answer_BTN0" + i;
             Add<UILabel>(button, "Label").gameObject.tag = "spell_label_0" + i;
@@ -130,6 +131,16 @@ static class VocaScene
         MonoBehaviour controller = mission ? cubes.AddComponent<VocaMissionController>() : cubes.AddComponent<VocaWindowController>();
         controller.GetType().GetField("TimeGauage_TryAgain").SetValue(controller, GameObject.FindGameObjectWithTag("Study_TimeGauageAndPause"));
         new GameObject("ComboManager").AddComponent<ComboManager>();
+        if (controller is VocaMissionController m)
+        {
+            foreach (Component blank in new Component[] { m.Answer_Panel, m.AnswerBtn01, m.AnswerBtn02, m.AnswerBtn03 })
+                Object.DestroyImmediate(blank.gameObject);
+            Transform answers = panel.transform.Find("05Study/Answer_Panel");
+            m.Answer_Panel = answers.gameObject.AddComponent<UIPanel>();
+            m.AnswerBtn01 = answers.Find("AnswerBtn01").GetComponent<UIButton>();
+            m.AnswerBtn02 = answers.Find("AnswerBtn02").GetComponent<UIButton>();
+            m.AnswerBtn03 = answers.Find("AnswerBtn03").GetComponent<UIButton>();
+        }
     }
 
     static void TimeGauge()
@@ -186,7 +197,7 @@ static class VocaScene
 
     static GameObject AnswerButton(string text)
     {
-        return Enumerable.Range(1, 3).Select(i => GameObject.Find("05Study/AnswerBtn0" + i))
+        return Enumerable.Range(1, 3).Select(i => GameObject.Find("AnswerBtn0" + i))
             .FirstOrDefault(b => b != null && b.GetComponent<Collider>().enabled && b.transform.Find("Label").GetComponent<UILabel>().text == text);
     }
 }
@@ -198,7 +209,7 @@ public class Job08_VocabularyTests
     static VocaWindowController Scene(GameFixture game, string mode = "BASIC")
     {
         PlayerPrefs.SetString("VOCA_MODE", mode);
-        PlayerPrefs.SetString("VOCA_" + mode + "_TUTORIAL_PLAYED", "Y");
+        PlayerPrefs.SetString(mode == "BASIC" ? "VOCA_BASIC_TUTORIAL_PLAYED" : "VOCA_TUTORIAL_PLAYED", "Y");
         VocaScene.Start(game, "Vocabulary");
         new GameObject("TutorialManager").AddComponent<TutorialManagerController>().type = TutorialManagerController.Game_Type.VOCABULARY;
         return GameObject.Find("VocaCube").GetComponent<VocaWindowController>();
@@ -249,6 +260,22 @@ public class Job08_VocabularyTests
         Assert.True(game.RunUntil(() => tryAgain.activeSelf, 900), "try again not shown");
         Assert.Equal("-30", tryAgain.GetComponent<Study_TryAgain_Manager>().label.text);
         Assert.Equal("Vocabulary", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void Job08_Vocabulary_ExpertWrongMeaning_CostsTimeAndGoesBackToTheMeaning()
+    {
+        using var game = new GameFixture("voca_expert");
+        VocaWindowController voca = Scene(game, "EXPERT");
+        Assert.True(game.RunUntil(() => GameObject.Find("04Study") != null, 600), "no meaning quiz");
+        game.Frames(5);
+
+        GameObject wrong = Enumerable.Range(1, 4).Select(i => GameObject.Find("04Study/_ButtonArea/Group0" + i + "/Button"))
+            .First(b => b.GetComponentInChildren<UILabel>().text != "고양이");
+        wrong.SendMessage("OnClick");
+
+        Assert.True(game.RunUntil(() => GameFixture.Label("03Study/Description") == "고양이"), "not back to the meaning");
+        Assert.Equal("icon_heart_off", voca.TimeGauage_TryAgain.GetComponent<Study_TimeGauage_Manager>().Life01.GetComponent<UISprite>().spriteName);
     }
 
     [Fact]

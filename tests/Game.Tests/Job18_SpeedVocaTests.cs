@@ -240,6 +240,30 @@ public class Job18_SpeedVocaTests
     }
 
     [Fact]
+    public void Job18_SpeedVoca_ErrorReportFromThePauseMenu_NeedsACategoryThenSendsAndPlayGoesOn()
+    {
+        using var game = new GameFixture();
+        SpeedVocaManager m = SpeedVocaScene(game);
+        Study_TimeGauage_Manager gauge = m.TimeGauge.GetComponent<Study_TimeGauage_Manager>();
+        Answer(game, m, true);
+        Assert.True(game.RunUntil(() => Ready(m)), "no choices");
+
+        Click<Study_Timegauage_EventReceiver>("btn_Pause");
+        Click<Study_Timegauage_EventReceiver>("btn_Report");
+        UIInput text = gauge.ErrorReport.transform.Find("TextInput").GetComponent<UIInput>();
+        text.value = "The picture shows an uncle.";
+        Click<Study_Timegauage_EventReceiver>("btn_ErrReportOK");
+        Assert.Equal("STUDY_ERROR_DEF_CHOOSE_CATEGORY", GameFixture.Label("AlertMsgLabel"));
+
+        UIPopupList category = gauge.ErrPopUpList.GetComponent<UIPopupList>();
+        category.value = category.items[4];
+        Click<Study_Timegauage_EventReceiver>("btn_ErrReportOK");
+        Assert.True(game.RunUntil(() => game.Server.Requests.Contains("/tp/interface/tp4030") && text.value == ""), "report not sent");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal("father", Answer(game, m, true));
+    }
+
+    [Fact]
     public void Job18_SpeedVoca_SavedProgress_ResumedWhenAccepted()
     {
         using var game = new GameFixture("svoca_resume");

@@ -1,0 +1,72 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// Job 7: the StudyManager scene's root script sends the player on to the study scene of the chosen
+// chapter's study kind (ValueManager's study_kind), as the chapter list leaves it.
+public class Job07_StudyManagerTests
+{
+    // A chapter's button calls CommonFunction.SentenceSelectClick; the StudyManager scene's root is made as the host makes it.
+    static string Dispatch(GameFixture game, string kind, string missionSeq = "0")
+    {
+        Job05_LibraryTests.Managers(game, "ChapterList");
+        ValueManager.getInstance.hashValue["study_kind"] = kind;
+        ValueManager.getInstance.hashValue["mission_seq"] = missionSeq;
+        Action<string> build = scene => { if (scene == "StudyManager") new GameObject("StudyManager").AddComponent<StudyManager>(); };
+        EngineHost.SceneLoaded += build;
+        try
+        {
+            CommonFunction.SentenceSelectClick();
+            Assert.True(game.RunUntil(() => Application.loadedLevelName == "StudyManager", 30));
+            game.RunUntil(() => Application.loadedLevelName != "StudyManager", 60);
+        }
+        finally { EngineHost.SceneLoaded -= build; }
+        return Application.loadedLevelName;
+    }
+
+    [Fact]
+    public void Job07_StudyManager_VocabularyChapterOpensVocabulary()
+    {
+        using var game = new GameFixture();
+        Assert.Equal("Vocabulary", Dispatch(game, "voca"));
+    }
+
+    [Fact]
+    public void Job07_StudyManager_MissionVocabularyOpensVocaMission()
+    {
+        using var game = new GameFixture();
+        Assert.Equal("VocaMission", Dispatch(game, "voca", "3"));
+    }
+
+    [Fact]
+    public void Job07_StudyManager_ExpertSentenceFirstTimeOpensItsTutorial()
+    {
+        using var game = new GameFixture();
+        PlayerPrefs.SetString("SENTENCE_MODE", "EXPERT");
+        Assert.Equal("SentenceMakingTutorial", Dispatch(game, "gram"));
+    }
+
+    [Fact]
+    public void Job07_StudyManager_MissionSentenceIsAlwaysBasic()
+    {
+        using var game = new GameFixture();
+        PlayerPrefs.SetString("SENTENCE_MODE", "EXPERT");
+        PlayerPrefs.SetString("SENTENCE_BASIC_TUTORIAL_PLAYED", "Y");
+        Assert.Equal("SentenceMakingBasic", Dispatch(game, "gram", "2"));
+    }
+
+    [Fact]
+    public void Job07_StudyManager_PlayedTutorialGoesStraightToListening()
+    {
+        using var game = new GameFixture();
+        PlayerPrefs.SetString("LISTENING_BASIC_TUTORIAL_PLAYED", "Y");
+        Assert.Equal("Listening", Dispatch(game, "lc"));
+    }
+
+    [Fact]
+    public void Job07_StudyManager_UnknownKindLoadsNothing()
+    {
+        using var game = new GameFixture();
+        Assert.Equal("StudyManager", Dispatch(game, "mov"));
+    }
+}

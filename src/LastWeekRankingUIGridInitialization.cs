@@ -56,9 +56,8 @@ public class LastWeekRankingUIGridInitialization : MonoBehaviour
 			UILabel name_label = name_labels[i].GetComponent<UILabel>();
 			UILabel email_label = email_labels[i].GetComponent<UILabel>();
 			
-			// Puts the email label just to the right of the name, 10 units past the product of
-			// width and font size added to the name's x.
-			float nameLabelWidth = name_label.width * name_label.fontSize + name_label.transform.localPosition.x + 10;
+			// Puts the email label just to the right of the name, 10 units past its right end.
+			float nameLabelWidth = name_label.width + name_label.transform.localPosition.x + 10;
 			email_label.transform.localPosition = new Vector3(nameLabelWidth, email_label.transform.localPosition.y, email_label.transform.localPosition.z);
 			
 			obj.name 						= i.ToString();
@@ -139,7 +138,7 @@ public class LastWeekRankingUIGridInitialization : MonoBehaviour
 			UILabel name_label = name_labels[p].GetComponent<UILabel>();
 			UILabel email_label = email_labels[p].GetComponent<UILabel>();
 			
-			float nameLabelWidth = name_label.width * name_label.fontSize + name_label.transform.localPosition.x + 10;
+			float nameLabelWidth = name_label.width + name_label.transform.localPosition.x + 10;
 			email_label.transform.localPosition = new Vector3(nameLabelWidth, email_label.transform.localPosition.y, email_label.transform.localPosition.z);
 			
 			go.name 						= i.ToString();

@@ -51,7 +51,7 @@ public class MessageWindowController : MonoBehaviour {
 	int totPage;
 
 	/// <summary>
-	/// Page size. The letter page count, the paging math and the more-button checks all assume
+	/// Page size. The page counts, the paging math and the more-button checks all assume
 	/// twenty rows per page.
 	/// </summary>
 	const int RANGE = 20;
@@ -348,6 +348,7 @@ public class MessageWindowController : MonoBehaviour {
 			// a null.
 			list = ExtensionMethods.getObject(tbl, "list", new ArrayList()) as IList;
 			count = list.Count;
+			totPage = Mathf.CeilToInt(count / 20f);
 
 			Hashtable hash_countInfo = tbl ["tab_info"] as Hashtable;
 
@@ -356,7 +357,7 @@ public class MessageWindowController : MonoBehaviour {
 
 			if(noticeCount <= 0){
 				noticeBG.SetActive(false);
-				letterLabel.text = "";
+				noticeLabel.text = "";
 			}else{
 				noticeBG.SetActive(true);
 				noticeLabel.text = noticeCount.ToString();

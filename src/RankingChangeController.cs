@@ -102,11 +102,10 @@ public class RankingChangeController : MonoBehaviour {
 		this.otherScore = GameObject.FindGameObjectWithTag("Score_02");		
 		
 		if(this.myScore != null){
-			// Each score slot rolls up to the other player's score, matching the swap of places.
-			this.myScore.SendMessage("EffectMyScore",beforeScore);
+			this.myScore.SendMessage("EffectMyScore",myScore);
 		}
 		if(this.otherScore != null){
-			this.otherScore.SendMessage("EffectMyScore",myScore);
+			this.otherScore.SendMessage("EffectMyScore",beforeScore);
 		}
 	}
 	

@@ -42,21 +42,8 @@ namespace com.timecontents.tp.client
             get { return _state; }
             set
             {
-                Link.Send(new JObject { ["t"] = "state", ["state"] = value.ToString() });
+                _link.Send(new JObject { ["t"] = "state", ["state"] = value.ToString() });
                 _state = value;
-            }
-        }
-
-        private TpLink Link
-        {
-            get
-            {
-                if (_link == null)
-                {
-                    throw new InvalidOperationException("the channel is not connected");
-                }
-
-                return _link;
             }
         }
 
@@ -64,24 +51,24 @@ namespace com.timecontents.tp.client
         public void Connect(string endpoint)
         {
             _endpoint = endpoint;
-            _link = new TpLink(endpoint, Receive, e => Post(() => Raise(OnError, e)), e => Post(() => Raise(OnClose, e)));
+            _link = new TpLink(endpoint, Receive, e => Post(() => OnError?.Invoke(this, e)), e => Post(() => OnClose?.Invoke(this, e)));
             SessionId = (string)_link.Open(new JObject { ["t"] = "hello", ["token"] = _token })["sid"];
-            Post(() => Raise(OnOpen, EventArgs.Empty));
-            Post(() => Raise(OnSessionInit, EventArgs.Empty));
+            Post(() => OnOpen?.Invoke(this, EventArgs.Empty));
+            Post(() => OnSessionInit?.Invoke(this, EventArgs.Empty));
         }
 
         // Invites the member targetId; the answer comes as OnOfferResult.
         public void Offer(PlayType playType, string targetId)
         {
             CheckNotJoined();
-            Link.Send(new JObject { ["t"] = "offer", ["play"] = playType.ToString(), ["target"] = targetId });
+            _link.Send(new JObject { ["t"] = "offer", ["play"] = playType.ToString(), ["target"] = targetId });
         }
 
         // Waits for another quick match of the same play type; both then join one room.
         public void OfferQuickMatch(PlayType playType)
         {
             CheckNotJoined();
-            Link.Send(new JObject { ["t"] = "quick", ["play"] = playType.ToString() });
+            _link.Send(new JObject { ["t"] = "quick", ["play"] = playType.ToString() });
         }
 
         public void Dispose()
@@ -94,7 +81,7 @@ namespace com.timecontents.tp.client
 
         internal void Answer(string senderId, OfferResultType result)
         {
-            Link.Send(new JObject { ["t"] = "answer", ["sender"] = senderId, ["result"] = result.ToString() });
+            _link.Send(new JObject { ["t"] = "answer", ["sender"] = senderId, ["result"] = result.ToString() });
         }
 
         private void CheckNotJoined()
@@ -112,20 +99,20 @@ namespace com.timecontents.tp.client
             {
                 case "offer":
                     OfferEventArgs offer = new OfferEventArgs(this, (string)frame["sender"], ParsePlayType(frame));
-                    Post(() => Raise(OnOffer, offer));
+                    Post(() => OnOffer?.Invoke(this, offer));
                     break;
                 case "offercanceled":
-                    Post(() => Raise(OnOfferCanceled, EventArgs.Empty));
+                    Post(() => OnOfferCanceled?.Invoke(this, EventArgs.Empty));
                     break;
                 case "result":
                     OfferResultEventArgs result = new OfferResultEventArgs((OfferResultType)Enum.Parse(typeof(OfferResultType), (string)frame["result"]));
-                    Post(() => Raise(OnOfferResult, result));
+                    Post(() => OnOfferResult?.Invoke(this, result));
                     break;
                 case "joined":
                     Join((string)frame["room"], ParsePlayType(frame));
                     break;
                 case "disconnecting":
-                    Post(() => Raise(OnDisconnecting, new DisconnectingEventArgs()));
+                    Post(() => OnDisconnecting?.Invoke(this, new DisconnectingEventArgs()));
                     break;
             }
         }
@@ -147,7 +134,7 @@ namespace com.timecontents.tp.client
 
             _room = room;
             JoinedEventArgs joined = new JoinedEventArgs(room);
-            Post(() => Raise(OnJoined, joined));
+            Post(() => OnJoined?.Invoke(this, joined));
             room.Release();
         }
 
@@ -165,22 +152,6 @@ namespace com.timecontents.tp.client
                     raise();
                 }
             });
-        }
-
-        private void Raise<T>(EventHandler<T> handler, T e)
-        {
-            if (handler != null)
-            {
-                handler(this, e);
-            }
-        }
-
-        private void Raise(EventHandler handler, EventArgs e)
-        {
-            if (handler != null)
-            {
-                handler(this, e);
-            }
         }
     }
 }

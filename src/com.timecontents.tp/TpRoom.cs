@@ -111,17 +111,17 @@ namespace com.timecontents.tp.client
 
         internal void Open(string endpoint, string token)
         {
-            _link = new TpLink(endpoint, Receive, e => Post(() => Raise(OnError, e)), e =>
+            _link = new TpLink(endpoint, Receive, e => Post(() => OnError?.Invoke(this, e)), e =>
             {
                 if (e.Code == (ushort)CloseStatusCode.Normal)
                 {
                     _state = SessionStateType.End;
                 }
-                Post(() => Raise(OnClose, e));
+                Post(() => OnClose?.Invoke(this, e));
             });
             _link.Open(new JObject { ["t"] = "room", ["room"] = RoomId, ["token"] = token });
-            Post(() => Raise(OnOpen, EventArgs.Empty));
-            Post(() => Raise(OnSessionInit, EventArgs.Empty));
+            Post(() => OnOpen?.Invoke(this, EventArgs.Empty));
+            Post(() => OnSessionInit?.Invoke(this, EventArgs.Empty));
         }
 
         // Lets the events held since Open go, after the channel has raised OnJoined.
@@ -148,11 +148,11 @@ namespace com.timecontents.tp.client
                     StateChangedEventArgs changed = new StateChangedEventArgs(list,
                         list.FirstOrDefault(s => s.SessionId == _sessionId),
                         list.FirstOrDefault(s => s.SessionId != _sessionId));
-                    Post(() => Raise(OnStateChanged, changed));
+                    Post(() => OnStateChanged?.Invoke(this, changed));
                     break;
                 case "value":
                     ServerValueChangedEventArgs value = new ServerValueChangedEventArgs((string)frame["name"], TpLink.ToValue(frame["value"]));
-                    Post(() => Raise(OnServerValueChanged, value));
+                    Post(() => OnServerValueChanged?.Invoke(this, value));
                     break;
                 case "rpc":
                     _link.Send(Call(frame));
@@ -219,22 +219,6 @@ namespace com.timecontents.tp.client
             }
 
             TpDispatcher.Post(guarded);
-        }
-
-        private void Raise<T>(EventHandler<T> handler, T e)
-        {
-            if (handler != null)
-            {
-                handler(this, e);
-            }
-        }
-
-        private void Raise(EventHandler handler, EventArgs e)
-        {
-            if (handler != null)
-            {
-                handler(this, e);
-            }
         }
     }
 }

@@ -25,7 +25,6 @@ public class BattleRelay : WebSocketBehavior
     private sealed class Room
     {
         public string Id;
-        public string Play;
         public List<string> Members = new List<string>();
         public Dictionary<string, string> States = new Dictionary<string, string>();
         public Dictionary<string, BattleRelay> Links = new Dictionary<string, BattleRelay>();
@@ -181,7 +180,7 @@ public class BattleRelay : WebSocketBehavior
 
     private void OpenRoom(string play, string first, string second)
     {
-        Room room = new Room { Id = (++_hub.LastRoomId).ToString(), Play = play };
+        Room room = new Room { Id = (++_hub.LastRoomId).ToString() };
         foreach (string member in new[] { first, second })
         {
             room.Members.Add(member);
@@ -208,7 +207,8 @@ public class BattleRelay : WebSocketBehavior
         SendStates();
     }
 
-    // A channel's state is kept only on the channel; a room member's state goes to the whole room.
+    // A channel's own state stays with it (the stand-in keeps no presence list); a room member's state
+    // goes to the whole room.
     private void ChangeState(string state)
     {
         if (_room != null)

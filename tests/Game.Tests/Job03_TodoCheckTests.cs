@@ -72,7 +72,7 @@ public class Job03_TodoCheckTests
         TodoScene(game);
 
         Assert.True(game.RunUntil(() => Application.loadedLevelName == "Login"), "Login did not load");
-        Assert.Null(GameFixture.Label("SelectMsgLabel") is "COM_MSG_LATEST_VERSION" ? "offered" : null);
+        Assert.NotEqual("COM_MSG_LATEST_VERSION", GameFixture.Label("SelectMsgLabel"));
         Assert.Equal("1.7.0", PlayerPrefs.GetString("PROGRAM_VERSION"));
     });
 

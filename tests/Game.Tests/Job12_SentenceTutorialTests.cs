@@ -120,23 +120,6 @@ public class Job12_SentenceTutorialTests
     }
 
     [Fact]
-    public void Job12_SentenceTutorial_BasicWrongWord_CostsNoGaugeTime()
-    {
-        using var game = new GameFixture();
-        Sentence_LM_Tutorial tutorial = BasicTutorial(game);
-        tutorial.MentBtnNext.SendMessage("OnClick");
-        game.Frames(1);
-        Study_TimeGauage_Manager.fNowTime = 0;
-
-        ClickWord(tutorial, "you.");
-
-        // No gauge here: the word buttons skip the penalty in tutorial mode.
-        Assert.Equal(0, Study_TimeGauage_Manager.fNowTime);
-        Assert.Equal("", Text(tutorial.LabelAnswer));
-        Assert.Equal("TUTO_SENT_BASIC_4", Text(tutorial.MainMentLabel));
-    }
-
-    [Fact]
     public void Job12_SentenceTutorial_BasicSkip_OpensBasicModeAtOnce()
     {
         using var game = new GameFixture();

@@ -200,8 +200,13 @@ public class Job18_SpeedVocaTests
             misses++;
             game.Frames(60);
         }
-        Assert.True(game.RunUntil(() => gauge.TryAgain.GetComponent<Study_TryAgain_Manager>().label.text == "-30"), "no try-again panel");
+        Study_TryAgain_Manager panel = gauge.TryAgain.GetComponent<Study_TryAgain_Manager>();
+        Assert.True(game.RunUntil(() => panel.label.text == "-30"), "no try-again panel");
         Assert.InRange(misses, 9, 12);
+        // Speed vocabulary offers only the list and replay buttons.
+        Assert.True(game.RunUntil(() => panel.BtnReplay.activeSelf), "no replay button");
+        Assert.True(panel.BtnList.activeSelf);
+        Assert.False(panel.BtnNext.activeSelf);
 
         Click<Study_TryAgain_EventReceiver>("btn_Replay");
         Assert.False(gauge.TryAgain.activeSelf);

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's NGUITools: adding a prefab instance under a parent, the next free widget depth, and destroying objects.
+// Stand-in for NGUI's NGUITools: adding a prefab instance under a parent (named as the prefab), the next free widget depth, and destroying objects.
 using UnityEngine;
 
 public static class NGUITools
@@ -8,6 +8,8 @@ public static class NGUITools
         GameObject go = Object.Instantiate(prefab) as GameObject;
         if (go != null && parent != null)
         {
+            // The child keeps the prefab's name (the game finds such children by it).
+            go.name = prefab.name;
             Transform t = go.transform;
             t.parent = parent.transform;
             t.localPosition = Vector3.zero;

@@ -487,8 +487,9 @@ public class BattleSocketManager : MonoBehaviour
         _room.SetServerValue("SentenceBattleStartSync", 0f);
         _isCounting = false;
 
-        // Takes the service type from the joined room, overriding any value set by an invite.
-        ValueManagerBattle.Battle_Service_Type = _room.PlayType.ToString();
+        // Takes the service type from the joined room, overriding any value set by an invite, as
+        // the service code ("VO" or "WR2") that the popups and the balance bar compare.
+        ValueManagerBattle.Battle_Service_Type = _room.PlayType == PlayType.SocialSentence ? "WR2" : "VO";
         RoomEventRegister();
 
         Perform.OnMainThread(() =>
@@ -548,7 +549,7 @@ public class BattleSocketManager : MonoBehaviour
         else
         {
             ValueManagerBattle.Battle_RivalInfo = (Hashtable)JSonUtils.JSONStringToHashtable(loadUrl.text)["rank_info"];
-            ValueManagerBattle.Battle_Service_Type = playType.ToString();
+            ValueManagerBattle.Battle_Service_Type = playType == PlayType.SocialSentence ? "WR2" : "VO";
 
             // A notice bar is only created when none exists.
             if (battleNoticeBarPrefs == null)
@@ -883,7 +884,7 @@ public class BattleSocketManager : MonoBehaviour
                 GameObject balanceBar = GameObject.Find("BattleBalanceBarPrefs");
                 if (balanceBar != null)
                 {
-                    balanceBar.SendMessage("BalanceBarValue", e.Value);
+                    balanceBar.SendMessage("BalanceBarValue", Convert.ToInt32(e.Value));
                 }
             });
 

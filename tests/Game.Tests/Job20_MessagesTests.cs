@@ -43,7 +43,7 @@ public class Job20_MessagesTests
         Job05_LibraryTests.Template("_LetterReadWindow").AddComponent<LetterReadWindowController>();
         Job05_LibraryTests.Template("_LetterWriteWindow").AddComponent<LetterWriteWindowController>();
         go.SetActive(true);
-        game.Frames(1);
+        Assert.True(game.RunUntil(() => Rows("_NoticeItem") == 2), "notices not listed");
         return inbox;
     }
 
@@ -83,7 +83,7 @@ public class Job20_MessagesTests
         using var game = new GameFixture();
         MessageWindowController inbox = Inbox(game);
 
-        Assert.True(game.RunUntil(() => GameFixture.Label("_grid/0/Main/Title") == "Spring contest"), "notices not listed");
+        Assert.Equal("Spring contest", GameFixture.Label("_grid/0/Main/Title"));
         Assert.Equal("Server maintenance", GameFixture.Label("_grid/1/Main/Title"));
         Assert.Equal("2024.03.15", GameFixture.Label("_grid/0/Main/Date"));
         Assert.NotNull(GameObject.Find("_grid/0/New"));
@@ -115,7 +115,6 @@ public class Job20_MessagesTests
     {
         using var game = new GameFixture();
         MessageWindowController inbox = Inbox(game);
-        Assert.True(game.RunUntil(() => Rows("_NoticeItem") == 2));
 
         Click("LETTER_BTN");
 
@@ -203,7 +202,6 @@ public class Job20_MessagesTests
     {
         using var game = new GameFixture();
         Inbox(game);
-        Assert.True(game.RunUntil(() => Rows("_NoticeItem") == 2));
         Many(game, "tp2000", 25, "{ \"article_seq\": \"#\", \"title\": \"Notice #\", \"reg_date\": \"20240301\" }");
         Click("LETTER_BTN");
         Assert.True(game.RunUntil(() => Rows("_MessageItem") == 3));
@@ -232,7 +230,6 @@ public class Job20_MessagesTests
     {
         using var game = new GameFixture();
         MessageWindowController inbox = Inbox(game);
-        Assert.True(game.RunUntil(() => Rows("_NoticeItem") == 2));
         Click("NOTICE_BTN");
         game.Frames(5);
         Assert.Equal(1, Count(game, "tp2000"));

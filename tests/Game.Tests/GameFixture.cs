@@ -16,6 +16,7 @@ public sealed class GameFixture : IDisposable
     public GameFixture(string repliesCase = null)
     {
         EngineHost.Reset();
+        Localization.language = null;
         DataPath = Temp("data");
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 

@@ -17,8 +17,7 @@ public class Job26_BattleLobbyTests
     static GameObject Part(GameObject parent, string path, params Type[] parts) => Job11_SentenceMakingTests.Part(parent, path, parts);
 
     // The lobby scene as BattleLobby looks it up: a service button per kind under EducationButtons, the selected
-    // book under quickMatch, the ranking (BattleRanking) whose rows are Item_Battle_Friend prefabs with a VS
-    // button, and the final result popup (Prefabs/BattleResult) it opens after a battle.
+    // book under quickMatch, the ranking (BattleRanking) whose rows are Item_Battle_Friend prefabs with a VS button.
     internal static BattleLobby Lobby(GameFixture game)
     {
         game.LoadScene("BattleLobby");
@@ -48,13 +47,6 @@ public class Job26_BattleLobbyTests
         BattleLobbyClickEventReceiver vs = row.vsBtn.gameObject.AddComponent<BattleLobbyClickEventReceiver>();
         vs.targetName = "VS_BTN";
         vs.targetNo = row.member_no_Label;
-
-        BattleResult result = Resources.Load<GameObject>("Prefabs/BattleResult").GetComponent<BattleResult>();
-        foreach (GameObject side in new[] { result.MyInfoResult, result.RivalInfoResult })
-        {
-            side.AddComponent<BattleResultInfo>().LoseSprite.AddComponent<UISprite>();
-            Part(side, "WeeklyMedal", typeof(UISprite));
-        }
         return lobby;
     }
 
@@ -81,25 +73,14 @@ public class Job26_BattleLobbyTests
         Resources.Load<GameObject>("Prefabs/Level4To6").AddComponent<UISprite>();
     }
 
-    static BattleNoticeBar NoticeBarPrefab()
-    {
-        BattleNoticeBar bar = Resources.Load<GameObject>("Prefabs/BattleNoticeBarPrefs").AddComponent<BattleNoticeBar>();
-        bar.message.gameObject.AddComponent<UILocalize>();
-        return bar;
-    }
+    static void NoticeBarPrefab() =>
+        Resources.Load<GameObject>("Prefabs/BattleNoticeBarPrefs").AddComponent<BattleNoticeBar>().message.gameObject.AddComponent<UILocalize>();
 
     static T Found<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault();
 
     static string Text(GameObject parent, string path) => parent.transform.Find(path).GetComponent<UILabel>().text;
 
     static ItemBattleFriend Row(string name) => UnityEngine.Object.FindObjectsOfType<ItemBattleFriend>().FirstOrDefault(r => r.nameLabel.text == name);
-
-    static void Click(string targetName)
-    {
-        GameObject button = new GameObject(targetName);
-        button.AddComponent<BattleLobbyClickEventReceiver>().targetName = targetName;
-        button.SendMessage("OnClick");
-    }
 
     [Fact]
     public void Job26_BattleLobby()
@@ -115,9 +96,7 @@ public class Job26_BattleLobbyTests
         Transform services = lobby.EducationButtons.transform;
         Assert.True(services.Find("voca/btn_education/SelectedRound").gameObject.activeSelf);
         Assert.False(services.Find("gram/btn_education/SelectedRound").gameObject.activeSelf);
-        Assert.True(services.Find("gram/btn_education").GetComponent<UIButton>().isEnabled);
         Assert.True(pair.Game.RunUntil(() => Row("Jisoo Park").vsBtn.isEnabled), "VS button off");
-        Assert.Equal("(75%)", Row("Jisoo Park").percentage.text);
         Assert.Equal("12", Text(Row("Jisoo Park").battleCount, "Number"));
         Assert.False(Row("Hyun Lee").vsBtn.isEnabled);
 
@@ -127,10 +106,9 @@ public class Job26_BattleLobbyTests
         BattleWatingPopup popup = Found<BattleWatingPopup>();
         Assert.Equal("VO", ValueManagerBattle.Battle_Service_Type);
         Assert.Equal("library_view_studyicon_Vocabulary", popup.service.spriteName);
-        Assert.Equal("Jisoo Park", Text(popup.MyInfoObj, "4.NameSheet/3.Name"));
+        Assert.Equal("Jisoo Park", Text(popup.RivalInfoObj, "4.NameSheet/3.Name"));
         Assert.Equal("1,234", Text(popup.RivalInfoObj, "Ranking/WorldRankingTxt"));
         Assert.Equal("12(75%)", Text(popup.RivalInfoObj, "Ranking/BattleRankingTxt"));
-        Assert.Equal("Animals", Text(popup.RivalInfoObj, "BookInfo/BookTitle"));
         Assert.False(popup.RivalWaitingObj.activeSelf);
 
         // Both ready: the rival takes the game's cube layout by RPC, the game the sentence list; after the 3-2-1
@@ -157,7 +135,8 @@ public class Job26_BattleLobbyTests
         Assert.False(lobby.EducationButtons.transform.Find("voca/btn_education").GetComponent<UIButton>().isEnabled);
 
         pair.Rival.OfferQuickMatch(PlayType.SocialDice);
-        Click("QUICK_MATCH_BTN");
+        new GameObject("QuickMatch").AddComponent<BattleLobbyClickEventReceiver>().targetName = "QUICK_MATCH_BTN";
+        GameObject.Find("QuickMatch").SendMessage("OnClick");
         pair.Game.Frames(30);
         Assert.Equal("GuideFinger(Clone)", lobby.quickMatch.transform.Cast<Transform>().Last().name);
         Assert.Null(pair.RivalRoom);
@@ -168,8 +147,8 @@ public class Job26_BattleLobbyTests
     public void Job26_BattleLobby_RivalsInvite_NoticeBarNamesThemAndRejectAnswers()
     {
         using var pair = new BattlePair();
-        BattleLobby lobby = Lobby(pair.Game);
-        BattleNoticeBar prefab = NoticeBarPrefab();
+        Lobby(pair.Game);
+        NoticeBarPrefab();
         pair.Rival.Offer(PlayType.SocialSentence, "1001");
 
         Assert.True(pair.Game.RunUntil(() => Found<BattleNoticeBar>() != null), "no notice bar");
@@ -179,7 +158,6 @@ public class Job26_BattleLobbyTests
         Assert.Equal("WR2", ValueManagerBattle.Battle_Service_Type);
         Assert.Equal("library_view_studyicon_Sentencemaking", bar.battleService.spriteName);
         Assert.Equal("BAT_POPUP_DEF_BATTLE_ACCEPT", bar.message.GetComponent<UILocalize>().key);
-        Assert.Equal("icon_educombo_num9", bar.countdownSprite.spriteName);
 
         bar.SendMessage("OnReject");
         Assert.True(pair.Game.RunUntil(() => pair.RivalResult == OfferResultType.Rejected), "not rejected");

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using com.timecontents.tp.client;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -101,7 +100,7 @@ public class Job27_VocaBattleTests
         UISlider bar = manager.BalanceBar.GetComponent<BattleBalanceBar>().balanceBar;
         Assert.True(pair.Game.RunUntil(() => bar.value == 0.525f), "balance bar at " + bar.value);
         Assert.True(pair.Game.RunUntil(() => pair.RivalCalls.Any(c => c.Contains("\"FloorList\":[-1,0]"))), "rival not told");
-        Assert.Equal(0, (int)JObject.Parse(pair.RivalCalls.Last())["CubeIndex"]);
+        Assert.Equal(0, (int)JObject.Parse(pair.RivalCalls.First(c => c.Contains("[-1,0]")))["CubeIndex"]);
 
         // The top row makes a bingo: the round ends for both, the score goes to tp4120 and the room closes back to
         // the lobby, which then shows the final result.

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -48,6 +47,17 @@ public class Job28_SentenceBattleTests
         return battle;
     }
 
+    // The final result popup the lobby opens: both members' parts.
+    static void ResultPrefab()
+    {
+        BattleResult result = Resources.Load<GameObject>("Prefabs/BattleResult").GetComponent<BattleResult>();
+        foreach (GameObject side in new[] { result.MyInfoResult, result.RivalInfoResult })
+        {
+            side.AddComponent<BattleResultInfo>().LoseSprite.AddComponent<UISprite>();
+            Part(side, "WeeklyMedal", typeof(UISprite));
+        }
+    }
+
     static string Text(string tag) => GameObject.FindGameObjectWithTag(tag).GetComponent<UILabel>().text;
 
     static string Mark(SentenceMakingBattle battle, string side, int n) =>
@@ -88,6 +98,7 @@ public class Job28_SentenceBattleTests
 
         // The lobby opens the final result (tp4130): points, both members, who won, last week's medals.
         Job26_BattleLobbyTests.Lobby(pair.Game);
+        ResultPrefab();
         Assert.True(pair.Game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<BattleResult>().FirstOrDefault()?.txt_BattlePoint.text == "30"), "no result");
         BattleResult result = UnityEngine.Object.FindObjectsOfType<BattleResult>().First();
         Assert.Equal("15", result.txt_LevelPoint.text);
@@ -152,6 +163,7 @@ public class Job28_SentenceBattleTests
         ValueManagerBattle.Battle_RivalInfo = PopupManager.Hash("member_no", "1002");
         ValueManagerBattle.isNeedShowFinalRoundPopup = true;
         Job26_BattleLobbyTests.Lobby(pair.Game);
+        ResultPrefab();
 
         Assert.True(pair.Game.RunUntil(() => GameFixture.Label("AlertMsgLabel") == "MAIN_EXCEP_MSG_SYSTEM_FAILURE"), "no alert");
         Assert.Equal("", UnityEngine.Object.FindObjectsOfType<BattleResult>().First().txt_BattlePoint.text);

@@ -11,7 +11,7 @@ static class Program
     static readonly string[] Managers =
     {
         "SoundManager", "ValueManager", "ValueManagerBattle", "SceneManager", "NetworkCheck",
-        "BattleSocketManager+Perform", "ItemManager", "PopupManager", "LoadingManager",
+        "BattleSocketManager+Perform", "ItemManager", "PopupManager", "LoadingManager", "SystemSetting",
     };
 
     // Scene name (the Description of each Scene member) to its root objects, one per entry:

@@ -67,9 +67,17 @@ namespace com.timecontents.tp.client
         }
 
         // Calls the other member's [RPCMethod] by name and returns what it returned.
+        // A room that closes before the answer comes gives none (null): the game also calls this from pool threads.
         public object RPC(string name, params object[] args)
         {
-            return TpLink.ToValue(_link.Request(new JObject { ["t"] = "rpc", ["name"] = name, ["args"] = JArray.FromObject(args) }));
+            try
+            {
+                return TpLink.ToValue(_link.Request(new JObject { ["t"] = "rpc", ["name"] = name, ["args"] = JArray.FromObject(args) }));
+            }
+            catch (InvalidOperationException) when (!_link.IsOpen)
+            {
+                return null;
+            }
         }
 
         // The sentence list the server gives this room.

@@ -388,7 +388,7 @@ public class ContentsHelper : MonoBehaviour
 
         if (OnError != null)
         {
-            OnError(this, null);
+            OnError(this, new ContentsHelperEventArgs(_currentInfo != null ? _currentInfo.GoodsCode : null));
         }
 
         LoadingManager.OnCloseProgressBar();

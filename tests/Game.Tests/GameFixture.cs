@@ -36,6 +36,17 @@ public sealed class GameFixture : IDisposable
         EngineHost.RunFrame();
     }
 
+    // Loads a scene and makes the persistent managers most scenes start with.
+    public void Managers(string scene)
+    {
+        LoadScene(scene);
+        Root<SoundManager>();
+        Root<ValueManager>();
+        Root<SceneManager>();
+        Root<PopupManager>();
+        Root<LoadingManager>();
+    }
+
     // A root object named after T (or the given name) carrying T; Awake runs now, Start on the next frame.
     public T Root<T>(string name = null) where T : Component
     {
@@ -58,6 +69,54 @@ public sealed class GameFixture : IDisposable
         }
         return condition();
     }
+
+    // How many times the game asked the server for interface id (e.g. "tp1090").
+    public int Requests(string id)
+    {
+        return Server.Requests.Count(r => r == "/tp/interface/" + id);
+    }
+
+    // Replaces the server's reply named id (e.g. "tp1090") for the rest of the test.
+    public void Reply(string id, string json)
+    {
+        File.WriteAllText(Path.Combine(Server.RepliesFolder, id + ".json"), json);
+    }
+
+    // A new object named name under parent (a root when null) carrying parts.
+    public static GameObject Obj(string name, GameObject parent, params Type[] parts)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
+        foreach (Type part in parts) go.AddComponent(part);
+        return go;
+    }
+
+    // A root label the popups look up by name (their prefabs are not written).
+    public static UILabel NamedLabel(string name)
+    {
+        GameObject go = new GameObject(name);
+        UILabel label = go.AddComponent<UILabel>();
+        go.AddComponent<UILocalize>();
+        return label;
+    }
+
+    // The alert and select popups' message labels.
+    public static void PopupLabels()
+    {
+        foreach (string name in new[] { "AlertMsgLabel", "SelectMsgLabel" })
+            NamedLabel(name);
+    }
+
+    // A click on a new button whose receiver T picks its action by targetName; the button goes afterwards.
+    public static void Click<T>(string targetName) where T : MonoBehaviour
+    {
+        GameObject button = new GameObject(targetName);
+        typeof(T).GetField("targetName").SetValue(button.AddComponent<T>(), targetName);
+        button.SendMessage("OnClick");
+        UnityEngine.Object.Destroy(button);
+    }
+
+    public static int Count<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>().Length;
 
     public static string[] Labels()
     {

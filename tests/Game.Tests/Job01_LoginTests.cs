@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 // Job 1: the Login scene's controllers, joined as the game joins them: the title's buttons (MainClickEventReceiver
 // "LoginBtn"/"GuestBtn") send initLogin/GuestLogin to the "Login" object; the login popup's LoginButton sends tp1010.
@@ -11,24 +12,12 @@ public class Job01_LoginTests
         PlayerPrefs.SetString("LOGIN_TOKEN", "login-token-old");
         PlayerPrefs.SetString("LOGIN_PW_SAVE_CHECK", "Y");
         ValueManager.isLoggedIn = false;
-        game.LoadScene("Login");
-        game.Root<SoundManager>();
-        game.Root<ValueManager>();
-        game.Root<SceneManager>();
-        game.Root<PopupManager>();
-        game.Root<LoadingManager>();
+        game.Managers("Login");
         game.Root<Login>();
         MainClickEventReceiver button = game.Root<MainClickEventReceiver>(buttonName);
         button.targetName = buttonName;
         game.Frames(1);
         return button;
-    }
-
-    // The popups' message labels, which PopupManager looks up by name (the prefabs are not written).
-    static void PopupLabels()
-    {
-        foreach (string name in new[] { "AlertMsgLabel", "SelectMsgLabel" })
-            new GameObject(name).AddComponent<UILabel>().gameObject.AddComponent<UILocalize>();
     }
 
     // The login popup (Prefabs/PopupLogin) as LoginButton looks it up: e-mail and password inputs, the save checkbox.

@@ -30,12 +30,7 @@ public class Job02_SignUpTests
 
     static void LoginScene(GameFixture game)
     {
-        game.LoadScene("Login");
-        game.Root<SoundManager>();
-        game.Root<ValueManager>();
-        game.Root<SceneManager>();
-        game.Root<PopupManager>();
-        game.Root<LoadingManager>();
+        game.Managers("Login");
         Add<UILocalize>("AlertMsgLabel").gameObject.AddComponent<UILabel>();
     }
 

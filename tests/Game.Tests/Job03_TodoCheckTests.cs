@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 // Job 3: the TodoCheck scene picks the service domain, rebuilds Consts and WWWFactory's address, checks the version
 // (tp1000), then loads Login.
@@ -9,15 +10,9 @@ public class Job03_TodoCheckTests
     static TodoCheck TodoScene(GameFixture game, string email = "member@example.com")
     {
         PlayerPrefs.SetString("LOGIN_EMAIL", email);
-        game.LoadScene("TodoCheck");
-        game.Root<SoundManager>();
-        game.Root<ValueManager>();
-        game.Root<SceneManager>();
+        game.Managers("TodoCheck");
         game.Root<NetworkCheck>();
-        game.Root<PopupManager>();
-        game.Root<LoadingManager>();
-        foreach (string name in new[] { "AlertMsgLabel", "SelectMsgLabel" })
-            new GameObject(name).AddComponent<UILabel>().gameObject.AddComponent<UILocalize>();
+        PopupLabels();
         return game.Root<TodoCheck>();
     }
 

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 // Job 4: the main menu through its controller, joined as the game joins it: Login leaves the MAIN_*
 // flags and the notice, mission and event lists in ValueManager, the host makes the "Main" root,
@@ -14,35 +15,11 @@ public class Job04_MainTests
     static Main MainScene(GameFixture game, string loginType = "normal")
     {
         PlayerPrefs.SetString("LOGIN_TYPE", loginType);
-        game.LoadScene("Main");
-        game.Root<SoundManager>();
-        game.Root<ValueManager>();
-        game.Root<SceneManager>();
-        game.Root<PopupManager>();
-        game.Root<LoadingManager>();
+        game.Managers("Main");
         game.Root<NetworkCheck>();
         ValueManager.getInstance.MemberNo = "1001";
         return game.Root<Main>();
     }
-
-    // A label the popups look up by name (their prefabs are not written).
-    static UILabel NamedLabel(string name)
-    {
-        GameObject go = new GameObject(name);
-        UILabel label = go.AddComponent<UILabel>();
-        go.AddComponent<UILocalize>();
-        return label;
-    }
-
-    static void Click<T>(string targetName) where T : MonoBehaviour
-    {
-        GameObject button = new GameObject(targetName);
-        typeof(T).GetField("targetName").SetValue(button.AddComponent<T>(), targetName);
-        button.SendMessage("OnClick");
-        UnityEngine.Object.Destroy(button);
-    }
-
-    static int Count<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>().Length;
 
     [Fact]
     public void Job04_Main_ShowsProfileLevelMarksAndNetworkState()
@@ -353,7 +330,7 @@ public class Job04_MainTests
     }
 
     // The header of a PNG image of that size (all LoadImage reads).
-    static byte[] Png(int width, int height)
+    internal static byte[] Png(int width, int height)
     {
         byte[] png = new byte[33];
         new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(png, 0);

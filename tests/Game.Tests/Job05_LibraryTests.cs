@@ -3,19 +3,12 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 // Job 5: the Library scene through TP300_BookMain (tagged UIRoot) and its book list panel, as the
 // Main menu's study button opens it; clicks are the TP300_ClickEventReceiver buttons of the scene.
 public class Job05_LibraryTests
 {
-    internal static GameObject Obj(string name, GameObject parent, params Type[] parts)
-    {
-        GameObject go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform, false);
-        foreach (Type part in parts) go.AddComponent(part);
-        return go;
-    }
-
     static GameObject Button(string name, GameObject parent, string target, params Type[] parts)
     {
         GameObject go = Obj(name, parent, parts);
@@ -30,17 +23,14 @@ public class Job05_LibraryTests
         return go;
     }
 
-    internal static GameObject Template(string name) => (GameObject)Resources.Load("Prefabs/" + name);
-
     internal static void Managers(GameFixture game, string scene)
     {
         PlayerPrefs.SetString("LOGIN_TYPE", "normal");
-        game.LoadScene(scene);
-        game.Root<SoundManager>();
+        game.Managers(scene);
         SoundManager.PlaySoundRandomly(true, Sound.BGM_COM_BC, Sound.BGM_COM_LH); // Main's music plays on
-        foreach (Type manager in new[] { typeof(ValueManager), typeof(SceneManager), typeof(PopupManager), typeof(LoadingManager), typeof(NetworkCheck), typeof(Perform) })
-            Obj(manager.Name, null, manager);
-        Label("AlertMsgLabel", null).AddComponent<UILocalize>();
+        game.Root<NetworkCheck>();
+        game.Root<Perform>();
+        GameFixture.NamedLabel("AlertMsgLabel");
     }
 
     // The scene's own objects and the prefabs the library instantiates (scenes and prefabs are not written).
@@ -50,7 +40,7 @@ public class Job05_LibraryTests
         Consts.bDetailView = false;
         ValueManager.getInstance.MainSelectMenuData = tab;
 
-        GameObject book = Template("TP300_Books");
+        GameObject book = StudyScene.Prefab("TP300_Books");
         Obj("Checkmark", Obj("Checkbox", book), typeof(UISprite));
         book.transform.Find("Checkbox").gameObject.AddComponent<TP300_BookListClick>().targetName = "Checkbox";
         Label("Label", book, "goods_name");
@@ -58,8 +48,8 @@ public class Job05_LibraryTests
         Label("txt_myyn", book);
         Obj("enable_false_sprite", book, typeof(UISprite));
         book.AddComponent<TP300_BookListClick>().targetName = "BookList";
-        Template("TP300_line").AddComponent<BoxCollider>();
-        GameObject program = Template("TP300_ProgramItem");
+        StudyScene.Prefab("TP300_line").AddComponent<BoxCollider>();
+        GameObject program = StudyScene.Prefab("TP300_ProgramItem");
         program.AddComponent<TP300_ProgramClick>();
         Label("txt_program_name", program);
         Label("txt_member_name", program);
@@ -106,7 +96,7 @@ public class Job05_LibraryTests
     // The book detail prefab (tag UIRootDetail) with its study buttons, and the shared popup prefab (tag PopupWindow).
     static void DetailAndPopup()
     {
-        GameObject detail = Template("TP300_UIRootDetail");
+        GameObject detail = StudyScene.Prefab("TP300_UIRootDetail");
         detail.tag = "UIRootDetail";
         Button("btn_download", detail, "btn_download");
         GameObject edu = Obj("TP300_BookEduList", detail);
@@ -138,7 +128,7 @@ public class Job05_LibraryTests
         Label("txt_goods_name", detail.AddComponent<TP300_BookListDetail>().detailWindow, "goods_name");
         detail.AddComponent<TP300_SliderWindow>();
 
-        GameObject popup = Template("TP300_UIRootPopup");
+        GameObject popup = StudyScene.Prefab("TP300_UIRootPopup");
         popup.tag = "PopupWindow";
         TP300_PopupWindow windows = popup.AddComponent<TP300_PopupWindow>();
         windows.reviewWriteGrayLayer.AddComponent<BoxCollider>();
@@ -161,7 +151,7 @@ public class Job05_LibraryTests
     // The progress window prefab, and the device's content folder without the books.
     static void Progress(params string[] books)
     {
-        GameObject progress = Template("TP300_ProgressbarController");
+        GameObject progress = StudyScene.Prefab("TP300_ProgressbarController");
         Label("txt_book_name", progress);
         Label("txt_tip_contents", progress);
         Obj("Btn_tip_next", progress, typeof(UIButton));
@@ -169,8 +159,6 @@ public class Job05_LibraryTests
         Directory.CreateDirectory(Consts.contentsRootPath);
         foreach (string book in books) ContentsHelper.DeleteProduct(book);
     }
-
-    static int Count(GameFixture game, string id) => game.Server.Requests.Count(r => r == "/tp/interface/" + id);
 
     static void Click(string path) => GameObject.Find(path).SendMessage("OnClick");
 
@@ -187,15 +175,15 @@ public class Job05_LibraryTests
         Assert.Equal("1", GameFixture.Label("PagingPref/txt_curpage"));
         Assert.Equal("2", GameFixture.Label("PagingPref/txt_totalpage"));
         Assert.True(GameObject.Find("btn_my").GetComponent<UIToggle>().value);
-        Assert.True(game.RunUntil(() => Count(game, "tp3000") == 1 && TP300_BookMain.arrCategoryList.Count == 5));
+        Assert.True(game.RunUntil(() => game.Requests("tp3000") == 1 && TP300_BookMain.arrCategoryList.Count == 5));
 
         Click("PagingPref/btn_next");
 
         Assert.True(game.RunUntil(() => GameFixture.Label("PagingPref/txt_curpage") == "2"), "page 2 not shown");
-        Assert.Equal(2, Count(game, "tp3020"));
+        Assert.Equal(2, game.Requests("tp3020"));
         Click("PagingPref/btn_next");
         game.Frames(10);
-        Assert.Equal(2, Count(game, "tp3020"));
+        Assert.Equal(2, game.Requests("tp3020"));
 
         // A tab change clears the sort the player picked earlier, label and value.
         UILabel sort = GameObject.Find("TP300_ItemList/sort/Label").GetComponent<UILabel>();
@@ -218,7 +206,7 @@ public class Job05_LibraryTests
         Assert.Equal("icon_program_reading", GameObject.Find("11/icon_program").GetComponent<UISprite>().spriteName);
         Assert.False(GameObject.Find("12/icon_program").GetComponent<UISprite>().enabled);
         Assert.Null(GameObject.Find("BookListPanel"));
-        Assert.Equal(0, Count(game, "tp3020"));
+        Assert.Equal(0, game.Requests("tp3020"));
 
         Click("ProgramGrid/11");
 
@@ -245,8 +233,8 @@ public class Job05_LibraryTests
         Click("P000000102/Checkbox");
         Click("btn_book_delete");
 
-        Assert.True(game.RunUntil(() => Count(game, "tp3020") == 2), "shelf not reloaded after delete");
-        Assert.Equal(1, Count(game, "tp3021"));
+        Assert.True(game.RunUntil(() => game.Requests("tp3020") == 2), "shelf not reloaded after delete");
+        Assert.Equal(1, game.Requests("tp3021"));
         Assert.False(Directory.Exists(folder));
         Click("btn_book_finish");
         Assert.NotNull(GameObject.Find("btn_my"));
@@ -285,8 +273,8 @@ public class Job05_LibraryTests
         Assert.Equal("library_view_leaf_half", GameObject.Find("TP300_RatingBar_Write/star3").GetComponent<UISprite>().spriteName);
         Click("btn_reviewwrite");
 
-        Assert.True(game.RunUntil(() => Count(game, "tp3030") == 2), "detail not reloaded after rating");
-        Assert.Equal(1, Count(game, "tp3050"));
+        Assert.True(game.RunUntil(() => game.Requests("tp3030") == 2), "detail not reloaded after rating");
+        Assert.Equal(1, game.Requests("tp3050"));
         Assert.Null(GameObject.Find("txt_rating_value"));
         Assert.Equal(-1280f, GameObject.Find("UIRoot").transform.localPosition.x);
 
@@ -305,7 +293,7 @@ public class Job05_LibraryTests
         Progress("P000000101");
         Assert.True(game.RunUntil(() => GameFixture.Label("P000000101/Label") == "Animal Friends"));
         Click("P000000101");
-        Assert.True(game.RunUntil(() => GameObject.Find("btn_download") != null && Count(game, "tp3030") == 1));
+        Assert.True(game.RunUntil(() => GameObject.Find("btn_download") != null && game.Requests("tp3030") == 1));
         game.Frames(5);
 
         Click("btn_download");
@@ -313,8 +301,8 @@ public class Job05_LibraryTests
         Assert.True(game.RunUntil(() => GameFixture.Label("txt_book_name") != null), "no progress window");
         Assert.Contains(GameFixture.Label("txt_tip_contents"), new[] { "Say each new word out loud three times.", "Listen first, then read along." });
         Assert.True(game.RunUntil(() => GameObject.Find("TP300_BookEduList") != null), "study buttons not shown");
-        Assert.Equal(1, Count(game, "tp3061"));
-        Assert.Equal(1, Count(game, "tp3031"));
+        Assert.Equal(1, game.Requests("tp3061"));
+        Assert.Equal(1, game.Requests("tp3031"));
         Assert.Contains("/contents/P000000101.zip", game.Server.Requests);
         Assert.Equal("2", PlayerPrefs.GetString("P000000101"));
         Assert.True(File.Exists(Path.Combine(Consts.contentsRootPath, "P000000101", "book.txt")));
@@ -344,7 +332,7 @@ public class Job05_LibraryTests
         Assert.Equal("mov", values["study_kind"]);
         Assert.Equal("N", values["dic_yn"]);
         Assert.Equal("N", values["svoca_yn"]);
-        Assert.Equal(1, Count(game, "tp3031"));
+        Assert.Equal(1, game.Requests("tp3031"));
     }
 
     [Fact]
@@ -353,17 +341,17 @@ public class Job05_LibraryTests
         using var game = new GameFixture();
         DetailAndPopup();
         Library(game);
-        UnityEngine.Object.Instantiate(Template("TP300_UIRootPopup"));
-        Assert.True(game.RunUntil(() => Count(game, "tp3000") == 1 && Count(game, "tp3020") == 1));
+        UnityEngine.Object.Instantiate(StudyScene.Prefab("TP300_UIRootPopup"));
+        Assert.True(game.RunUntil(() => game.Requests("tp3000") == 1 && game.Requests("tp3020") == 1));
 
         Click("btn_category");
-        Assert.True(game.RunUntil(() => Count(game, "tp3020") == 2), "all categories not searched");
+        Assert.True(game.RunUntil(() => game.Requests("tp3020") == 2), "all categories not searched");
         Assert.True(GameObject.Find("goods_category_all").GetComponent<UIToggle>().value);
         Assert.Null(GameObject.Find("category_list"));
 
         Click("goods_category_subject");
 
-        Assert.True(game.RunUntil(() => Count(game, "tp3020") == 3), "category not searched");
+        Assert.True(game.RunUntil(() => game.Requests("tp3020") == 3), "category not searched");
         Assert.Equal("Reading", GameFixture.Label("category_list/Label"));
         Assert.Equal("SUBJ_READ", GameFixture.Label("category_list/LabelData"));
     }
@@ -383,9 +371,9 @@ public class Job05_LibraryTests
         Click("P000000102/Checkbox");
         Click("btn_book_down");
 
-        Assert.True(game.RunUntil(() => Count(game, "tp3020") == 2, 600), "list not reloaded after the downloads");
-        Assert.Equal(2, Count(game, "tp3061"));
-        Assert.Equal(2, Count(game, "tp3031"));
+        Assert.True(game.RunUntil(() => game.Requests("tp3020") == 2, 600), "list not reloaded after the downloads");
+        Assert.Equal(2, game.Requests("tp3061"));
+        Assert.Equal(2, game.Requests("tp3031"));
         Assert.Equal("2", PlayerPrefs.GetString("P000000101"));
         Assert.Equal("1", PlayerPrefs.GetString("P000000102"));
     }

@@ -2,14 +2,13 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 // Job 6: the ChapterList scene through TP406_ChapterList and TP406_ChapterListMovie on the root
 // tagged RootChapterList, as the library's detail opens it; tabs and chapters are CommonClickReceiver buttons.
 public class Job06_ChapterListTests
 {
     static readonly string[] Kinds = { "voca", "gram", "speak", "lc", "dic", "svoca", "mov" };
-
-    static GameObject Obj(string name, GameObject parent, params Type[] parts) => Job05_LibraryTests.Obj(name, parent, parts);
 
     static GameObject Label(string name, GameObject parent) => Obj(name, parent, typeof(UILabel));
 
@@ -40,7 +39,7 @@ public class Job06_ChapterListTests
         foreach (string kind in Kinds)
             values[kind + "_yn"] = held.Split(',').Contains(kind) ? "Y" : "N";
 
-        GameObject row = Job05_LibraryTests.Template("TP406_SentenceMainGrid_New");
+        GameObject row = StudyScene.Prefab("TP406_SentenceMainGrid_New");
         row.tag = "TP406_SentenceMainGrid";
         row.AddComponent<cUIScrollListBase>();
         GameObject rowMain = Obj("TP406_ChapterMain", row);
@@ -53,7 +52,7 @@ public class Job06_ChapterListTests
         Obj("TP406_SubGrid", row, typeof(UIGrid));
         Obj("TP300_Img_viewbooktitle_line", row);
 
-        GameObject sub = Job05_LibraryTests.Template("TP406_ChapterSub");
+        GameObject sub = StudyScene.Prefab("TP406_ChapterSub");
         sub.AddComponent<TP406_ChapterSubDataSetting>();
         GameObject sentence = Obj("chaptermain", sub, typeof(UIButton));
         Click<CommonClickReceiver>(sentence, "btn_sentence");
@@ -61,7 +60,7 @@ public class Job06_ChapterListTests
         Sprites("TP406_StarCount", sentence, 3, "star_off");
         Sprites("chapter_lock", sub, 1, "lock").AddComponent<BoxCollider>();
 
-        GameObject movie = Job05_LibraryTests.Template("TP406_ChapterMovie");
+        GameObject movie = StudyScene.Prefab("TP406_ChapterMovie");
         GameObject movieMain = Obj("TP406_ChapterMain", movie, typeof(BoxCollider));
         Sprites("chapter_lock_main", movieMain, 1, "lock");
         GameObject vimeo = Obj("btn_vimeo", movieMain, typeof(UIButton));

@@ -32,12 +32,7 @@ static class VocaScene
     public static void Start(GameFixture game, string scene, string missionSeq = "0")
     {
         PlayerPrefs.SetString("SECURE_TOKEN", "secure-token-1001");
-        game.LoadScene(scene);
-        game.Root<SoundManager>();
-        game.Root<ValueManager>();
-        game.Root<SceneManager>();
-        game.Root<PopupManager>();
-        game.Root<LoadingManager>();
+        game.Managers(scene);
         ValueManager.getInstance.OnCountryCode = "KR";
         var values = ValueManager.getInstance.hashValue;
         values["goods_code"] = "G100"; values["goods_name"] = "Animals"; values["chapter_code"] = "C3";
@@ -187,9 +182,7 @@ static class VocaScene
     // The alert prefab's message label and OK button, which PopupManager and the OK click look up.
     public static GameObject Alert()
     {
-        GameObject label = new GameObject("AlertMsgLabel");
-        label.AddComponent<UILabel>();
-        label.AddComponent<UILocalize>();
+        GameFixture.NamedLabel("AlertMsgLabel");
         GameObject ok = new GameObject("AlertOK");
         ok.AddComponent<ClickEventReceiver>().targetName = "AlertWindow_OK_Button";
         return ok;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static StudyScene;
 
 // Job 11: sentence making. Basic mode through Sentence_LM_Setting ("SentenceMK_LM", the object its word
 // buttons look up), expert mode through SentenceMaking with SentenceManager and the dice, both on the
@@ -9,33 +10,9 @@ using Xunit;
 // tp4030 (the missing-MP3 report).
 public class Job11_SentenceMakingTests
 {
-    // A child (or nested path) of parent, made if missing, carrying the given components.
-    internal static GameObject Part(GameObject parent, string path, params Type[] parts)
-    {
-        Transform t = parent.transform;
-        foreach (string name in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
-        {
-            Transform next = t.Find(name);
-            if (next == null)
-            {
-                next = new GameObject(name).transform;
-                next.SetParent(t, false);
-            }
-            t = next;
-        }
-        foreach (Type part in parts)
-            if (t.gameObject.GetComponent(part) == null) t.gameObject.AddComponent(part);
-        return t.gameObject;
-    }
-
     internal static void Managers(GameFixture game, string scene, string studyKind)
     {
-        game.LoadScene(scene);
-        game.Root<SoundManager>();
-        game.Root<ValueManager>();
-        game.Root<SceneManager>();
-        game.Root<PopupManager>();
-        game.Root<LoadingManager>();
+        game.Managers(scene);
         game.Root<ComboManager>();
         Part(game.Root<MP3Player>().gameObject, "", typeof(AudioSource));
         ValueManager.getInstance.hashValue["study_kind"] = studyKind;
@@ -44,7 +21,7 @@ public class Job11_SentenceMakingTests
         ValueManager.getInstance.hashValue["chapter_code"] = "C000000003";
         ValueManager.getInstance.hashValue["goods_name"] = "Animals";
         // The alert prefab's message label and OK button, which PopupManager and ClickEventReceiver use.
-        new GameObject("AlertMsgLabel").AddComponent<UILabel>().gameObject.AddComponent<UILocalize>();
+        GameFixture.NamedLabel("AlertMsgLabel");
         game.Root<ClickEventReceiver>("AlertOK").targetName = "AlertWindow_OK_Button";
 
         // The prefabs the study screens instantiate: the ready screen, the step-clear score screen.

@@ -2,14 +2,13 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static StudyScene;
 
 // Job 12: the sentence making tutorials. Basic: Sentence_LM_Tutorial ("SentenceMK_LM") stepped by its
 // coach buttons (Sentence_LM_Tuto_ButtonEvent) and the word buttons; expert: SM_Tutorial_Event on
 // "Btn_next" with the dice. TutorialManagerController, in both scenes, marks the tutorial played (tp1053).
 public class Job12_SentenceTutorialTests
 {
-    static GameObject Part(GameObject parent, string path, params Type[] parts) => Job11_SentenceMakingTests.Part(parent, path, parts);
-
     static void Coach(GameObject button, string target) => button.AddComponent<Sentence_LM_Tuto_ButtonEvent>().targetName = target;
 
     static Sentence_LM_Tutorial BasicTutorial(GameFixture game)

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static StudyScene;
 
 // Job 13: listening. ListeningManager on the "ListeningRoot" object with the scene's parts beside it
 // (ListeningWordMakeManager, ListeningSequenceSetting, ListeningSoundPlay, ListeningStarManager) loads the
@@ -10,8 +11,6 @@ using Xunit;
 // answers: a multiple-choice word for a SIMILAR blank, typed text for a LINKING blank.
 public class Job13_ListeningTests
 {
-    static GameObject Part(GameObject parent, string path, params Type[] parts) => Job11_SentenceMakingTests.Part(parent, path, parts);
-
     // A text resource the game ships (Resources/<path>.txt).
     static void TextResource(string path, string text) =>
         typeof(TextAsset).GetProperty("text").SetValue(Resources.Load<TextAsset>(path), text);

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static StudyScene;
 
 // Job 14: the listening tutorial. ListeningTutoManager on "Root" (the object its buttons look up) steps
 // through its panels by their Next buttons (ListeningTutoButtonEvent, the step named by the button's
@@ -9,8 +10,6 @@ using Xunit;
 // choice, and records the tutorial (tp1053); TutorialManagerController keeps the played flag.
 public class Job14_ListeningTutorialTests
 {
-    static GameObject Part(GameObject parent, string path, params Type[] parts) => Job11_SentenceMakingTests.Part(parent, path, parts);
-
     // A blank word of the sentence (the ListeningBlankLabel prefab's parts).
     internal static ListeningBlankLabelManager Blank(GameObject holder, string correctWord)
     {

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static StudyScene;
 
 // Scene pieces the dictation and speaking tests share: scenes and prefabs are not written, so each test
 // builds the objects the controllers look up and dresses the prefab templates Resources hands out.
@@ -38,26 +39,14 @@ static class StudyStage
         return At(parent, path).AddComponent<T>();
     }
 
-    // The template Resources.Load gives for Prefabs/name (the test dresses it as the prefab would be).
-    public static GameObject Prefab(string name)
+    public static void Managers(GameFixture game, string scene)
     {
-        return (GameObject)Resources.Load("Prefabs/" + name);
-    }
-
-    public static void Managers(GameFixture game)
-    {
-        game.Root<SoundManager>();
-        game.Root<ValueManager>();
-        game.Root<SceneManager>();
-        game.Root<PopupManager>();
-        game.Root<LoadingManager>();
+        game.Managers(scene);
         game.Root<ComboManager>();
         GameObject mp3 = new GameObject("MP3Player");
         mp3.AddComponent<AudioSource>();
         mp3.AddComponent<MP3Player>();
-        GameObject alert = new GameObject("AlertMsgLabel");
-        alert.AddComponent<UILabel>();
-        alert.AddComponent<UILocalize>();
+        GameFixture.NamedLabel("AlertMsgLabel");
         ValueManager.getInstance.OnCountryCode = "KR";
         var values = ValueManager.getInstance.hashValue;
         values["goods_code"] = "P100";
@@ -150,12 +139,11 @@ public class Job15_DictationTests
     static Scene Dictation(GameFixture game)
     {
         PlayerPrefs.SetString("DICTATION_MODE", "BASIC");
-        game.LoadScene("Dictation");
-        StudyStage.Managers(game);
+        StudyStage.Managers(game, "Dictation");
         foreach (int n in new[] { 1, 2, 3 })
             StudyStage.Mp3(Consts.contentsRootPath + "P100/dict_" + n + ".mp3", 1f);
-        StudyStage.Prefab("Dict_Make_Label").AddComponent<UILabel>();
-        StudyStage.Prefab("Dict_Label_BgUnderLine").AddComponent<UISprite>();
+        StudyScene.Prefab("Dict_Make_Label").AddComponent<UILabel>();
+        StudyScene.Prefab("Dict_Label_BgUnderLine").AddComponent<UISprite>();
         StudyStage.Button<Dict_Seq02_Button>("Dict_Make_Button");
         StudyStage.Button<Dict_Seq03_Button>("Dict_Make_SE03_Button");
         var s = new Scene();
@@ -175,9 +163,9 @@ public class Job15_DictationTests
         StudyStage.Build(s.Seq2.gameObject, "Label_Width:UILabel", "TopLabelBG:UISprite");
         StudyStage.Build(s.Seq3.gameObject, "Label_Width:UILabel", "TopLabelBG:UISprite", "BottomBG:UISprite", "InputBox:UIInput+BoxCollider",
             "InputBox/Label:UILabel", "InputBox/Background:UISprite", "Mp3Button/Mp3PlayButton:UIButton");
-        s.Seq1.Prefab_Label = s.Seq2.Prefab_Label = s.Seq3.Prefab_Label = StudyStage.Prefab("Dict_Make_Label");
-        s.Seq2.Prefab_Button = StudyStage.Prefab("Dict_Make_Button");
-        s.Seq3.Prefab_Button = StudyStage.Prefab("Dict_Make_SE03_Button");
+        s.Seq1.Prefab_Label = s.Seq2.Prefab_Label = s.Seq3.Prefab_Label = StudyScene.Prefab("Dict_Make_Label");
+        s.Seq2.Prefab_Button = StudyScene.Prefab("Dict_Make_Button");
+        s.Seq3.Prefab_Button = StudyScene.Prefab("Dict_Make_SE03_Button");
         s.Seq1.mp3PlayGauage = s.Seq2.Mp3Play = bar;
         s.Seq1.sequence_02 = s.Seq2.gameObject;
         s.Seq1.TimeGauage = s.Seq2.TimeGauage = s.Seq3.TimeGauage = s.Progress.TimeGauage = gauge;
@@ -201,7 +189,7 @@ public class Job15_DictationTests
         s.Tap.Example_03 = s.Seq1.Parent_ex03;
 
         // The step result screen, with its numbers shown as labels.
-        var score = StudyStage.Prefab("StepClear").AddComponent<GameScore_Multiscreen>();
+        var score = StudyScene.Prefab("StepClear").AddComponent<GameScore_Multiscreen>();
         foreach (GameObject go in new[] { score.NowScorePrefabs, score.pointPrefabs, score.levelPointPrefabs })
         {
             var number = go.AddComponent<CommonNumberToSprite>();
@@ -210,7 +198,7 @@ public class Job15_DictationTests
             StudyStage.Put<UILabel>(go, number.strSpriteName);
         }
         score.LabelHightScore.AddComponent<UILabel>();
-        StudyStage.Prefab("GameScoreStar_Sentence_Dict").AddComponent<UISprite>();
+        StudyScene.Prefab("GameScoreStar_Sentence_Dict").AddComponent<UISprite>();
         return s;
     }
 

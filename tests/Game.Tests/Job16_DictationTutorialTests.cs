@@ -20,10 +20,9 @@ public class Job16_DictationTutorialTests
 
     static Tutorial Scene(GameFixture game)
     {
-        game.LoadScene("Dictation_tutorial");
-        StudyStage.Managers(game);
-        StudyStage.Prefab("Dict_Make_Label").AddComponent<UILabel>();
-        StudyStage.Prefab("Dict_Label_BgUnderLine").AddComponent<UISprite>();
+        StudyStage.Managers(game, "Dictation_tutorial");
+        StudyScene.Prefab("Dict_Make_Label").AddComponent<UILabel>();
+        StudyScene.Prefab("Dict_Label_BgUnderLine").AddComponent<UISprite>();
         StudyStage.Button<Dict_Seq02_Button>("Dict_Make_Button");
         StudyStage.Button<Dict_Seq03_Button>("Dict_Make_SE03_Button");
         var t = new Tutorial();

@@ -20,15 +20,14 @@ public class Job17_SpeakingTests
 
     static Scene Speaking(GameFixture game, bool tutorialPlayed = true)
     {
-        game.LoadScene("Speaking");
-        StudyStage.Managers(game);
+        StudyStage.Managers(game, "Speaking");
         foreach (int n in new[] { 1, 2 })
             StudyStage.Mp3(Consts.contentsRootPath + "P100/speak_" + n + ".mp3", 1f);
         if (tutorialPlayed)
             PlayerPrefs.SetString("SPEAKING_TUTORIAL_PLAYED", "Y");
-        GameObject word = StudyStage.Prefab("CalbezoWord");
+        GameObject word = StudyScene.Prefab("CalbezoWord");
         word.AddComponent<Calbezo_Explain_Word>().label1 = StudyStage.Put<UILabel>(word, "Label_1");
-        StudyStage.Prefab("GameScoreStar").AddComponent<UISprite>();
+        StudyScene.Prefab("GameScoreStar").AddComponent<UISprite>();
 
         var s = new Scene();
         GameObject ui = StudyStage.At(null, "UIRoot");

@@ -2,20 +2,19 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 // Job 20: the Message scene through MessageWindowController (found by name), its tab, edit and row buttons
 // (MessageClickEventReceiver) and the read and write windows it opens from the _NoticeReadWindow,
 // _LetterReadWindow and _LetterWriteWindow prefabs.
 public class Job20_MessagesTests
 {
-    static GameObject Obj(string name, GameObject parent, params System.Type[] parts) => Job05_LibraryTests.Obj(name, parent, parts);
-
     static void Text(string name, GameObject parent, string key) => Obj(name, parent, typeof(UILabel)).AddComponent<MessageSettingText>().key_name = key;
 
     // A list row prefab as the grid instantiates it: title and date labels, the new mark, the edit checkbox.
     static GameObject Row(string name, string tag, string target, string titleKey)
     {
-        GameObject row = Job05_LibraryTests.Template(name);
+        GameObject row = StudyScene.Prefab(name);
         row.tag = tag;
         row.AddComponent<MessageClickEventReceiver>().targetName = target;
         GameObject main = Obj("Main", row, typeof(TweenTransform));
@@ -29,7 +28,7 @@ public class Job20_MessagesTests
     static MessageWindowController Inbox(GameFixture game)
     {
         Job05_LibraryTests.Managers(game, "Message");
-        Obj("SelectMsgLabel", null, typeof(UILabel), typeof(UILocalize));
+        GameFixture.NamedLabel("SelectMsgLabel");
         GameObject go = new GameObject("MessageWindowController");
         go.SetActive(false);
         MessageWindowController inbox = go.AddComponent<MessageWindowController>();
@@ -38,22 +37,16 @@ public class Job20_MessagesTests
         inbox.ListBackGround.AddComponent<UISprite>();
         inbox.noticeItemPrefabs = Row("NoticeRow", "_NoticeItem", "NOTICE_GRID", "title");
         inbox.letterItemPrefabs = Row("LetterRow", "_MessageItem", "LETTER_GRID", "member_name");
-        Job05_LibraryTests.Template("MessagePaging").AddComponent<PageController>();
-        Job05_LibraryTests.Template("_NoticeReadWindow").AddComponent<NoticeReadWindowController>();
-        Job05_LibraryTests.Template("_LetterReadWindow").AddComponent<LetterReadWindowController>();
-        Job05_LibraryTests.Template("_LetterWriteWindow").AddComponent<LetterWriteWindowController>();
+        StudyScene.Prefab("MessagePaging").AddComponent<PageController>();
+        StudyScene.Prefab("_NoticeReadWindow").AddComponent<NoticeReadWindowController>();
+        StudyScene.Prefab("_LetterReadWindow").AddComponent<LetterReadWindowController>();
+        StudyScene.Prefab("_LetterWriteWindow").AddComponent<LetterWriteWindowController>();
         go.SetActive(true);
         Assert.True(game.RunUntil(() => Rows("_NoticeItem") == 2), "notices not listed");
         return inbox;
     }
 
-    static void Click(string target)
-    {
-        GameObject button = new GameObject(target);
-        button.AddComponent<MessageClickEventReceiver>().targetName = target;
-        button.SendMessage("OnClick");
-        Object.Destroy(button);
-    }
+    static void Click(string target) => GameFixture.Click<MessageClickEventReceiver>(target);
 
     static void Page(string target)
     {
@@ -65,15 +58,13 @@ public class Job20_MessagesTests
         Object.Destroy(button);
     }
 
-    static int Count(GameFixture game, string id) => game.Server.Requests.Count(r => r == "/tp/interface/" + id);
-
     static int Rows(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
 
     // A reply list of n rows, written over the server's reply for that id.
     static void Many(GameFixture game, string id, int n, string row)
     {
         string rows = string.Join(",", Enumerable.Range(0, n).Select(i => row.Replace("#", i.ToString())));
-        File.WriteAllText(Path.Combine(game.Server.RepliesFolder, id + ".json"),
+        game.Reply(id,
             "{ \"result_code\": \"0000\", \"tab_info\": { \"notice_count\": \"" + n + "\", \"message_count\": \"0\" }, \"list\": [" + rows + "] }");
     }
 
@@ -126,7 +117,7 @@ public class Job20_MessagesTests
         Assert.Equal("menu_letter_on", inbox.letterSprite.spriteName);
 
         GameObject.Find("_grid/0").SendMessage("OnClick");
-        Assert.True(game.RunUntil(() => Count(game, "tp2032") == 1), "read not reported");
+        Assert.True(game.RunUntil(() => game.Requests("tp2032") == 1), "read not reported");
         Assert.Equal("Jisoo Lee", GameFixture.Label("LetterReadWindow/nameLabel"));
         Assert.Equal("jisoo", GameFixture.Label("LetterReadWindow/emailLabel"));
         Assert.Equal("See you at the battle.", GameFixture.Label("LetterReadWindow/messageLabel"));
@@ -139,12 +130,12 @@ public class Job20_MessagesTests
 
         Click("LetterWriteOk");
         Assert.Equal("COM_NO_COMMENT", GameFixture.Label("AlertMsgLabel"));
-        Assert.Equal(0, Count(game, "tp2040"));
+        Assert.Equal(0, game.Requests("tp2040"));
 
         GameObject.Find("LetterWriteWindow/messageLabel").GetComponent<UILabel>().text = "Sure, see you!";
         Click("LetterWriteOk");
         Assert.True(game.RunUntil(() => GameObject.Find("LetterWriteWindow") == null), "note not sent");
-        Assert.Equal(1, Count(game, "tp2040"));
+        Assert.Equal(1, game.Requests("tp2040"));
     }
 
     [Fact]
@@ -160,7 +151,7 @@ public class Job20_MessagesTests
         Click("Reject");
 
         Assert.True(game.RunUntil(() => GameObject.Find("LetterReadWindow") == null), "note not closed");
-        Assert.Equal(1, Count(game, "tp2030"));
+        Assert.Equal(1, game.Requests("tp2030"));
         Assert.Equal("MSG_POPUP_DEF_NO_LONGER_RECEIVE", GameFixture.Label("AlertMsgLabel"));
     }
 
@@ -187,8 +178,8 @@ public class Job20_MessagesTests
         Assert.Equal("MSG_POPUP_DEF_DELETE_MESSAGE", GameFixture.Label("SelectMsgLabel"));
         PopupManager.ForwardOKEvent();
 
-        Assert.True(game.RunUntil(() => Count(game, "tp2020") == 2 && Rows("_MessageItem") == 3), "not reloaded after delete");
-        Assert.Equal(1, Count(game, "tp2031"));
+        Assert.True(game.RunUntil(() => game.Requests("tp2020") == 2 && Rows("_MessageItem") == 3), "not reloaded after delete");
+        Assert.Equal(1, game.Requests("tp2031"));
         Assert.NotNull(GameObject.Find("_grid/0/Checkbox"));
 
         Click("FINISH_BTN");
@@ -232,7 +223,7 @@ public class Job20_MessagesTests
         MessageWindowController inbox = Inbox(game);
         Click("NOTICE_BTN");
         game.Frames(5);
-        Assert.Equal(1, Count(game, "tp2000"));
+        Assert.Equal(1, game.Requests("tp2000"));
         string reply = Path.Combine(game.Server.RepliesFolder, "tp2020.json");
         string saved = File.ReadAllText(reply);
         File.Delete(reply);
@@ -240,7 +231,7 @@ public class Job20_MessagesTests
         Click("LETTER_BTN");
 
         Assert.True(game.RunUntil(() => GameFixture.Label("AlertMsgLabel") == "COM_MSG_SYSTEM_FAILURE"), "no failure alert");
-        Assert.Equal(3, Count(game, "tp2020"));
+        Assert.Equal(3, game.Requests("tp2020"));
         File.WriteAllText(reply, saved);
         Click("LETTER_BTN");
         Assert.True(game.RunUntil(() => Rows("_MessageItem") == 3), "letter tab not loaded again");

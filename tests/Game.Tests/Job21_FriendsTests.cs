@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 using Object = UnityEngine.Object;
 
 // Job 21: the MyFriendList scene through MyFriendController (the "MyFriend" root), its tab and row buttons
@@ -10,8 +11,6 @@ using Object = UnityEngine.Object;
 // search_window_controller) and the note window (Prefabs/FriendSendMessageWindowController).
 public class Job21_FriendsTests
 {
-    static GameObject Obj(string name, GameObject parent, params Type[] parts) => Job05_LibraryTests.Obj(name, parent, parts);
-
     static GameObject Button<T>(string name, GameObject parent, string target) where T : MonoBehaviour
     {
         GameObject go = Obj(name, parent);
@@ -23,7 +22,7 @@ public class Job21_FriendsTests
     // The friend row prefab: name and academy labels, the message, checkbox, delete, add and battle buttons.
     static GameObject FriendRow()
     {
-        GameObject row = Job05_LibraryTests.Template("FriendRow");
+        GameObject row = StudyScene.Prefab("FriendRow");
         row.tag = "FriendItem";
         GameObject user = Obj("UserGroup", row, typeof(TweenTransform));
         FriendSettingText name = Obj("Name", user, typeof(UILabel)).AddComponent<FriendSettingText>();
@@ -43,7 +42,7 @@ public class Job21_FriendsTests
     static MyFriendController Friends(GameFixture game)
     {
         Job05_LibraryTests.Managers(game, "MyFriendList");
-        Obj("SelectMsgLabel", null, typeof(UILabel), typeof(UILocalize));
+        GameFixture.NamedLabel("SelectMsgLabel");
         GameObject main = Obj("MainWindow", null);
         GameObject group = Obj("ButtonGroup02", main);
         foreach (string name in new[] { "DeleteBtn", "SelectBtn", "CompleteBtn", "ModifyBtn", "SearchBtn", "CloseBtn" })
@@ -54,7 +53,7 @@ public class Job21_FriendsTests
         MyFriendUIGridInitialization rows = grid.AddComponent<MyFriendUIGridInitialization>();
         Object.DestroyImmediate(rows.itemPrefabs);
         rows.itemPrefabs = FriendRow();
-        Job05_LibraryTests.Template("FriendPaging").AddComponent<PageController>();
+        StudyScene.Prefab("FriendPaging").AddComponent<PageController>();
 
         GameObject go = new GameObject("MyFriend");
         go.SetActive(false);
@@ -76,8 +75,6 @@ public class Job21_FriendsTests
         button.SendMessage("OnClick");
         Object.Destroy(button);
     }
-
-    static int Count(GameFixture game, string id) => game.Server.Requests.Count(r => r == "/tp/interface/" + id);
 
     [Fact]
     public void Job21_Friends_MyFriendsListedWithNewCount_NoteSentFromARow()
@@ -108,7 +105,7 @@ public class Job21_FriendsTests
         GameObject.Find("FriendSendMessageWindowController/sendMsgInput").GetComponent<UIInput>().value = "Battle tonight?";
         Click<FriendSendClickEventReceiver>("SEND_OK_BTN");
         Assert.True(game.RunUntil(() => GameObject.Find("FriendSendMessageWindowController") == null), "note window not closed");
-        Assert.Equal(1, Count(game, "tp2040"));
+        Assert.Equal(1, game.Requests("tp2040"));
     }
 
     [Fact]
@@ -148,8 +145,8 @@ public class Job21_FriendsTests
         Assert.Equal("1", Text(Rows()[1], "PlusBtn/Label"));
 
         Rows()[1].transform.Find("PlusBtn").SendMessage("OnClick");
-        Assert.True(game.RunUntil(() => Count(game, "tp2071") == 2 && Rows().Length == 2), "not reloaded after add");
-        Assert.Equal(1, Count(game, "tp2073"));
+        Assert.True(game.RunUntil(() => game.Requests("tp2071") == 2 && Rows().Length == 2), "not reloaded after add");
+        Assert.Equal(1, game.Requests("tp2073"));
         Assert.Equal("FRIEND_POPUP_DEF_ADDED_FRIEND", GameFixture.Label("AlertMsgLabel"));
 
         Click<MyFriendClickEventReceiver>("RECOMMEND_BTN");
@@ -176,21 +173,21 @@ public class Job21_FriendsTests
         Assert.Equal("FRIEND_POPUP_DEF_DELETE_FRIEND", GameFixture.Label("SelectMsgLabel"));
         PopupManager.ForwardOKEvent();
 
-        Assert.True(game.RunUntil(() => Count(game, "tp2070") == 2 && Rows().Length == 3), "not reloaded after delete");
-        Assert.Equal(1, Count(game, "tp2074"));
+        Assert.True(game.RunUntil(() => game.Requests("tp2070") == 2 && Rows().Length == 3), "not reloaded after delete");
+        Assert.Equal(1, game.Requests("tp2074"));
         Assert.True(Rows()[0].transform.Find("DelBtn").gameObject.activeSelf);
 
         Click<MyFriendClickEventReceiver>("COPLETE_BTN");
         Assert.True(friends.myBtn.activeSelf);
         Assert.Null(GameObject.Find("ButtonGroup02/DeleteBtn"));
-        Assert.True(game.RunUntil(() => Count(game, "tp2070") == 3));
+        Assert.True(game.RunUntil(() => game.Requests("tp2070") == 3));
     }
 
     [Fact]
     public void Job21_Friends_NoFriends_ShowsNoDataAndOffersRecommendations()
     {
         using var game = new GameFixture();
-        File.WriteAllText(Path.Combine(game.Server.RepliesFolder, "tp2070.json"), "{ \"result_code\": \"0000\", \"tab_info\": { \"new_friend_count\": \"0\" }, \"list\": [] }");
+        game.Reply("tp2070", "{ \"result_code\": \"0000\", \"tab_info\": { \"new_friend_count\": \"0\" }, \"list\": [] }");
         MyFriendController friends = Friends(game);
 
         Assert.True(game.RunUntil(() => GameFixture.Label("SelectMsgLabel") == "FRIEND_POPUP_DEF_NO_FRIEND"), "no offer");
@@ -203,7 +200,7 @@ public class Job21_FriendsTests
     // The search popup prefab: its scroll panel and grid, the word input and a search-type radio.
     static void SearchPopup()
     {
-        GameObject popup = Job05_LibraryTests.Template("SearchWindowController");
+        GameObject popup = StudyScene.Prefab("SearchWindowController");
         popup.tag = "search_window_controller";
         SearchWindowController search = popup.GetComponent<SearchWindowController>();
         foreach (GameObject bg in new[] { search._BackGround, search._SearchTopBG, search._SearchBottomBG }) bg.AddComponent<UISprite>();
@@ -213,14 +210,14 @@ public class Job21_FriendsTests
         GameObject radio = Obj("RadioName", popup, typeof(UIToggle));
         radio.AddComponent<ClickEventReceiver>();
         Obj("search_type", radio, typeof(UILabel)).GetComponent<UILabel>().text = "이름";
-        GameObject row = Job05_LibraryTests.Template("SearchRow");
+        GameObject row = StudyScene.Prefab("SearchRow");
         row.tag = "searchFriendItem";
         Obj("Name", row, typeof(UILabel), typeof(SettingText)).tag = "search_name_label";
         Obj("Area", row, typeof(UILabel), typeof(SettingText)).tag = "search_area_label";
         row.transform.Find("Name").GetComponent<SettingText>().key_name = "member_name";
         Button<ClickEventReceiver>("PlusBtn", row, "PLUS_BTN");
         search.searchFriendItem = row;
-        Job05_LibraryTests.Template("SearchPaging").AddComponent<PageController>();
+        StudyScene.Prefab("SearchPaging").AddComponent<PageController>();
     }
 
     static void SearchPage(string target)
@@ -238,7 +235,7 @@ public class Job21_FriendsTests
     {
         using var game = new GameFixture();
         string rows = string.Join(",", Enumerable.Range(0, 25).Select(i => "{ \"member_no\": \"" + (2000 + i) + "\", \"member_name\": \"Kim " + i + "\", \"company_name\": \"Seoul\" }"));
-        File.WriteAllText(Path.Combine(game.Server.RepliesFolder, "tp2075.json"), "{ \"result_code\": \"0000\", \"list\": [" + rows + "] }");
+        game.Reply("tp2075", "{ \"result_code\": \"0000\", \"list\": [" + rows + "] }");
         Friends(game);
         SearchPopup();
         Assert.True(game.RunUntil(() => Rows().Length == 3));
@@ -248,7 +245,7 @@ public class Job21_FriendsTests
         GameObject.Find("RadioName").SendMessage("OnActivate", true);
         Click<ClickEventReceiver>("FRIEND_SEARCH_BTN");
         Assert.Equal("COM_NO_COMMENT", GameFixture.Label("AlertMsgLabel"));
-        Assert.Equal(0, Count(game, "tp2075"));
+        Assert.Equal(0, game.Requests("tp2075"));
 
         GameObject.Find("Input/Label").GetComponent<UILabel>().text = " kim ";
         Click<ClickEventReceiver>("FRIEND_SEARCH_BTN");
@@ -263,12 +260,12 @@ public class Job21_FriendsTests
         Assert.Equal("24", GameFixture.Label("SGrid/24/PlusBtn/Label"));
 
         GameObject.Find("SGrid/22/PlusBtn").SendMessage("OnClick");
-        Assert.True(game.RunUntil(() => Count(game, "tp2075") == 2 && Rows("searchFriendItem").Length == 20), "not searched again");
-        Assert.Equal(1, Count(game, "tp2073"));
+        Assert.True(game.RunUntil(() => game.Requests("tp2075") == 2 && Rows("searchFriendItem").Length == 20), "not searched again");
+        Assert.Equal(1, game.Requests("tp2073"));
         Assert.Equal("FRIEND_POPUP_DEF_ADDED_FRIEND", GameFixture.Label("AlertMsgLabel"));
 
         Click<ClickEventReceiver>("SEARCH_CLOSE_BTN");
-        Assert.True(game.RunUntil(() => Count(game, "tp2070") == 2), "friends not refreshed");
+        Assert.True(game.RunUntil(() => game.Requests("tp2070") == 2), "friends not refreshed");
         Assert.Null(GameObject.FindGameObjectWithTag("search_window_controller"));
     }
 }

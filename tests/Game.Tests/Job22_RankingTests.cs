@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 using Object = UnityEngine.Object;
 
 // Job 22: the Ranking scene through WeekRankingController (found by name; tab and menu buttons are
@@ -11,12 +12,10 @@ using Object = UnityEngine.Object;
 // tagged last_ranking_controller, as Main opens it) and the ranking-change popup after a chapter clear.
 public class Job22_RankingTests
 {
-    static GameObject Obj(string name, GameObject parent, params Type[] parts) => Job05_LibraryTests.Obj(name, parent, parts);
-
     // A ranking row prefab: name and e-mail labels found by tag, rank and score labels, and a mark of its kind.
     static GameObject Row(string kind)
     {
-        GameObject row = Job05_LibraryTests.Template(kind);
+        GameObject row = StudyScene.Prefab(kind);
         row.tag = "RankingItem";
         Obj(kind + "Mark", row);
         Obj("Name", row, typeof(UILabel), typeof(SettingText)).tag = "name_label";
@@ -61,7 +60,7 @@ public class Job22_RankingTests
         Menus("Menu", "Menu_Battle");
         Obj("MenuWindow", null);
         Obj("Label", Obj("DdayBtn", null, typeof(UIButton)), typeof(UILabel));
-        Job05_LibraryTests.Template("RankingPaging").AddComponent<PageController>();
+        StudyScene.Prefab("RankingPaging").AddComponent<PageController>();
         GameObject go = new GameObject("WeekRankingController");
         go.SetActive(false);
         WeekRankingController ranking = go.AddComponent<WeekRankingController>();
@@ -75,19 +74,7 @@ public class Job22_RankingTests
         return ranking;
     }
 
-    static void Click<T>(string target) where T : MonoBehaviour
-    {
-        GameObject button = new GameObject(target);
-        typeof(T).GetField("targetName").SetValue(button.AddComponent<T>(), target);
-        button.SendMessage("OnClick");
-        Object.Destroy(button);
-    }
-
-    static int Count(GameFixture game, string id) => game.Server.Requests.Count(r => r == "/tp/interface/" + id);
-
     static int Rows() => GameObject.FindGameObjectsWithTag("RankingItem").Length;
-
-    static void Reply(GameFixture game, string id, string json) => File.WriteAllText(Path.Combine(game.Server.RepliesFolder, id + ".json"), json);
 
     [Fact]
     public void Job22_Ranking_WorldWeek_MyRowFirstThenTopThree_AndCountdown()
@@ -120,9 +107,9 @@ public class Job22_RankingTests
 
         Click<WeekRankingClickEventReceiver>("ACADEMY_BTN");
         Click<WeekRankingClickEventReceiver>("ACADEMY_BTN");
-        Assert.True(game.RunUntil(() => Count(game, "tp2130") == 2 && Rows() == 4));
+        Assert.True(game.RunUntil(() => game.Requests("tp2130") == 2 && Rows() == 4));
         game.Frames(5);
-        Assert.Equal(2, Count(game, "tp2130"));
+        Assert.Equal(2, game.Requests("tp2130"));
         Assert.Equal("ranking_title_campus", GameObject.Find("MainTitle").GetComponent<UISprite>().spriteName);
         Assert.Equal("menu_campus_on", ranking.campusBtnSprite.spriteName);
 
@@ -135,14 +122,14 @@ public class Job22_RankingTests
         Assert.NotNull(GameObject.Find("MenuPanel/SelectBtn"));
         Click<MenuClickEventReceiver>("Check_VO");
         Assert.Null(GameObject.Find("MenuPanel/SelectBtn"));
-        Assert.True(game.RunUntil(() => Count(game, "tp2130") == 4 && Rows() == 4), "skill not loaded");
+        Assert.True(game.RunUntil(() => game.Requests("tp2130") == 4 && Rows() == 4), "skill not loaded");
     }
 
     [Fact]
     public void Job22_Ranking_ManyRows_PagesOfTwentyOnlyFirstPageHasMyRow()
     {
         using var game = new GameFixture();
-        Reply(game, "tp2130", "{ \"result_code\": \"0000\", \"list\": [" + string.Join(",", Enumerable.Range(1, 25)
+        game.Reply("tp2130", "{ \"result_code\": \"0000\", \"list\": [" + string.Join(",", Enumerable.Range(1, 25)
             .Select(i => "{ \"rank\": \"" + i + "\", \"member_name\": \"Player " + i + "\", \"member_email\": \"p" + i + "@example.com\" }")) + "] }");
         Ranking(game);
 
@@ -170,7 +157,7 @@ public class Job22_RankingTests
     public void Job22_Ranking_ErrorReply_ShowsCodeAndMessage()
     {
         using var game = new GameFixture();
-        Reply(game, "tp2130", "{ \"result_code\": \"2131\", \"result_message\": \"Ranking is being counted.\" }");
+        game.Reply("tp2130", "{ \"result_code\": \"2131\", \"result_message\": \"Ranking is being counted.\" }");
         Ranking(game);
 
         Assert.True(game.RunUntil(() => GameFixture.Label("AlertMsgLabel") != ""), "no alert");
@@ -184,7 +171,7 @@ public class Job22_RankingTests
         Job05_LibraryTests.Managers(game, "Main");
         Menus("SelectBox", "SelectBox_Battle");
         RowPrefabs(Obj("Grid", null, typeof(UIGrid)).AddComponent<LastWeekRankingUIGridInitialization>());
-        GameObject prefab = Job05_LibraryTests.Template("LastWeekRankingController");
+        GameObject prefab = StudyScene.Prefab("LastWeekRankingController");
         prefab.tag = "last_ranking_controller";
         LastWeekRankingController popup = prefab.GetComponent<LastWeekRankingController>();
         popup.scrollPanel.gameObject.AddComponent<UIScrollView>();
@@ -232,8 +219,8 @@ public class Job22_RankingTests
     {
         using var game = new GameFixture();
         Job05_LibraryTests.Managers(game, "ChapterClear");
-        Job05_LibraryTests.Template("Number").AddComponent<UISprite>();
-        GameObject prefab = Job05_LibraryTests.Template("RankingChangeController");
+        StudyScene.Prefab("Number").AddComponent<UISprite>();
+        GameObject prefab = StudyScene.Prefab("RankingChangeController");
         prefab.tag = "RankingChange";
         foreach (string n in new[] { "01", "02" })
             Obj("Score_" + n, Obj("Ranking_" + n, prefab), typeof(RankingEffectScore));

@@ -12,20 +12,12 @@ public class Job23_ShopTests
     internal static void Managers(GameFixture game, string scene, string loginType = "normal")
     {
         PlayerPrefs.SetString("LOGIN_TYPE", loginType);
-        game.LoadScene(scene);
-        foreach (Type t in new[] { typeof(SoundManager), typeof(ValueManager), typeof(SceneManager), typeof(PopupManager), typeof(LoadingManager), typeof(Perform) })
-            new GameObject(t.Name).AddComponent(t);
+        game.Managers(scene);
+        game.Root<Perform>();
         foreach (GameObject layer in new[] { Prefab("LoadingIndicatorController").GetComponent<LoadingIndicatorController>().grayLayer,
             Prefab("AlertWindowController").GetComponent<AlertWindowController>().grayLayer, Prefab("SelectWindowController").GetComponent<SelectWindowController>().grayLayer })
             Part(layer, null, typeof(BoxCollider), typeof(UITexture));
-        Labels();
-    }
-
-    // The popups' message labels, looked up by name (the popup prefabs are not written).
-    internal static void Labels()
-    {
-        foreach (string name in new[] { "AlertMsgLabel", "SelectMsgLabel" })
-            Part(new GameObject(name), null, typeof(UILabel), typeof(UILocalize));
+        GameFixture.PopupLabels();
     }
 
     internal static string Alert => GameFixture.Label("AlertMsgLabel");
@@ -56,7 +48,7 @@ public class Job23_ShopTests
     // The ShopDetail scene: its panels and grids found by name, level and point numbers, the tab the gateway left.
     internal static ShopDetailController Shop(GameFixture game, string tab = "card", string loginType = "normal", bool loaded = false)
     {
-        if (loaded) { new GameObject("Perform").AddComponent<Perform>(); Labels(); }
+        if (loaded) { new GameObject("Perform").AddComponent<Perform>(); GameFixture.PopupLabels(); }
         else Managers(game, "ShopDetail", loginType);
         ValueManager.getInstance.strValues = tab;
         Part(new GameObject("Message"), "Label01", typeof(UILabel)).GetComponent<UILabel>().text = "SHOP_DEF_QUESTION";
@@ -107,8 +99,6 @@ public class Job23_ShopTests
         return badge != null && badge.gameObject.activeSelf ? badge.GetComponentInChildren<UILabel>().text : null;
     }
 
-    static int Requests(GameFixture game, string id) => game.Server.Requests.Count(r => r == "/tp/interface/" + id);
-
     static void ClickButton(GameObject button) => button.SendMessage("OnClick");
 
     [Fact]
@@ -157,9 +147,9 @@ public class Job23_ShopTests
         Assert.Equal("P", ValueManager.getInstance.strValues);
         PopupManager.ForwardOKEvent();
 
-        Assert.True(game.RunUntil(() => Requests(game, "tp1091") == 2), "no reload");
+        Assert.True(game.RunUntil(() => game.Requests("tp1091") == 2), "no reload");
         Assert.Equal("SHOP_POPUP_DEF_BOUGHT_CARD", Alert);
-        Assert.Equal(2, Requests(game, "tp1090"));
+        Assert.Equal(2, game.Requests("tp1090"));
         Assert.True(game.RunUntil(() => Tagged("Shopcarditems").Length == 26), "cards not rebuilt once");
     }
 
@@ -174,8 +164,8 @@ public class Job23_ShopTests
         PopupManager.ForwardOKEvent();
 
         Assert.True(game.RunUntil(() => Alert == "The purchase was not completed."), "alert: " + Alert);
-        Assert.Equal(1, Requests(game, "tp1090"));
-        Assert.Equal(1, Requests(game, "tp1091"));
+        Assert.Equal(1, game.Requests("tp1090"));
+        Assert.Equal(1, game.Requests("tp1091"));
     }
 
     [Fact]
@@ -238,10 +228,10 @@ public class Job23_ShopTests
         Click<ShopItemDetailClickEventReceiver>("ITEM_BUY_BTN");
         Assert.Equal("SHOP_POPUP_DEF_BUY_ITEM", Select);
         PopupManager.ForwardOKEvent();
-        Assert.True(game.RunUntil(() => Requests(game, "tp1110") == 2), "no reload");
+        Assert.True(game.RunUntil(() => game.Requests("tp1110") == 2), "no reload");
         Assert.Contains("/tp/interface/tp1112", game.Server.Requests);
         Assert.Equal("3", detail.item_count_label.text);
-        Assert.Equal(2, Requests(game, "tp1090"));
+        Assert.Equal(2, game.Requests("tp1090"));
 
         Click<ShopItemDetailClickEventReceiver>("ITEM_CLOSE_BTN");
         game.Frames(1);
@@ -250,7 +240,7 @@ public class Job23_ShopTests
         // The study filter reloads the list.
         Click<ShopDetailClickEventReceiver>("ITEM_SELECT_BTN");
         Click<ItemMenuClickEventReceiver>("Check_VO");
-        Assert.True(game.RunUntil(() => Requests(game, "tp1110") == 3));
+        Assert.True(game.RunUntil(() => game.Requests("tp1110") == 3));
     }
 
     [Fact]
@@ -268,7 +258,7 @@ public class Job23_ShopTests
 
         Assert.True(game.RunUntil(() => Alert == "The purchase was not completed."), "alert: " + Alert);
         Assert.False(GameObject.Find("ItemDetail").GetComponent<ShopItemDetailController>().countBG.activeSelf);
-        Assert.Equal(1, Requests(game, "tp1110"));
+        Assert.Equal(1, game.Requests("tp1110"));
     }
 
     [Fact]

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 using Object = UnityEngine.Object;
 
 // Job 24: the Mission scene through MissionMultiscreen (tagged missionMain; buttons are MissionButtonEvent),
@@ -12,10 +13,6 @@ using Object = UnityEngine.Object;
 // (Prefabs/MissionClear with MissionReward). Prefab contents are built here as the scripts look them up.
 public class Job24_MissionsTests
 {
-    static GameObject Obj(string name, GameObject parent, params Type[] parts) => Job05_LibraryTests.Obj(name, parent, parts);
-
-    static GameObject Template(string name) => Job05_LibraryTests.Template(name);
-
     // The object at that path under root, made where missing, with the parts added.
     static GameObject P(GameObject root, string path, params Type[] parts)
     {
@@ -30,14 +27,12 @@ public class Job24_MissionsTests
 
     static string Ymd(DateTime d) => d.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
 
-    static void Reply(GameFixture game, string id, string json) => File.WriteAllText(Path.Combine(game.Server.RepliesFolder, id + ".json"), json);
-
     // This week's reply: Monday finished with three medals, Sunday not played; the ranking of n members.
     static void WeekReply(GameFixture game, string prevMedal, int members)
     {
         string day = "{{ \"mission_date\": \"{0}\", \"attend_medal\": \"{1}\", \"complete_chap_count\": \"{2}\", \"chap_count\": \"3\", \"complete_sent_count\": \"{3}\", \"sent_count\": \"24\", \"play_yn\": \"{4}\" }}";
         string ranks = string.Join(",", Enumerable.Range(1, members).Select(i => "{ \"rank\": \"" + (i == 1 ? 4 : i - 1) + "\", \"member_name\": \"Member " + i + "\", \"total_medal\": \"" + (30 - i) + "\", \"week_medal\": \"2\" }"));
-        Reply(game, "tp1200", "{ \"result_code\": \"0000\", \"rank_info\": { \"my_rank\": \"4\", \"total_medal\": \"12\", \"week_medal\": \"3\" }, \"mission_list\": ["
+        game.Reply("tp1200", "{ \"result_code\": \"0000\", \"rank_info\": { \"my_rank\": \"4\", \"total_medal\": \"12\", \"week_medal\": \"3\" }, \"mission_list\": ["
             + string.Format(day, Ymd(Monday), 3, 3, 24, "Y") + "," + string.Format(day, Ymd(Monday.AddDays(6)), 0, 0, 0, "N") + "], \"rank_list\": [" + ranks
             + "], \"prev_medal_info_yn\": \"" + prevMedal + "\", \"prev_medal_info\": { \"attend_medal\": \"5\", \"week_medal\": \"2\", \"total_medal\": \"9\" } }");
     }
@@ -55,12 +50,12 @@ public class Job24_MissionsTests
     static MissionMultiscreen Week(GameFixture game)
     {
         Job05_LibraryTests.Managers(game, "Mission");
-        Template("numberToImage").AddComponent<UISprite>();
-        GameObject item = Template("MissionRankingItem");
+        StudyScene.Prefab("numberToImage").AddComponent<UISprite>();
+        GameObject item = StudyScene.Prefab("MissionRankingItem");
         foreach (string part in new[] { "BG", "rank_sprite", "weeklyMedal" }) P(item, "Object/" + part, typeof(UISprite));
         foreach (string part in new[] { "rank_number", "medal_number" }) P(item, "Object/" + part, typeof(CommonNumberToSprite));
         P(item, "Object/Name", typeof(UILabel), typeof(SettingText)).GetComponent<SettingText>().key_name = "member_name";
-        Template("MissionPaging").AddComponent<Paging>();
+        StudyScene.Prefab("MissionPaging").AddComponent<Paging>();
 
         GameObject go = new GameObject("MissionMultiscreen") { tag = "missionMain" };
         go.SetActive(false);
@@ -83,16 +78,6 @@ public class Job24_MissionsTests
         go.SetActive(true);
         return week;
     }
-
-    static void Click<T>(string target) where T : MonoBehaviour
-    {
-        GameObject button = new GameObject(target);
-        typeof(T).GetField("targetName").SetValue(button.AddComponent<T>(), target);
-        button.SendMessage("OnClick");
-        Object.Destroy(button);
-    }
-
-    static int Count(GameFixture game, string id) => game.Server.Requests.Count(r => r == "/tp/interface/" + id);
 
     static string Span(DateTime monday) => monday.ToString("yyyy.MM.dd") + " ~ " + monday.AddDays(6).ToString("MM.dd");
 
@@ -123,11 +108,11 @@ public class Job24_MissionsTests
 
         Click<MissionButtonEvent>("DayLeft");
         Assert.Equal(Span(Monday.AddDays(-7)), GameFixture.Label("DayGameObject/Daylabel"));
-        Assert.True(game.RunUntil(() => Count(game, "tp1200") == 2), "week before not loaded");
+        Assert.True(game.RunUntil(() => game.Requests("tp1200") == 2), "week before not loaded");
         Click<MissionButtonEvent>("DayRight");
         Assert.Equal(Span(Monday), GameFixture.Label("DayGameObject/Daylabel"));
         Assert.Equal(Monday.AddDays(-1), ValueManager.getInstance.OnMissionSaveCurrentDate);
-        Assert.True(game.RunUntil(() => Count(game, "tp1200") == 3));
+        Assert.True(game.RunUntil(() => game.Requests("tp1200") == 3));
         days.DayButtons[0].SendMessage("OnClick");
 
         Assert.True(game.RunUntil(() => Application.loadedLevelName == "MissionList"), "day list not opened");
@@ -172,7 +157,7 @@ public class Job24_MissionsTests
     public void Job24_Missions_ErrorReply_AlertsAndOkGoesToMain()
     {
         using var game = new GameFixture();
-        Reply(game, "tp1200", "{ \"result_code\": \"9000\", \"result_message\": \"Closed\" }");
+        game.Reply("tp1200", "{ \"result_code\": \"9000\", \"result_message\": \"Closed\" }");
         Week(game);
 
         Assert.True(game.RunUntil(() => GameFixture.Label("AlertMsgLabel") == "COM_MSG_SYSTEM_FAILURE"), "no alert");
@@ -186,10 +171,10 @@ public class Job24_MissionsTests
     {
         Job05_LibraryTests.Managers(game, "MissionList");
         ValueManager.getInstance.MemberNo = "1001";
-        Template("numberToImage").AddComponent<UISprite>();
-        GameObject mission = Template("MissionInfoItem");
+        StudyScene.Prefab("numberToImage").AddComponent<UISprite>();
+        GameObject mission = StudyScene.Prefab("MissionInfoItem");
         mission.AddComponent<MissionListMissionItem>();
-        GameObject chapter = Template("ChapterItem");
+        GameObject chapter = StudyScene.Prefab("ChapterItem");
         chapter.AddComponent<MissionListEventReceiver>();
         chapter.AddComponent<MissionListChapterItem>();
         chapter.AddComponent<BoxCollider>();
@@ -225,7 +210,7 @@ public class Job24_MissionsTests
     // The reward popup prefab (Prefabs/MissionClear): reward panels, ribbon, backgrounds and its close button.
     static void Reward()
     {
-        GameObject popup = Template("MissionClear");
+        GameObject popup = StudyScene.Prefab("MissionClear");
         popup.tag = "MissionClear";
         GameObject panel = P(popup, "UI Root (2D)/Camera/Anchor/Panel");
         foreach (string part in new[] { "RewardCard", "RewardItem", "Sprite_BG", "Sprite_BG2" }) P(panel, part);
@@ -272,7 +257,7 @@ public class Job24_MissionsTests
         Assert.True(game.RunUntil(() => Application.loadedLevelName == "MissionChapterList"), "chapter not opened");
         Assert.Equal("C101", ValueManager.getInstance.hashValue["chapter_code"]);
         Assert.Equal("voca", ValueManager.getInstance.hashValue["study_kind"]);
-        Assert.Equal(0, Count(game, "tp3061"));
+        Assert.Equal(0, game.Requests("tp3061"));
     }
 
     static UISprite S(GameObject root, string path, string sprite = "")
@@ -296,9 +281,9 @@ public class Job24_MissionsTests
         P(scene, "TP406_ScrollPanel_Sentence_Grid");
         foreach (string kind in new[] { "voca", "gram" })
             S(P(scene, "TP406_EducationTabButtons/btn_tab_" + kind, typeof(UIButton), typeof(BoxCollider)), "Icon", "tab_" + kind + "_off");
-        GameObject main = Template("TP406_SentenceMainGrid");
+        GameObject main = StudyScene.Prefab("TP406_SentenceMainGrid");
         main.AddComponent<TP406_SentenceMainGrid_New>();
-        GameObject sub = Template("TP406_ChapterSub");
+        GameObject sub = StudyScene.Prefab("TP406_ChapterSub");
         sub.AddComponent<TP406_ChapterSubDataSetting>();
         P(sub, "chaptermain", typeof(UIButton));
         S(sub, "chapter_lock").gameObject.AddComponent<BoxCollider>();
@@ -341,7 +326,7 @@ public class Job24_MissionsTests
     {
         using var game = new GameFixture();
         Job05_LibraryTests.Managers(game, "ChapterClear");
-        Template("numberToImage").AddComponent<UISprite>();
+        StudyScene.Prefab("numberToImage").AddComponent<UISprite>();
         Reward();
         MissionChapterClear.missionClearLst = new List<MissionChapterClearProtocol> { new MissionChapterClearProtocol { ["reward_point"] = "300", ["mission_name"] = "Spring reading week" } };
 

@@ -302,23 +302,13 @@ public class Job25_OptionsTests
         game.Frames(2);
         Click<MyoptButtonEvent>("btn_profile");
         string photo = Path.Combine(game.DataPath, "photo.png");
-        File.WriteAllBytes(photo, Png(64, 48));
+        File.WriteAllBytes(photo, Job04_MainTests.Png(64, 48));
 
         new GameObject("PhotoGalleryManager").AddComponent<PhotoGalleryManager>().SendMessage("GetTexture", photo);
 
         Assert.True(game.RunUntil(() => my.myProfileTexture.mainTexture is Texture2D { width: 64 }), "photo not shown");
         Assert.Contains("/tp/interface/tp1051", game.Server.Requests);
     });
-
-    // The header of a PNG image of that size (all LoadImage reads).
-    static byte[] Png(int width, int height)
-    {
-        byte[] png = new byte[33];
-        new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(png, 0);
-        BitConverter.GetBytes(width).Reverse().ToArray().CopyTo(png, 16);
-        BitConverter.GetBytes(height).Reverse().ToArray().CopyTo(png, 20);
-        return png;
-    }
 
     // The first run's nation popup (Prefabs/UserNationChoice, tag nationPopup), made by TodoCheck before any request.
     [Fact]

@@ -7,6 +7,7 @@ using com.timecontents.tp;
 using com.timecontents.tp.client;
 using UnityEngine;
 using Xunit;
+using static StudyScene;
 
 // Job 26: the battle lobby through BattleLobby (the scene's root, tagged "UIRoot", which the buttons'
 // BattleLobbyClickEventReceivers look up) and BattleSocketManager, on the replies tp4102 (book, services,
@@ -14,8 +15,6 @@ using Xunit;
 // The rival is the battle library's own channel, driven by the test (BattlePair).
 public class Job26_BattleLobbyTests
 {
-    static GameObject Part(GameObject parent, string path, params Type[] parts) => Job11_SentenceMakingTests.Part(parent, path, parts);
-
     // The lobby scene as BattleLobby looks it up: a service button per kind under EducationButtons, the selected
     // book under quickMatch, the ranking (BattleRanking) whose rows are Item_Battle_Friend prefabs with a VS button.
     internal static BattleLobby Lobby(GameFixture game)
@@ -23,7 +22,7 @@ public class Job26_BattleLobbyTests
         game.LoadScene("BattleLobby");
         new GameObject("1.Bg_Sprite");
         new GameObject("UIGrid");
-        new GameObject("AlertMsgLabel").AddComponent<UILabel>().gameObject.AddComponent<UILocalize>();
+        GameFixture.NamedLabel("AlertMsgLabel");
         BattleLobby lobby = game.Root<BattleLobby>("UIRoot");
         lobby.tag = "UIRoot";
         foreach (string kind in new[] { "voca", "gram" })
@@ -125,7 +124,7 @@ public class Job26_BattleLobbyTests
     public void Job26_BattleLobby_QuickMatchWithoutBook_PointsAtTheBookAndSendsNothing()
     {
         using var pair = new BattlePair();
-        File.WriteAllText(Path.Combine(pair.Game.Server.RepliesFolder, "tp4102.json"),
+        pair.Game.Reply("tp4102",
             "{\"result_code\":\"0000\",\"battle_option\":{\"battle_chap_serv_type\":\"\",\"battle_goods_code\":\"\"},\"goods_list\":[],\"rank_list\":[]}");
         BattleLobby lobby = Lobby(pair.Game);
         Assert.True(pair.Game.RunUntil(() => pair.Game.Server.Requests.Contains("/tp/interface/tp2076")));

@@ -3,14 +3,13 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static StudyScene;
 
 // Job 27: the vocabulary battle through VocaBattleManager (the root "VocaBattleRoot", tagged so the cubes' click
 // receivers find it) on what the lobby leaves: BattleSocketManager's room with the rival (the test's channel,
 // BattlePair), the 3x3 layout and the relay's sentence list (battle_sentlist). Reply tp4120: the round's score.
 public class Job27_VocaBattleTests
 {
-    static GameObject Part(GameObject parent, string path, params Type[] parts) => Job11_SentenceMakingTests.Part(parent, path, parts);
-
     // Both in one room with the layout (cube 4 two floors high) and the sentences, the balance bar pushed from the
     // first member's side; then the scene: nine cube parents under CubeParents, the balance bar the socket manager
     // finds by name, and the prefabs the cubes instantiate: a floor with its letter buttons, its own-checks.

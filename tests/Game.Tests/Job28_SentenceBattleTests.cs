@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static StudyScene;
 
 // Job 28: the sentence battle through SentenceMakingBattle ("SentenceMaking") with NewSentenceBattleManager
 // ("SentenceManager"), its round marks (NewSentenceBattleRoundManager) and timer (SentenceBattleLeftTimer), on
@@ -10,8 +11,6 @@ using Xunit;
 // final result (BattleResult, opened by the lobby). Replies: battle_sentlist, tp4120 (the score), tp4130 (the result).
 public class Job28_SentenceBattleTests
 {
-    static GameObject Part(GameObject parent, string path, params Type[] parts) => Job11_SentenceMakingTests.Part(parent, path, parts);
-
     // What the lobby leaves (both in one room, the sentences, both members' info), then the scene: the labels and
     // floor the manager finds by tag, the dice controller and dice prefabs, the round marks and the timer bar.
     static SentenceMakingBattle Scene(BattlePair pair)
@@ -159,7 +158,7 @@ public class Job28_SentenceBattleTests
     public void Job28_BattleResult_ErrorReply_ShowsTheFailureAlert()
     {
         using var pair = new BattlePair();
-        File.WriteAllText(Path.Combine(pair.Game.Server.RepliesFolder, "tp4130.json"), "{\"result_code\":\"9001\",\"result_message\":\"no such room\"}");
+        pair.Game.Reply("tp4130", "{\"result_code\":\"9001\",\"result_message\":\"no such room\"}");
         ValueManagerBattle.Battle_RivalInfo = PopupManager.Hash("member_no", "1002");
         ValueManagerBattle.isNeedShowFinalRoundPopup = true;
         Job26_BattleLobbyTests.Lobby(pair.Game);

@@ -25,6 +25,7 @@ static class StudyScene
         return t.gameObject;
     }
 
+    // The template Resources.Load gives for Prefabs/name (the test dresses it as the prefab would be).
     public static GameObject Prefab(string name)
     {
         return (GameObject)Resources.Load("Prefabs/" + name);
@@ -39,12 +40,7 @@ static class StudyScene
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !type.ContainsGenericParameters && !f.IsInitOnly)
                     f.SetValue(null, null);
         PlayerPrefs.SetString("LOGIN_TYPE", "normal");
-        game.LoadScene(scene);
-        game.Root<SoundManager>();
-        game.Root<ValueManager>();
-        game.Root<SceneManager>();
-        game.Root<PopupManager>();
-        game.Root<LoadingManager>();
+        game.Managers(scene);
         game.Root<ItemManager>();
         new GameObject("MP3Player", typeof(AudioSource)).AddComponent<MP3Player>();
         SoundManager.StoredAudioSource = new Hashtable();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 // Job 31: the persistent managers every job uses (the host makes them with the first scene):
 // SoundManager, ValueManager, SceneManager, LoadingManager, PopupManager, NetworkCheck.
@@ -29,24 +30,7 @@ public class Job31_ManagersTests
         return prefab;
     }
 
-    static UILabel NamedLabel(string name, Transform parent = null)
-    {
-        GameObject go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        UILabel label = go.AddComponent<UILabel>();
-        go.AddComponent<UILocalize>();
-        return label;
-    }
-
-    static void Click(string targetName)
-    {
-        GameObject button = new GameObject(targetName);
-        button.AddComponent<ClickEventReceiver>().targetName = targetName;
-        button.SendMessage("OnClick");
-        UnityEngine.Object.Destroy(button);
-    }
-
-    static int Count<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>().Length;
+    static void Click(string targetName) => GameFixture.Click<ClickEventReceiver>(targetName);
 
     [Fact]
     public void Job31_Managers_StoredBgmResumesWhenMainOpens()
@@ -242,8 +226,12 @@ public class Job31_ManagersTests
         SceneManager scenes = SceneManager.getInstance();
         NetworkCheck network = NetworkCheck.getInstance;
         PopupManager popups = PopupManager.Instance;
+        game.Root<SystemSetting>();
+        game.Frames(1);
         game.LoadScene("Login");
-        Assert.True(sound && values && scenes && network && popups);
+        Assert.True(sound && values && scenes && network && popups && SystemSetting.Instance);
+        Assert.Equal("Login", SystemSetting.loadedLevelName);
+        Assert.Equal(-15f, Physics.gravity.y);
 
         // The Login scene again (after a log-out) brings its own copies.
         Managers(game);

@@ -37,18 +37,7 @@ public class Job32_ContentFilesTests
         game.Root<PopupManager>();
         game.Root<LoadingManager>();
         game.Root<Perform>();
-        new GameObject("SelectMsgLabel").AddComponent<UILabel>().gameObject.AddComponent<UILocalize>();
-    }
-
-    // MPEG-1 layer III frames of silence (128 kbit/s, 44.1 kHz, mono), 1152 samples each.
-    static byte[] SilentMp3(int frames)
-    {
-        byte[] data = new byte[417 * frames];
-        for (int i = 0; i < frames; i++)
-        {
-            data[i * 417] = 0xFF; data[i * 417 + 1] = 0xFB; data[i * 417 + 2] = 0x90; data[i * 417 + 3] = 0xC0;
-        }
-        return data;
+        GameFixture.NamedLabel("SelectMsgLabel");
     }
 
     [Fact]
@@ -90,9 +79,9 @@ public class Job32_ContentFilesTests
         string files = Path.Combine(Path.GetTempPath(), "game-tests-files-" + Guid.NewGuid().ToString("N"));
         using var game = WithFiles(files);
         var finished = new List<string>();
-        int errors = 0;
+        var errors = new List<string>();
         EventHandler<ContentsHelperEventArgs> onFinished = (s, e) => finished.Add(e._product_id);
-        EventHandler<ContentsHelperEventArgs> onError = (s, e) => errors++;
+        EventHandler<ContentsHelperEventArgs> onError = (s, e) => errors.Add(e._product_id);
         ContentsHelper.OnDownloadFinished += onFinished;
         ContentsHelper.OnError += onError;
         try
@@ -130,7 +119,7 @@ public class Job32_ContentFilesTests
             Assert.Equal("Decompressing...", GameFixture.Label("TP300_ProgressbarController(Clone)/txt_book_name"));
             PopupManager.ForwardCancelEvent();
             game.Frames(10);
-            Assert.Equal(1, errors);
+            Assert.Equal(new[] { "P300" }, errors);
             Assert.Null(GameObject.Find("ContentsHelper"));
             Assert.Null(GameObject.Find("TP300_ProgressbarController(Clone)"));
         }
@@ -200,7 +189,7 @@ public class Job32_ContentFilesTests
     {
         using var game = new GameFixture();
         string mp3 = Path.Combine(game.DataPath, "word.mp3"), wav = Path.Combine(game.DataPath, "word.wav");
-        File.WriteAllBytes(mp3, SilentMp3(40));
+        File.WriteAllBytes(mp3, VocaScene.SilentMp3(40));
 
         ContentsHelper.Instance.Mp3ToWav(mp3, wav);
         ContentsHelper.Instance.Mp3ToWav(Path.Combine(game.DataPath, "missing.mp3"), Path.Combine(game.DataPath, "missing.wav"));
@@ -220,7 +209,7 @@ public class Job32_ContentFilesTests
     {
         using var game = new GameFixture();
         string mp3 = Path.Combine(game.DataPath, "my song.mp3");
-        File.WriteAllBytes(mp3, SilentMp3(19));
+        File.WriteAllBytes(mp3, VocaScene.SilentMp3(19));
         GameObject player = new GameObject("MP3Player");
         player.AddComponent<AudioSource>();
         player.AddComponent<MP3Player>();

@@ -16,7 +16,7 @@ namespace UnityEngine
         Mouse0 = 323
     }
 
-    // Key and button presses are set by the host or a test (Press/Release); a press counts as "down" in the next frame run.
+    // Key and button presses are set by the host or a test (Press); a press counts as "down" in the next frame run.
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
@@ -34,7 +34,6 @@ namespace UnityEngine
         }
 
         public static void Press(KeyCode key) { held.Add(key); downFrame[key] = Time.frameCount + 1; }
-        public static void Release(KeyCode key) => held.Remove(key);
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => downFrame.TryGetValue(key, out int f) && f == Time.frameCount;

@@ -15,8 +15,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -29,7 +27,6 @@ namespace UnityEngine
     {
         internal bool done;
         public virtual bool isDone => done;
-        public virtual float progress => isDone ? 1f : 0f;
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly List<string> sceneNames = new List<string>();
         internal static int frame;
         internal static bool inFrame, inEndPhase;
-        internal static double scaledTime, unscaledTime, levelLoadTime;
+        internal static double scaledTime;
 
         public static void RunFrames(int n)
         {
@@ -30,7 +30,6 @@ namespace UnityEngine
         {
             frame++;
             inFrame = true;
-            unscaledTime += Time.step;
             scaledTime += Time.step * Time.timeScale;
             for (int pass = 0; pass < 10; pass++)
             {
@@ -69,7 +68,7 @@ namespace UnityEngine
             Resources.Clear();
             roots.Clear(); behaviours.Clear(); pendingDestroys.Clear(); invokes.Clear(); pendingLoads.Clear();
             Coroutines.running.Clear(); sceneNames.Clear();
-            frame = 0; scaledTime = unscaledTime = levelLoadTime = 0;
+            frame = 0; scaledTime = 0;
             Time.timeScale = 1f;
             Application.loadedLevelName = "";
             QuitRequested = false;
@@ -106,7 +105,6 @@ namespace UnityEngine
             {
                 foreach (var r in roots.ToList()) if (!r.keep) DestroyNow(r);
                 Application.loadedLevelName = name;
-                levelLoadTime = scaledTime;
             }
             if (!sceneNames.Contains(name)) sceneNames.Add(name);
             SceneLoaded?.Invoke(name);

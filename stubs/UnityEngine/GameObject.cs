@@ -58,7 +58,7 @@ namespace UnityEngine
             return c;
         }
 
-        // scope: 0 this object, 1 with its children, 2 with its parents
+        // scope: 0 this object, 1 with its children
         internal IEnumerable<Component> Found(Type type, int scope, bool includeInactive)
         {
             if (!includeInactive && scope != 0 && !activeInHierarchy) yield break;
@@ -67,22 +67,14 @@ namespace UnityEngine
             if (scope == 1)
                 foreach (var child in tr.children.ToArray())
                     foreach (var c in child.gameObject.Found(type, 1, includeInactive)) yield return c;
-            if (scope == 2 && tr.parent != null)
-                foreach (var c in tr.parent.gameObject.Found(type, 2, includeInactive)) yield return c;
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => Found(type, 0, true).FirstOrDefault();
-        public Component GetComponent(string type) => comps.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
         public T[] GetComponents<T>() => Found(typeof(T), 0, true).Cast<T>().ToArray();
-        public Component[] GetComponents(Type type) => Found(type, 0, true).ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => Found(type, 1, includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Found(typeof(T), 1, includeInactive).Cast<T>().ToArray();
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Found(type, 1, includeInactive).ToArray();
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-        public Component GetComponentInParent(Type type) => Found(type, 2, false).FirstOrDefault();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Found(typeof(T), 2, includeInactive).Cast<T>().ToArray();
 
         public void SendMessage(string methodName) => Deliver(methodName, null, SendMessageOptions.RequireReceiver, 0);
         public void SendMessage(string methodName, object value) => Deliver(methodName, value, SendMessageOptions.RequireReceiver, 0);
@@ -90,12 +82,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options) => Deliver(methodName, value, options, 0);
         public void BroadcastMessage(string methodName) => Deliver(methodName, null, SendMessageOptions.RequireReceiver, 1);
         public void BroadcastMessage(string methodName, object value) => Deliver(methodName, value, SendMessageOptions.RequireReceiver, 1);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => Deliver(methodName, null, options, 1);
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => Deliver(methodName, value, options, 1);
-        public void SendMessageUpwards(string methodName) => Deliver(methodName, null, SendMessageOptions.RequireReceiver, 2);
-        public void SendMessageUpwards(string methodName, object value) => Deliver(methodName, value, SendMessageOptions.RequireReceiver, 2);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => Deliver(methodName, null, options, 2);
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => Deliver(methodName, value, options, 2);
 
         // Messages reach every MonoBehaviour (enabled or not) on active objects only, private methods included.
         void Deliver(string methodName, object value, SendMessageOptions options, int scope)

@@ -38,12 +38,7 @@ namespace UnityEngine
         public static void InitState(int seed) { lock (gate) rng = new System.Random(seed); }
         internal static void ResetState() => InitState(DefaultSeed);
 
-        // Float range includes max; int range excludes max (returns min when they are equal).
-        public static float Range(float min, float max)
-        {
-            float t; lock (gate) t = (float)(rng.Next(0, 0x1000000 + 1) / (double)0x1000000);
-            return min + (max - min) * t;
-        }
+        // Excludes max (returns min when they are equal).
         public static int Range(int min, int max)
         {
             lock (gate)

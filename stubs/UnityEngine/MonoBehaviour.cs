@@ -28,13 +28,10 @@ namespace UnityEngine
         }
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.methodName == methodName);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
         public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
 
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             EngineHost.invokes.Add(new Invocation { owner = this, methodName = methodName, at = EngineHost.scaledTime + time, rate = repeatRate });
-        public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => EngineHost.invokes.RemoveAll(i => i.owner == this && i.methodName == methodName);
         public bool IsInvoking(string methodName) => EngineHost.invokes.Any(i => i.owner == this && i.methodName == methodName);
 

@@ -75,8 +75,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => Clone(original, null, false);
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clone(original, parent, instantiateInWorldSpace);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             var copy = Clone(original, null, false, true);

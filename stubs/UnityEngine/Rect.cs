@@ -8,9 +8,6 @@ namespace UnityEngine
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-        public bool Contains(Vector2 p) =>
-            p.x >= Math.Min(x, x + width) && p.x < Math.Max(x, x + width) && p.y >= Math.Min(y, y + height) && p.y < Math.Max(y, y + height);
-
         public static bool operator ==(Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
         public static bool operator !=(Rect a, Rect b) => !(a == b);
         public bool Equals(Rect o) => this == o;
@@ -25,7 +22,6 @@ namespace UnityEngine
         public Bounds(Vector3 center, Vector3 size) { c = center; e = size * 0.5f; }
 
         public Vector3 center { get => c; set => c = value; }
-        public Vector3 extents { get => e; set => e = value; }
         public Vector3 size { get => e * 2f; set => e = value * 0.5f; }
         public Vector3 min => c - e;
         public Vector3 max => c + e;

@@ -43,15 +43,6 @@ namespace UnityEngine
             return transform.position + transform.rotation * local;
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            Vector3 local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-            Vector2 half = HalfView(local.z);
-            Rect px = pixelRect;
-            float vx = half.x != 0 ? local.x / half.x * 0.5f + 0.5f : 0.5f, vy = half.y != 0 ? local.y / half.y * 0.5f + 0.5f : 0.5f;
-            return new Vector3(px.x + vx * px.width, px.y + vy * px.height, local.z);
-        }
-
         public Ray ScreenPointToRay(Vector3 p)
         {
             Vector3 near = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));

@@ -1,17 +1,5 @@
-// Stand-in for UnityEngine.SceneManagement: loading a scene by name (queued for the end of the frame) and the active scene.
+// Stand-in for UnityEngine.SceneManagement: src only imports the namespace, so it holds just the load mode.
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
-
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
-    public static class SceneManager
-    {
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => EngineHost.QueueLoad(sceneName, mode == LoadSceneMode.Additive, null);
-        public static Scene GetActiveScene() => new Scene { name = Application.loadedLevelName };
-    }
 }

@@ -8,11 +8,6 @@ namespace UnityEngine
         public static int frameCount => EngineHost.frame;
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => step * timeScale;
-        public static float smoothDeltaTime => deltaTime;
-        public static float unscaledDeltaTime => step;
         public static float time => (float)EngineHost.scaledTime;
-        public static float timeSinceLevelLoad => (float)(EngineHost.scaledTime - EngineHost.levelLoadTime);
-        public static float unscaledTime => (float)EngineHost.unscaledTime;
-        public static float realtimeSinceStartup => (float)EngineHost.unscaledTime;
     }
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
             get => parentT is null ? localRotation : parentT.rotation * localRotation;
             set => localRotation = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         Vector3 lossyScale => parentT is null ? localScale : Mul(parentT.lossyScale, localScale);
 
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
@@ -51,7 +50,6 @@ namespace UnityEngine
             return t;
         }
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, parentT)) return;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -106,7 +107,7 @@ public class Job27_VocaBattleTests
         Claim(pair, 1, "dog");
         Claim(pair, 2, "sun");
         Assert.True(pair.Game.RunUntil(() => GameObject.Find("BingoParticle(Clone)") != null), "no bingo");
-        Assert.Equal(0.0, pair.RivalValues["request_finish"]);
+        Assert.True(pair.Game.RunUntil(() => Equals(pair.RivalValues.GetValueOrDefault("request_finish"), 0.0)), "rival not told the round ends");
         Assert.True(pair.Game.RunUntil(() => Application.loadedLevelName == "BattleLobby", 1000), "not back in the lobby");
         Assert.Contains("/tp/interface/tp4120", pair.Game.Server.Requests);
         Assert.True(ValueManagerBattle.isNeedShowFinalRoundPopup);

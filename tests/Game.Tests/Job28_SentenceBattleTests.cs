@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -150,7 +151,7 @@ public class Job28_SentenceBattleTests
         Assert.True(Shows(pair, "나는 고양이가 있다"), "first sentence not cast");
 
         pair.Game.Frames(1800);
-        Assert.True(pair.Game.RunUntil(() => Equals(pair.RivalValues["OneRoundFinishValue"], 1.0)), "round not ended");
+        Assert.True(pair.Game.RunUntil(() => Equals(pair.RivalValues.GetValueOrDefault("OneRoundFinishValue"), 1.0)), "round not ended");
         Assert.True(pair.Called("AllSentenceFinished"));
     }
 

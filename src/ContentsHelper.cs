@@ -388,7 +388,10 @@ public class ContentsHelper : MonoBehaviour
 
         if (OnError != null)
         {
-            OnError(this, new ContentsHelperEventArgs(_currentInfo != null ? _currentInfo.GoodsCode : null));
+            foreach (ContentDownloadInfo info in FaildownLoadQueue)
+            {
+                OnError(this, new ContentsHelperEventArgs(info.GoodsCode));
+            }
         }
 
         LoadingManager.OnCloseProgressBar();

@@ -38,17 +38,20 @@ public class ContentsHelperTester : MonoBehaviour {
 		productInfo_01["product_id"] = "id_0001";
 		productInfo_01["product_version"] = "888";
 		productInfo_01["product_contents"] = urlStrings1;
+		productInfo_01["product_url"] = "https://files.contents.example/Englider3d/Network/zip/id_0001.zip";
 		
 		Hashtable productInfo_02 = new Hashtable();
 		productInfo_02["product_id"] = "id_0002";
 		productInfo_02["product_version"] = "999";
 		productInfo_02["product_contents"] = urlStrings2;
+		productInfo_02["product_url"] = "https://files.contents.example/Englider3d/Network/zip/id_0002.zip";
 		
 		Hashtable productInfo_03 = new Hashtable();
 		productInfo_03["product_id"] = "id_0003";
 		// This version is not numeric, unlike the other two.
 		productInfo_03["product_version"] = "xxx";
 		productInfo_03["product_contents"] = urlStrings3;
+		productInfo_03["product_url"] = "https://files.contents.example/Englider3d/Network/zip/id_0003.zip";
 		
 		// The three product tables all use the keys product_id, product_version and
 		// product_contents.

@@ -66,6 +66,25 @@ public class MovieTexturePlayer : MonoBehaviour {
 	}
 	
 	
+	#region Click
+	// Sent by MovieTextureClick: a tap on the movie pauses it and shows the play and close buttons.
+	void OnMoviePause() {
+		GetComponent<VideoPlayer>().Pause();
+		PlayCloseBtn.SetActive(true);
+	}
+
+	void OnMoviePlay() {
+		GetComponent<VideoPlayer>().Play();
+		PlayCloseBtn.SetActive(false);
+	}
+
+	// Stopping sets playBack, so Update destroys the object once the video has stopped.
+	void OnMovieStop() {
+		GetComponent<VideoPlayer>().Stop();
+		playBack = true;
+	}
+	#endregion
+	
 	#region	Foundation
 	// Update is called once per frame
 	void Update () {

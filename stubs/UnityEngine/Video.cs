@@ -22,6 +22,7 @@ namespace UnityEngine.Video
 
         public void Prepare() => isPrepared = !string.IsNullOrEmpty(url) || clip != null;
         public void Play() { Prepare(); isPlaying = isPrepared; }
+        public void Pause() { isPlaying = false; }
         public void Stop() { isPlaying = false; }
         public void SetTargetAudioSource(ushort trackIndex, AudioSource source) => audioTargets[trackIndex] = source;
     }

@@ -153,7 +153,7 @@ public sealed class GameFixture : IDisposable
             File.Copy(file, Path.Combine(to, Path.GetFileName(file)), true);
     }
 
-    static string SourceFolder([CallerFilePath] string file = "")
+    public static string SourceFolder([CallerFilePath] string file = "")
     {
         return Path.GetDirectoryName(file);
     }

@@ -96,7 +96,7 @@ public class Job32_ContentFilesTests
                 File.WriteAllText(Path.Combine(source, "mp3", "cat.mp3"), "cat " + id);
                 new ZipHelper().CompressFile(source, Path.Combine(files, id + ".zip"));
             }
-            var products = new[] { "P100", "P200", "P300" }.Select(id => new Hashtable
+            var products = new[] { "P300", "P100", "P400", "P200" }.Select(id => new Hashtable
             {
                 ["product_id"] = id, ["product_version"] = id.Substring(1, 1), ["product_url"] = game.Server.Url + "/" + id + ".zip",
             }).ToList();
@@ -114,12 +114,13 @@ public class Job32_ContentFilesTests
             Assert.True(ContentsHelper.ExistsProduct("P100", "1"));
             Assert.False(ContentsHelper.ExistsProduct("P100", "2"));
             Assert.False(ContentsHelper.ExistsProduct("P300", "3"));
+            Assert.False(ContentsHelper.ExistsProduct("P400", "4"));
             Assert.False(File.Exists(root + "P100.zip"));
 
             Assert.Equal("Decompressing...", GameFixture.Label("TP300_ProgressbarController(Clone)/txt_book_name"));
             PopupManager.ForwardCancelEvent();
             game.Frames(10);
-            Assert.Equal(new[] { "P300" }, errors);
+            Assert.Equal(new[] { "P300", "P400" }, errors);
             Assert.Null(GameObject.Find("ContentsHelper"));
             Assert.Null(GameObject.Find("TP300_ProgressbarController(Clone)"));
         }
@@ -184,12 +185,15 @@ public class Job32_ContentFilesTests
         finally { listener.Stop(); }
     }
 
+    // A 440 Hz tone of 0.5 s, mono at 22,050 Hz (LAME adds its own delay and padding frames).
+    static readonly string Tone22k = Path.Combine(GameFixture.SourceFolder(), "data", "tone440_22050.mp3");
+
     [Fact]
     public void Job32_ContentFiles_Mp3ToWavWritesPcmOfTheSameLength()
     {
         using var game = new GameFixture();
         string mp3 = Path.Combine(game.DataPath, "word.mp3"), wav = Path.Combine(game.DataPath, "word.wav");
-        File.WriteAllBytes(mp3, VocaScene.SilentMp3(40));
+        File.Copy(Tone22k, mp3);
 
         ContentsHelper.Instance.Mp3ToWav(mp3, wav);
         ContentsHelper.Instance.Mp3ToWav(Path.Combine(game.DataPath, "missing.mp3"), Path.Combine(game.DataPath, "missing.wav"));
@@ -197,10 +201,10 @@ public class Job32_ContentFilesTests
         byte[] data = File.ReadAllBytes(wav);
         int chunk = Encoding.ASCII.GetString(data).IndexOf("data");
         Assert.Equal("RIFF", Encoding.ASCII.GetString(data, 0, 4));
-        Assert.Equal(44100, BitConverter.ToInt32(data, 24));
+        Assert.Equal(22050, BitConverter.ToInt32(data, 24));
         Assert.Equal((short)1, BitConverter.ToInt16(data, 22));
         Assert.Equal((short)16, BitConverter.ToInt16(data, 34));
-        Assert.Equal(40 * 1152 * 2, BitConverter.ToInt32(data, chunk + 4));
+        Assert.InRange(BitConverter.ToInt32(data, chunk + 4) / 2, 11025, 13824);
         Assert.False(File.Exists(Path.Combine(game.DataPath, "missing.wav")));
     }
 
@@ -209,7 +213,7 @@ public class Job32_ContentFilesTests
     {
         using var game = new GameFixture();
         string mp3 = Path.Combine(game.DataPath, "my song.mp3");
-        File.WriteAllBytes(mp3, VocaScene.SilentMp3(19));
+        File.Copy(Tone22k, mp3);
         GameObject player = new GameObject("MP3Player");
         player.AddComponent<AudioSource>();
         player.AddComponent<MP3Player>();
@@ -222,7 +226,8 @@ public class Job32_ContentFilesTests
         {
             MP3Player.Open(mp3);
             Assert.True(game.RunUntil(() => opened == 1), "not opened");
-            Assert.InRange(MP3Player.Length, 0.45f, 0.5f);
+            Assert.Equal(22050, player.GetComponent<AudioSource>().clip.frequency);
+            Assert.InRange(MP3Player.Length, 0.5f, 0.63f);
 
             MP3Player.Play();
             game.Frames(3);
@@ -242,9 +247,12 @@ public class Job32_ContentFilesTests
     }
 
     [Fact]
-    public void Job32_ContentFiles_MoviePlaysTheOgvOfAnMp4Looping()
+    public void Job32_ContentFiles_MoviePlaysTheOgvOfAnMp4LoopingUntilClosed()
     {
         using var game = new GameFixture();
+        game.Root<Perform>();
+        game.Root<BattleSocketManager>();
+        BattleSocketManager.Connect2BattleServer("100", "ws://127.0.0.1:" + game.Server.Port + "/battle");
         GameObject prefab = (GameObject)Resources.Load("Prefabs/MovieTexture");
         prefab.AddComponent<BoxCollider>();
         prefab.AddComponent<Renderer>();
@@ -263,6 +271,49 @@ public class Job32_ContentFilesTests
         Assert.True(video.isPlaying && video.isLooping);
         Assert.Equal(new Vector3(Screen.width, Screen.height, 1), movie.transform.localScale);
         Assert.True(MoviePlayer.isMoviePlayer);
+        Assert.Equal(com.timecontents.tp.client.SessionStateType.M_PLAY, BattleSocketManager._channel.SessionState);
+
+        // The movie's buttons, as MovieTextureClick sends them: a tap pauses, play resumes, close stops.
+        GameObject buttons = movie.GetComponent<MovieTexturePlayer>().PlayCloseBtn;
+        foreach (string target in new[] { "MovieTexture", "BtnPlay", "MovieTexture" })
+        {
+            MovieTextureClick click = new GameObject(target).AddComponent<MovieTextureClick>();
+            click.targetName = target;
+            click._Texture = movie;
+            click.SendMessage("OnClick");
+            game.Frames(1);
+            Assert.Equal(target == "MovieTexture", buttons.activeSelf);
+            Assert.Equal(target != "MovieTexture", video.isPlaying);
+        }
+        MovieTextureClick close = new GameObject("BtnClose").AddComponent<MovieTextureClick>();
+        close.targetName = "BtnClose";
+        close._Texture = movie;
+        close.SendMessage("OnClick");
+        game.Frames(2);
+        Assert.Null(GameObject.Find("MovieTexture(Clone)"));
+        Assert.Equal(com.timecontents.tp.client.SessionStateType.M_IDLE, BattleSocketManager._channel.SessionState);
+        BattleSocketManager.BattleSessionLogout();
+    }
+
+    [Fact]
+    public void Job32_ContentFiles_ContentsHelperTesterDownloadsItsThreeProducts()
+    {
+        using var game = new GameFixture();
+        var errors = new List<string>();
+        EventHandler<ContentsHelperEventArgs> onError = (s, e) => errors.Add(e._product_id);
+        Contents(game);
+        Managers(game);
+        game.Root<ContentsHelperTester>();
+        ContentsHelper.OnError += onError;
+        try
+        {
+            // Its addresses name a host of its own (ContentsHelper's WebClient goes there), so each download fails.
+            Assert.True(game.RunUntil(() => GameFixture.Label("SelectMsgLabel") == "LIB_MSG_001", 600), "no retry offer");
+            PopupManager.ForwardCancelEvent();
+            game.Frames(10);
+            Assert.Equal(new[] { "id_0001", "id_0002", "id_0003" }, errors);
+        }
+        finally { ContentsHelper.OnError -= onError; }
     }
 
     [Fact]

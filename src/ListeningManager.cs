@@ -61,8 +61,36 @@ public class ListeningManager : MonoBehaviour
             throw new Exception(www.error);
         }
 
-        _sentenceList = JSonUtils.JSONStringToHashtable(www.text)["list"] as ArrayList;
+        // As the other studies: an error code sends the player to the main menu, an empty chapter to the library.
+        Hashtable htBody = JSonUtils.JSONStringToHashtable(www.text);
+        if (!"0000".Equals(htBody["result_code"].ToString()))
+        {
+            CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", this.gameObject);
+            yield break;
+        }
+        _sentenceList = htBody["list"] as ArrayList;
+        if (_sentenceList.Count == 0)
+        {
+            PopupManager.AlertWindow(PopupManager.Hash("Controller_Name", "Prefabs/AlertWindowController", "Event_OK_Target", this.gameObject, "Event_OK_Message", "GotoLibrary", "Set_Label", "COM_MSG_CONTENTS_ERROR"));
+            yield break;
+        }
         OnSentence(0);
+    }
+
+    private void GotoLibrary()
+    {
+        if (SceneManager.getInstance() != null)
+        {
+            SceneManager.getInstance().LoadScene(Scene.SC_LIB_MAIN.Attribute(), false);
+        }
+    }
+
+    private void NetworkOKPressed()
+    {
+        if (SceneManager.getInstance() != null)
+        {
+            SceneManager.getInstance().LoadScene(Scene.SC_MAIN.Attribute(), false);
+        }
     }
 
     /// <summary>

@@ -102,10 +102,11 @@ public class RankingChangeController : MonoBehaviour {
 		this.otherScore = GameObject.FindGameObjectWithTag("Score_02");		
 		
 		if(this.myScore != null){
-			this.myScore.SendMessage("EffectMyScore",myScore);
+			// Each score slot rolls up to the other player's score, matching the swap of places.
+			this.myScore.SendMessage("EffectMyScore",beforeScore);
 		}
 		if(this.otherScore != null){
-			this.otherScore.SendMessage("EffectMyScore",beforeScore);
+			this.otherScore.SendMessage("EffectMyScore",myScore);
 		}
 	}
 	

@@ -34,18 +34,17 @@ public class SpeedVocaRound1 : MonoBehaviour
             }
 
             int randWord;
-            for (randWord = _words.Count - 1; randWord < _totalCount; )
+            for (randWord = _words.Count; randWord < _totalCount; )
             {
                 if (_words[randomWord].word != (_answer.word))
                 {
-                    _exampleList.Add(_words[randWord]);
-                    randomWord++;
+                    _exampleList.Add(_words[randomWord]);
                     randWord++;
-
-                    if (randomWord >= _totalCount)
-                    {
-                        randomWord = 0;
-                    }
+                }
+                randomWord++;
+                if (randomWord >= _words.Count)
+                {
+                    randomWord = 0;
                 }
             }
         }

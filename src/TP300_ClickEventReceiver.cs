@@ -256,7 +256,7 @@ public class TP300_ClickEventReceiver : MonoBehaviour
 						{
 							if ("menuGrayClose".Equals(targetName))
 							{
-								GameObject.FindGameObjectWithTag("UIRoot").SendMessage("HideMenuWindowWindow");
+								GameObject.FindGameObjectWithTag("menuWindow").SendMessage("DestroyMenuWindowWindow");
 								return;
 							}
 							if ("btn_tip_next".Equals(targetName))

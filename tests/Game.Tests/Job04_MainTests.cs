@@ -324,7 +324,7 @@ public class Job04_MainTests
         Assert.Equal(new[] { false, true, false }, items.Select(i => i.GetComponent<UIToggle>().value));
         Assert.Equal(3, menu.LineGrid.transform.childCount);
 
-        menu.SendMessage("DestroyMenuWindowWindow");
+        Click<TP300_ClickEventReceiver>("menuGrayClose"); // the library's gray layer around the list
         Assert.False(menu.menuWindow.activeSelf);
         Assert.Equal("", ValueManager.SelectMenuList);
     }

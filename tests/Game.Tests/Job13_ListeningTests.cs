@@ -164,4 +164,19 @@ public class Job13_ListeningTests
         Assert.Equal("li_1_5", Badge());
         Assert.Equal(ListeningBlankType.SIMILAR, Word("bought").BlankType);
     }
+
+    [Theory]
+    [InlineData("{\"result_code\":\"9001\"}", "MAIN_EXCEP_MSG_SYSTEM_FAILURE", "Main")]
+    [InlineData("{\"result_code\":\"0000\",\"list\":[]}", "COM_MSG_CONTENTS_ERROR", "Library")]
+    public void Job13_Listening_ErrorReplyOrEmptyChapter_AlertsAndLeaves(string reply, string alert, string scene)
+    {
+        using var game = new GameFixture();
+        game.Reply("tp4016", reply);
+        ListeningScene(game);
+
+        Assert.True(game.RunUntil(() => GameFixture.Label("AlertMsgLabel") == alert), "no alert");
+        Assert.Empty(Words());
+        GameObject.Find("AlertOK").SendMessage("OnClick");
+        Assert.True(game.RunUntil(() => Application.loadedLevelName == scene), "stayed in " + Application.loadedLevelName);
+    }
 }

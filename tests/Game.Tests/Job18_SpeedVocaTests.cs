@@ -138,6 +138,30 @@ public class Job18_SpeedVocaTests
     }
 
     [Fact]
+    public void Job18_SpeedVoca_ThreeWordChapter_ChoicesFilledFromItsOtherWords()
+    {
+        using var game = new GameFixture();
+        game.Reply("tp4018", "{ \"result_code\": \"0000\", \"chapter_info\": { \"chapter_number\": \"3\", \"chapter_name\": \"My Family\" }, "
+            + "\"resume_data\": { \"json_data\": \"\" }, \"list\": ["
+            + string.Join(",", new[] { "mother", "father", "sister" }.Select((w, i) =>
+                $"{{ \"chap_sent_cd\": \"SV030{i + 1}\", \"eng_sentence\": \"{w}\", \"l_trans_sent_kr\": \"{Meaning[w]}\", \"sound_nm\": \"{w}.mp3\" }}"))
+            + "] }");
+        SpeedVocaManager m = SpeedVocaScene(game);
+
+        var asked = new List<string>();
+        for (int i = 0; i < 6; i++)
+        {
+            game.Frames(30);
+            Assert.True(game.RunUntil(() => Ready(m)), "no choices");
+            Assert.Equal(4, Buttons(m).Count(b => new[] { "엄마", "아빠", "여동생" }.Contains(Text(b))));
+            asked.Add(Answer(game, m, true));
+        }
+
+        Assert.True(game.RunUntil(() => Application.loadedLevelName == "ChapterClear"), "scene: " + Application.loadedLevelName);
+        Assert.Equal(new[] { "mother", "father", "sister", "mother", "father", "sister" }, asked);
+    }
+
+    [Fact]
     public void Job18_SpeedVoca_MissesCostTheBombStageInSeconds_FourthStageWordsMakeRound3()
     {
         using var game = new GameFixture();

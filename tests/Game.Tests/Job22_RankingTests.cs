@@ -215,7 +215,7 @@ public class Job22_RankingTests
     static string[] Digits(string score) => GameObject.Find(score).GetComponentsInChildren<UISprite>().Select(s => s.spriteName).ToArray();
 
     [Fact]
-    public void Job22_Ranking_RankChange_SwapsPanelsAndRollsEachScoreToItsOwner()
+    public void Job22_Ranking_RankChange_SwapsPanelsAndRollsEachScoreToTheOthers()
     {
         using var game = new GameFixture();
         Job05_LibraryTests.Managers(game, "ChapterClear");
@@ -233,8 +233,9 @@ public class Job22_RankingTests
 
         Assert.Equal("Minji Kim", GameFixture.Label("RankingChangeController(Clone)/myName"));
         Assert.Equal("Jisoo Lee", GameFixture.Label("RankingChangeController(Clone)/beforeName"));
-        Assert.Equal(new[] { "img_join_num1", "img_join_num10", "img_join_num2", "img_join_num5", "img_join_num0" }, Digits("Ranking_01/Score_01"));
-        Assert.Equal(new[] { "img_join_num1", "img_join_num10", "img_join_num1", "img_join_num9", "img_join_num0" }, Digits("Ranking_02/Score_02"));
+        // Each score slot rolls up to the other player's score, as the panels swap places.
+        Assert.Equal(new[] { "img_join_num1", "img_join_num10", "img_join_num1", "img_join_num9", "img_join_num0" }, Digits("Ranking_01/Score_01"));
+        Assert.Equal(new[] { "img_join_num1", "img_join_num10", "img_join_num2", "img_join_num5", "img_join_num0" }, Digits("Ranking_02/Score_02"));
         Assert.Equal(new Vector3(-37f, 120f, -10f), GameObject.Find("Ranking_01").transform.localPosition);
         Assert.Equal(new Vector3(100f, -97f, -1f), GameObject.Find("Ranking_02").transform.localPosition);
 

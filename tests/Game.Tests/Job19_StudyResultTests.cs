@@ -5,8 +5,9 @@ using static StudyScene;
 
 // Job 19: study results. ChapterClear (TP407_ChapterClear, tp4070) after a passed chapter, ServiceClear
 // (TP408_EducationClear, tp4080) after a finished book, and the try-again panel of a failed study.
-// The default replies: points +20 / 1,250 / 3,480, three stars and a high score, two ranking rows; of the six
-// studies voca 12/12, svoca 4/4 and lc 5/5 are passed, gram 3/10 and dic 0/0 are not, speak is not bought.
+// The default replies: points +20 / 1,250 / 3,480, three stars and a high score, two ranking rows; no study
+// is bought. In `study_bought` all but speak are, and voca 12/12, svoca 4/4 and lc 5/5 are passed, gram 3/10
+// and dic 0/0 are not.
 public class Job19_StudyResultTests
 {
     static readonly string[] Kinds = { "voca", "svoca", "gram", "speak", "lc", "dic" };
@@ -83,7 +84,7 @@ public class Job19_StudyResultTests
     [Fact]
     public void Job19_ChapterClear_ShowsPointsStarsRankingAndPassedStudiesFirst_NextGoesToTheNextChapter()
     {
-        using var game = new GameFixture();
+        using var game = new GameFixture("study_bought");
         TP407_ChapterClear clear = ChapterClear(game);
 
         Assert.True(game.RunUntil(() => Stars("TP407_StarCount") == 3), "no stars");
@@ -148,7 +149,7 @@ public class Job19_StudyResultTests
     [Fact]
     public void Job19_ChapterClear_PassedStudyButton_OpensItsChapterList()
     {
-        using var game = new GameFixture();
+        using var game = new GameFixture("study_bought");
         ChapterClear(game);
         Assert.True(game.RunUntil(() => Stars("TP407_StarCount") == 3), "no stars");
 
@@ -174,7 +175,7 @@ public class Job19_StudyResultTests
     [Fact]
     public void Job19_ServiceClear_ShowsTheFinishedBookStarsAndPassedStudiesFirst()
     {
-        using var game = new GameFixture();
+        using var game = new GameFixture("study_bought");
         TP408_EducationClear clear = ServiceClear(game);
 
         Assert.True(game.RunUntil(() => Stars("TP408_StarCount") == 2), "no stars");

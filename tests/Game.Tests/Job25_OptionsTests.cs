@@ -278,36 +278,23 @@ public class Job25_OptionsTests
     });
 
     [Fact]
-    public void Job25_Options_Photo_GalleryPicksNothingSoNothingIsSent() => Run(null, game =>
+    public void Job25_Options_Photo_PickedPngIsShownAndUploaded() => Run(null, game =>
     {
         btnMySettingEvent my = Scene(game);
-        Texture before = my.myProfileTexture.mainTexture;
         game.Frames(2);
-
         Click<MyoptButtonEvent>("btn_profile");
-        my.PickImage(); // the photo button's picker (the device's gallery stand-in picks nothing)
-        game.Frames(10);
-
         Assert.Same(my.myProfileTexture, PhotoGalleryManager.texture);
-        Assert.True(PhotoGalleryManager.isGalleryManager);
-        Assert.Same(before, my.myProfileTexture.mainTexture);
-        Assert.Equal("", my.imagePath);
-        Assert.DoesNotContain("/tp/interface/tp1051", game.Server.Requests);
-    });
-
-    [Fact]
-    public void Job25_Options_Photo_UploadsTheFileAndShowsIt() => Run(null, game =>
-    {
-        btnMySettingEvent my = Scene(game);
-        game.Frames(2);
-        Click<MyoptButtonEvent>("btn_profile");
         string photo = Path.Combine(game.DataPath, "photo.png");
         File.WriteAllBytes(photo, Job04_MainTests.Png(64, 48));
-
-        new GameObject("PhotoGalleryManager").AddComponent<PhotoGalleryManager>().SendMessage("GetTexture", photo);
-
-        Assert.True(game.RunUntil(() => my.myProfileTexture.mainTexture is Texture2D { width: 64 }), "photo not shown");
-        Assert.Contains("/tp/interface/tp1051", game.Server.Requests);
+        Environment.SetEnvironmentVariable("GAME_GALLERY_IMAGE", photo);
+        try
+        {
+            my.PickImage(); // the photo button's picker; the device's gallery stand-in picks the file set above
+            Assert.True(game.RunUntil(() => game.Requests("tp1051") == 1), "photo not sent");
+            Assert.True(my.myProfileTexture.mainTexture is Texture2D { width: 64, height: 48 }, "photo not shown");
+            Assert.Equal(photo, my.imagePath);
+        }
+        finally { Environment.SetEnvironmentVariable("GAME_GALLERY_IMAGE", null); }
     });
 
     // The first run's nation popup (Prefabs/UserNationChoice, tag nationPopup), made by TodoCheck before any request.

@@ -1,4 +1,4 @@
-// Stand-in for the NativeGallery plug-in: there is no device gallery here, so access is granted and no image is picked; LoadImageAtPath reads a real image file.
+// Stand-in for the NativeGallery plug-in: there is no device gallery here, so access is granted and the image picked is the file the setting GAME_GALLERY_IMAGE names (none when unset); LoadImageAtPath reads a real image file.
 using System.IO;
 using UnityEngine;
 
@@ -8,10 +8,11 @@ public static class NativeGallery
 
     public delegate void MediaPickCallback(string path);
 
-    // The callback hears null, as when the user closes the picker without choosing.
+    // The callback hears the picked file's path, or null (unset), as when the user closes the picker without choosing.
     public static Permission GetImageFromGallery(MediaPickCallback callback, string title, string mime)
     {
-        if (callback != null) callback(null);
+        string picked = System.Environment.GetEnvironmentVariable("GAME_GALLERY_IMAGE");
+        if (callback != null) callback(string.IsNullOrEmpty(picked) ? null : picked);
         return Permission.Granted;
     }
 

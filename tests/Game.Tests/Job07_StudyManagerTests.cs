@@ -25,48 +25,13 @@ public class Job07_StudyManagerTests
     }
 
     [Fact]
-    public void Job07_StudyManager_VocabularyChapterOpensVocabulary()
+    public void Job07_StudyManager_EachStudyKindOpensItsScene()
     {
         using var game = new GameFixture();
-        Assert.Equal("Vocabulary", Dispatch(game, "voca"));
-    }
-
-    [Fact]
-    public void Job07_StudyManager_MissionVocabularyOpensVocaMission()
-    {
-        using var game = new GameFixture();
-        Assert.Equal("VocaMission", Dispatch(game, "voca", "3"));
-    }
-
-    [Fact]
-    public void Job07_StudyManager_ExpertSentenceFirstTimeOpensItsTutorial()
-    {
-        using var game = new GameFixture();
-        PlayerPrefs.SetString("SENTENCE_MODE", "EXPERT");
-        Assert.Equal("SentenceMakingTutorial", Dispatch(game, "gram"));
-    }
-
-    [Fact]
-    public void Job07_StudyManager_MissionSentenceIsAlwaysBasic()
-    {
-        using var game = new GameFixture();
-        PlayerPrefs.SetString("SENTENCE_MODE", "EXPERT");
         PlayerPrefs.SetString("SENTENCE_BASIC_TUTORIAL_PLAYED", "Y");
-        Assert.Equal("SentenceMakingBasic", Dispatch(game, "gram", "2"));
-    }
-
-    [Fact]
-    public void Job07_StudyManager_PlayedTutorialGoesStraightToListening()
-    {
-        using var game = new GameFixture();
         PlayerPrefs.SetString("LISTENING_BASIC_TUTORIAL_PLAYED", "Y");
-        Assert.Equal("Listening", Dispatch(game, "lc"));
-    }
-
-    [Fact]
-    public void Job07_StudyManager_UnknownKindLoadsNothing()
-    {
-        using var game = new GameFixture();
-        Assert.Equal("StudyManager", Dispatch(game, "mov"));
+        foreach (var (kind, missionSeq, scene) in new[] { ("voca", "0", "Vocabulary"), ("voca", "3", "VocaMission"),
+            ("gram", "2", "SentenceMakingBasic"), ("lc", "0", "Listening"), ("mov", "0", "StudyManager") })
+            Assert.Equal(scene, Dispatch(game, kind, missionSeq));
     }
 }

@@ -328,9 +328,16 @@ public class Job24_MissionsTests
         Job05_LibraryTests.Managers(game, "ChapterClear");
         StudyScene.Prefab("numberToImage").AddComponent<UISprite>();
         Reward();
-        MissionChapterClear.missionClearLst = new List<MissionChapterClearProtocol> { new MissionChapterClearProtocol { ["reward_point"] = "300", ["mission_name"] = "Spring reading week" } };
-
-        Click<Mission_ClickEvent>("btn_chapter_clear_ok");
+        // The chapter-clear popup as a study's result opens it, on a reply whose mission is passed; then its OK.
+        MissionChapterClear template = StudyScene.Prefab("MissionChapterClear").GetComponent<MissionChapterClear>();
+        template.point.AddComponent<CommonNumberToSprite>();
+        template.btnOK.AddComponent<Mission_ClickEvent>().targetName = "btn_chapter_clear_ok";
+        GameObject popup = (GameObject)Object.Instantiate(Resources.Load("Prefabs/MissionChapterClear"));
+        popup.SendMessage("setMissionChapterClear", JSonUtils.JSONStringToHashtable(
+            "{ \"mission_pass_yn\": \"Y\", \"mission_reward_point\": \"300\", \"mission_name\": \"Spring reading week\", \"chap_reward_point\": \"20\" }"));
+        MissionChapterClear clear = popup.GetComponent<MissionChapterClear>();
+        Assert.False(clear.btnNext.activeSelf);
+        clear.btnOK.SendMessage("OnClick");
 
         Assert.Equal("Spring reading week", GameFixture.Label("RibbonGroup/MissionName"));
         Assert.Equal("300", Digits(GameObject.Find("RewardPoint/CommonNumberToSprite")));

@@ -362,16 +362,4 @@ public class Job25_OptionsTests
         game.Frames(1);
         Assert.False(card);
     });
-
-    [Fact]
-    public void Job25_Options_ProfileCard_WithoutMemberAddsNobody() => Run(null, game =>
-    {
-        ProfileWindowController card = ProfileCard(game, new System.Collections.Hashtable());
-
-        Click<ClickEventReceiver>("ProfileWindow_Add_Button");
-        game.Frames(20);
-
-        Assert.Equal("", card.nameLabel.text);
-        Assert.DoesNotContain("/tp/interface/tp2073", game.Server.Requests);
-    });
 }

@@ -91,7 +91,8 @@ public class Job28_SentenceBattleTests
         Assert.Equal("ico_victory_on", Mark(battle, "MyRound", 3));
         Assert.Equal("ico_victory_off", Mark(battle, "OtherRound", 1));
         Assert.True(pair.Called("AllSentenceFinished"));
-        Assert.True(pair.Game.RunUntil(() => pair.Called("GetRivalBattlePoint")), "no round result");
+        // The round result: not ahead of the rival's points (a tie), so the game adds its 1 to OneRoundFinishValue.
+        Assert.True(pair.Game.RunUntil(() => pair.RivalValues.TryGetValue("OneRoundFinishValue", out object v) && Equals(v, 1.0), 1000), "no round result");
         Assert.Contains("/tp/interface/tp4120", pair.Game.Server.Requests);
         pair.RivalRoom.AddServerValue("OneRoundFinishValue", 1);
         Assert.True(pair.Game.RunUntil(() => Application.loadedLevelName == "BattleLobby", 1000), "not back in the lobby");

@@ -275,20 +275,20 @@ public class Job32_ContentFilesTests
 
         // The movie's buttons, as MovieTextureClick sends them: a tap pauses, play resumes, close stops.
         GameObject buttons = movie.GetComponent<MovieTexturePlayer>().PlayCloseBtn;
-        foreach (string target in new[] { "MovieTexture", "BtnPlay", "MovieTexture" })
+        void Click(string target)
         {
             MovieTextureClick click = new GameObject(target).AddComponent<MovieTextureClick>();
-            click.targetName = target;
-            click._Texture = movie;
+            (click.targetName, click._Texture) = (target, movie);
             click.SendMessage("OnClick");
+        }
+        foreach (string target in new[] { "MovieTexture", "BtnPlay", "MovieTexture" })
+        {
+            Click(target);
             game.Frames(1);
             Assert.Equal(target == "MovieTexture", buttons.activeSelf);
             Assert.Equal(target != "MovieTexture", video.isPlaying);
         }
-        MovieTextureClick close = new GameObject("BtnClose").AddComponent<MovieTextureClick>();
-        close.targetName = "BtnClose";
-        close._Texture = movie;
-        close.SendMessage("OnClick");
+        Click("BtnClose");
         game.Frames(2);
         Assert.Null(GameObject.Find("MovieTexture(Clone)"));
         Assert.Equal(com.timecontents.tp.client.SessionStateType.M_IDLE, BattleSocketManager._channel.SessionState);

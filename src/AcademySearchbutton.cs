@@ -56,7 +56,12 @@ public class AcademySearchbutton : MonoBehaviour
 		yield return StartCoroutine(WWWFactory.isResult(retry));
 		www = retry.WWW;
 		if (!string.IsNullOrEmpty(www.error))
-			throw new System.Exception(www.error);
+		{
+			StartCoroutine("StopIndicator");
+			SearchInput.selected = false;
+			isEnterKey = true;
+			yield break;
+		}
 		// Only result code "0000" replaces the list; any other code leaves the previous list and
 		// page state as they were.
 		Hashtable DATA = JSonUtils.JSONStringToHashtable(www.text);

@@ -93,7 +93,8 @@ public class AssetBundlesManager : MonoBehaviour {
 
 		if (!string.IsNullOrEmpty(www.error))
 		{
-			Debug.Log("WWW....Error:" + www.assetBundle);
+			Debug.Log("WWW....Error:" + www.error);
+			yield break;
 		}
 		else
 		{

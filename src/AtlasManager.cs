@@ -67,13 +67,17 @@ public class AtlasManager : MonoBehaviour {
 		
 		yield return www;
 
-		AssetBundle assetBundle = www.assetBundle;
+		AssetBundle assetBundle = string.IsNullOrEmpty(www.error) ? www.assetBundle : null;
+		if (assetBundle == null)
+			yield break;
 
 		foreach (UIAtlas item in referenceAtlas) {
 			string atlasName = item.name.Replace("ref", resolutionType);   
 		
 			GameObject obj = assetBundle.LoadAsset(atlasName, typeof(GameObject)) as GameObject;
 		
+			if (obj == null)
+				continue;
 			item.replacement = obj.GetComponent<UIAtlas>();
 		}
 

@@ -114,7 +114,8 @@ public class BattleLobby : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             // A network error throws out of the coroutine. The indicator started in StartLoadData
-            // is then never stopped.
+            // is stopped first.
+            StopIndicator();
             throw new System.Exception(www.error);
         }
 

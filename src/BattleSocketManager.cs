@@ -799,8 +799,10 @@ public class BattleSocketManager : MonoBehaviour
                     // starts the ready countdown.
                     _room.SessionState = SessionStateType.SingleBattleReady;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Debug.Log("OnStateChanged: " + ex.Message);
+                    LogoutFromBattleServer(_channel);
                 }
             }
             else if (e.MySession.SessionState == SessionStateType.SingleBattleReady &&

@@ -64,8 +64,8 @@ public class Calbezo_Explain_Word : MonoBehaviour {
         label2.gameObject.transform.localPosition = new Vector3((_textSize.x/2), label2.gameObject.transform.localPosition.y, label2.gameObject.transform.localPosition.z);
 
 
-        // Parse only succeeds when the float's string has no fractional part.
-        label2.width = int.Parse(Label1Size.x.ToString());
+        // The printed width is rounded to whole units.
+        label2.width = Mathf.RoundToInt(Label1Size.x);
 
         if (Application.loadedLevelName == Scene.SC_VC_BAT.Attribute())
         { 

@@ -113,8 +113,9 @@ public class ComboManager : MonoBehaviour
 				if(pComboCount > 3){
 					pComboCount2 = pComboCount - 3;
 				}
-				pComboCount = 0;
+				pComboCount = 1;
 				timeList.Clear();
+				timeList.Add(comboTime);
 			}
 		}
 		

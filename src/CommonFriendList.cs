@@ -37,6 +37,7 @@ public class CommonFriendList : MonoBehaviour {
 			noResult.transform.localPosition = new Vector3(180, -300, this.scroll_panel.transform.localPosition.z);
 		} else {
 			arrItemList = new ArrayList();
+			totalArray.Clear();
 			
 			int i = 0;
 			// Rows are named by index and created inactive; SetDataGrid activates and fills them.
@@ -48,8 +49,8 @@ public class CommonFriendList : MonoBehaviour {
 				ItemList.transform.localPosition = new Vector3(0, 0, -1);
 				
 				arrItemList.Add(ItemList);
-				// totalArray is never cleared, so a second call appends to it while arrItemList is
-				// rebuilt, and the row indexes in SetDataGrid no longer line up.
+				// totalArray is cleared whenever arrItemList is rebuilt, so the row indexes in
+				// SetDataGrid line up.
 				totalArray.Add(_data);
 				
 				ItemList.SetActive(false);

@@ -353,10 +353,10 @@ public class CommonFunction : MonoBehaviour
 	{
 		string storedBGMSoundName = PlayerPrefs.GetString("StoredSoundName");
 		
-		// Because of the &&, music starts only when no sound name is stored; the lookup then uses
-		// the empty name.
+		// Music starts when no sound name is stored, or when the stored name has no live audio
+		// source.
 		if(string.IsNullOrEmpty(storedBGMSoundName)
-		   && SoundManager.StoredAudioSource[storedBGMSoundName] as AudioSource == null) {
+		   || SoundManager.StoredAudioSource[storedBGMSoundName] as AudioSource == null) {
 			Sound[] bgmSound = {Sound.BGM_COM_BC, Sound.BGM_COM_LH};
 			SoundManager.PlaySoundRandomly(true, bgmSound);
 		}

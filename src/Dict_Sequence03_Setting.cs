@@ -73,13 +73,21 @@ public class Dict_Sequence03_Setting : MonoBehaviour {
         if (ValueManager.getInstance.OnCountryCode != "JP" && !string.IsNullOrEmpty(Input.inputString) && _isShowPopupState == true) {
             // A character outside printable ASCII is taken to mean a non-English keyboard layout.
             // Input is then locked until the popup's OK handler sets _isShowPopupState back.
-            if (IsKeyboardStateEnglish(Input.inputString)) {
-                _isCorsorState = false;
-                StopCoroutine (OnPcModeCursor ());
-                BtnLabelToInputText (Input.inputString);
-            } else {
-                _isShowPopupState = false;
-                showPopup("STUDY_DICTATION_KEYBOARDTYPE_ERROR");
+            foreach (char ch in Input.inputString) {
+                if (_isShowPopupState == false) {
+                    break;
+                }
+
+                string key = ch.ToString();
+
+                if (IsKeyboardStateEnglish(key)) {
+                    _isCorsorState = false;
+                    StopCoroutine (OnPcModeCursor ());
+                    BtnLabelToInputText (key);
+                } else {
+                    _isShowPopupState = false;
+                    showPopup("STUDY_DICTATION_KEYBOARDTYPE_ERROR");
+                }
             }
         }
     }
@@ -646,8 +654,8 @@ public class Dict_Sequence03_Setting : MonoBehaviour {
     }
 
     private bool IsKeyboardStateEnglish(string str) {
-        // char.Parse throws unless the string is exactly one character, so Update relies on
-        // Input.inputString holding a single key per frame. The range 33..126 is printable ASCII
+        // char.Parse throws unless the string is exactly one character, so Update passes each
+        // character of Input.inputString separately. The range 33..126 is printable ASCII
         // without space.
         int c = Convert.ToInt32(char.Parse(str));
 

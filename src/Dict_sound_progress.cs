@@ -405,7 +405,7 @@ public class Dict_sound_progress : MonoBehaviour
 
 				if ("".Equals(ValueManager.getInstance.hashValue["sentence_code"].ToString())) { 
 					if (MissionYN.Equals("Y")) {
-						if ("N".Equals(dt["pass_yn"].ToString())) {                                        
+						if ("N".Equals(ExtensionMethods.getObject(dt, "pass_yn", "N").ToString())) {                                        
 							PlayerPrefs.SetInt("DICT_DATA_LIST_NUMBER", i);
 							break;
 						}

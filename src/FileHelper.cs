@@ -47,7 +47,10 @@ public class FileHelper : MonoBehaviour
                 Directory.CreateDirectory(assetsPath);
             }
 
-            File.WriteAllBytes(fullPath, www.bytes);
+            if (string.IsNullOrEmpty(www.error))
+            {
+                File.WriteAllBytes(fullPath, www.bytes);
+            }
         }
 
         this.fileAmount--;

@@ -18,7 +18,7 @@ public class FolderHelper
 	
 	public static string IOSForPersistentDataPath( string foldername )
 	{
-		strResultPath = Application.temporaryCachePath+"/"+foldername;
+		strResultPath = Application.persistentDataPath+"/"+foldername;
 		
 		if( !System.IO.Directory.Exists( strResultPath ) )
 		{
@@ -30,7 +30,7 @@ public class FolderHelper
 	
 	public static void IOSForPersistentDataDeletePath( string foldername )
 	{
-		strResultPath = Application.temporaryCachePath + "/" + foldername;
+		strResultPath = Application.persistentDataPath + "/" + foldername;
 		
 		if( System.IO.Directory.Exists( strResultPath ) )
 		{
@@ -90,7 +90,7 @@ public class FolderHelper
 
 	public static string AndroidForPersistentDataPath( string foldername )
 	{
-		strResultPath = Application.temporaryCachePath+"/"+foldername;
+		strResultPath = Application.persistentDataPath+"/"+foldername;
 		
 		if( !System.IO.Directory.Exists( strResultPath ) )
 		{
@@ -102,7 +102,7 @@ public class FolderHelper
 	
 	public static void AndroidForPersistentDataDeletePath( string foldername )
 	{
-		strResultPath = Application.temporaryCachePath + "/" + foldername;
+		strResultPath = Application.persistentDataPath + "/" + foldername;
 		
 		if( System.IO.Directory.Exists( strResultPath ) )
 		{

@@ -122,7 +122,11 @@ public class Gameitem_Setting : MonoBehaviour
                     bgSpr.width = iTotalItemCount * 120 + 37;
                     bgSpr.height = 140;
 
-                    if ("Battle".Equals(PlayerPrefs.GetString("PLAY_MODE")))
+                    if (iTotalItemCount == 0)
+                    {
+                        ItemPositionSetting();
+                    }
+                    else if ("Battle".Equals(PlayerPrefs.GetString("PLAY_MODE")))
                     {
                         BattleLobbyClickEventReceiver.isitemOnOff = true;
                         // Battle mode opens the tray right away once items exist.

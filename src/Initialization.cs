@@ -26,6 +26,7 @@ public class Initialization : MonoBehaviour {
 
          if (!String.IsNullOrEmpty(www.error))
          {
+             StopIndicator();
              throw new Exception(www.error);
          }
 

@@ -41,6 +41,7 @@ public class IntroMoviePlay_Standalone : MonoBehaviour {
     void Update(){
          currentWaitTime += Time.deltaTime;
          var playableMovie = GetComponent<UnityEngine.Video.VideoPlayer>();
+         if (playableMovie == null) return;
         	// The key is stored once playback starts, so an interrupted first play is not shown
         	// again.
         	if(playableMovie.isPlaying  == true && PlayerPrefs.HasKey("IntroMovieShowCheck") == false) {

@@ -2,10 +2,14 @@ using UnityEngine;
 
 public class LevelGageManager : MonoBehaviour {
 	public void SetLevelGage(int level) {
-		float x = transform.localScale.x;
+		if (!hasBaseScaleX) {
+			baseScaleX = transform.localScale.x;
+			hasBaseScaleX = true;
+		}
+		float x = baseScaleX;
 		
 		// level and maxLevel are combined as floats: level 50 with width 2 gives (50/100)*2 = 1.
-		// The current scale is the base, so repeated calls shrink it step by step.
+		// The scale at the first call is the base, so repeated calls do not compound.
 		float value = (level / maxLevel) * x;
 		transform.localScale = new Vector3(value,
 		                                   transform.localScale.y, 
@@ -13,4 +17,6 @@ public class LevelGageManager : MonoBehaviour {
 	}
 
 	float maxLevel = 100;
+	float baseScaleX;
+	bool hasBaseScaleX = false;
 }

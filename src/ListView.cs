@@ -191,10 +191,10 @@ public class ListView : MonoBehaviour
                         for (int i = 0; i < targetItemStar.Length; i++)
                         {
                             if (i < float.Parse(chap_sents["chapter_starcount"].ToString()))
-                                targetItemStar[i].spriteName = targetItemMainStar[i].spriteName.ToString()
+                                targetItemStar[i].spriteName = targetItemStar[i].spriteName.ToString()
                                     .Replace("_off", "_on");
                             else
-                                targetItemStar[i].spriteName = targetItemMainStar[i].spriteName.ToString()
+                                targetItemStar[i].spriteName = targetItemStar[i].spriteName.ToString()
                                     .Replace("_on", "_off");
                         }
 

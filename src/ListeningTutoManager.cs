@@ -73,7 +73,7 @@ public class ListeningTutoManager : MonoBehaviour
 
         // Stars sit 25 units in from the right end of Bg00, so they follow its computed width.
         Stars.transform.localPosition = new Vector3((Bg00.GetComponent<UISprite>().width) - 25, -11, 0);
-        Calbezo_MaxWidth.transform.localScale = new Vector3((Bg01.transform.localScale.x - 100) / 0.7f, Bg01.transform.localScale.y, Bg01.transform.localScale.z);
+        Calbezo_MaxWidth.transform.localScale = new Vector3((Bg01.GetComponent<UISprite>().width - 100) / 0.7f, Bg01.transform.localScale.y, Bg01.transform.localScale.z);
 
         TimeGauge.transform.localPosition = new Vector3(-appWidth / 2, 0f, -10);
 

@@ -214,8 +214,8 @@ public class LoginButton : MonoBehaviour {
 	{
 		_email = goEmailInput.GetComponent<UIInput>().value;
 		_pw = pwdInput.value;
-		// The character check runs on the raw password, before newlines are removed.
-		char[] thisPW = _pw.ToCharArray();
+		// The character check runs on the password with newlines removed.
+		char[] thisPW = _pw.Replace("\n","").ToCharArray();
 
 		// Tabs are dropped from the e-mail, since Tab also moves focus to the password.
 		_email = _email.Replace("\t", "").Trim();

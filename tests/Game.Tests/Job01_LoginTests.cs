@@ -80,7 +80,8 @@ public class Job01_LoginTests
         LoginScene(game);
         LoginButton popup = LoginPopup(game);
 
-        TypeAndClick(popup, " member@example.com\t", "secret!1");
+        // Enter in the password field adds a newline, which is dropped.
+        TypeAndClick(popup, " member@example.com\t", "secret!1\n");
 
         Assert.True(game.RunUntil(() => Application.loadedLevelName == "Main"), "Main did not load");
         Assert.Contains("/tp/interface/tp1010", game.Server.Requests);

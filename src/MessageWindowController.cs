@@ -189,6 +189,7 @@ public class MessageWindowController : MonoBehaviour {
 	}
 
 	void CompleteMode(){
+		editMode = false;
 		CloseBtn.SetActive(true);
 
 		GameObject[] arr = GameObject.FindGameObjectsWithTag("_MessageItem");
@@ -204,6 +205,9 @@ public class MessageWindowController : MonoBehaviour {
 			// The tween toggles back, undoing the slide that ModifyMode started.
 			obj.transform.Find ("Main").GetComponent<TweenTransform> ().Toggle ();
 			obj.transform.Find ("Checkbox").gameObject.SetActive (false);
+
+			UILabel lb = obj.transform.Find ("Main/Title").GetComponent<UILabel>();
+			lb.width = lb.width + 100;
 
 			if(_grid.transform.Find("MoreButton") != null){
 				_grid.transform.Find("MoreButton").gameObject.SetActive(true);
@@ -441,6 +445,12 @@ public class MessageWindowController : MonoBehaviour {
 
 			// Page count, rounded up. For example, 45 letters give 3 pages.
 			totPage = Mathf.CeilToInt(count / 20f);
+
+			if (start >= count) {
+				curPage = Mathf.Max(totPage, 1);
+				start = (curPage - 1) * RANGE;
+			}
+			this.len = start + RANGE;
 
 			if (count <= 0) {
 				NODATA.SetActive(true);

@@ -71,7 +71,7 @@ public class MissionListChapterItem : MonoBehaviour
 		Transform progressBar = transform.Find("ProgressBar");
 		
 		// 1. 프로그래스바
-		progressBar.GetComponent<UISlider>().value = Mathf.Round((float)current / (float)total * 10) / 10;
+		progressBar.GetComponent<UISlider>().value = total > 0 ? Mathf.Round((float)current / (float)total * 10) / 10 : 1f;
 		
 		// 2. 문장개수
 		Transform totalCountTransform = progressBar.Find("TotalCount");

@@ -72,7 +72,7 @@ public class MissionListController : MonoBehaviour
 		// The mission date is kept for the session, so returning here shows the same day's list.
 		if (string.IsNullOrEmpty(_missionDate))
 		{
-			_missionDate = DateTime.Now.ToString ("yyyyMMdd");
+			_missionDate = DateTime.Now.ToString ("yyyyMMdd", CultureInfo.InvariantCulture);
 			ValueManager.getInstance.OnMissionDate = _missionDate;
 		}
 		

@@ -61,8 +61,8 @@ public class MissionMainDaySetting : MonoBehaviour {
         for(int i=0; i < DayButtons.Length; i++)
         {
             // Button i gets the Monday of startDate's week plus i, e.g. a Wednesday start with i=0
-            // moves 0-3+0+1 = -2 days, to Monday.
-            DayButtons[i].GetComponent<MissionWeekDayButtonSetting>().setDate(startDate.AddDays(System.Convert.ToInt32(System.DayOfWeek.Sunday) - System.Convert.ToInt32(startDate.DayOfWeek) + i + 1));
+            // moves -((3+6)%7)+0 = -2 days, to Monday.
+            DayButtons[i].GetComponent<MissionWeekDayButtonSetting>().setDate(startDate.AddDays(-((System.Convert.ToInt32(startDate.DayOfWeek) + 6) % 7) + i));
             DayButtons[i].GetComponent<MissionWeekDayButtonSetting>().OnNotMissionSetting();
 
             // mission_list must be in date order: a mission is used only when it matches the

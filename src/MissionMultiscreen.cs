@@ -123,15 +123,14 @@ public class MissionMultiscreen : MonoBehaviour
 		if (isLeft)
 		{
 			// Jumps to the Monday before this week's Monday, so any day of the week moves exactly
-			// one week back. DayOfWeek counts Sunday as 0, so from a Sunday this lands eight days
-			// back.
-			_date = _date.AddDays(Convert.ToInt32(DayOfWeek.Monday) - Convert.ToInt32(_date.DayOfWeek) - 7);
+			// one week back.
+			_date = DateTime.ParseExact(getMonday(), "yyyyMMdd", CultureInfo.InvariantCulture).AddDays(-7);
 		}
 		else
 		{
-			// Lands on the Sunday that ends the week, which is seven days past Monday. From a
-			// Saturday that is one day ahead, e.g. +1.
-			_date = _date.AddDays(Convert.ToInt32(DayOfWeek.Sunday) - Convert.ToInt32(_date.DayOfWeek) + 7);
+			// Lands on the Monday that starts the following week, seven days past this week's
+			// Monday.
+			_date = DateTime.ParseExact(getMonday(), "yyyyMMdd", CultureInfo.InvariantCulture).AddDays(7);
 		}
 
 		ValueManager.getInstance.OnMissionSaveCurrentDate = _date;
@@ -153,16 +152,16 @@ public class MissionMultiscreen : MonoBehaviour
 
 	private string getMonday()
 	{
-		// Monday of _date's week counted with Sunday as 0. For a Sunday this returns the next day,
-		// so a Sunday reads as the first day of the following week.
-		return _date.AddDays(Convert.ToInt32(DayOfWeek.Monday) - Convert.ToInt32(_date.DayOfWeek)).ToString("yyyyMMdd", CultureInfo.GetCultureInfo("en-US"));
+		// Monday of _date's week. A Sunday is the last day of its week, so it returns the Monday
+		// six days earlier.
+		return _date.AddDays(-((Convert.ToInt32(_date.DayOfWeek) + 6) % 7)).ToString("yyyyMMdd", CultureInfo.GetCultureInfo("en-US"));
 	}
 
 	private string getSunday()
 	{
-		// Monday + 6, e.g. Wednesday 6th gives Sunday 10th; a Sunday _date gives the Sunday a week
-		// later, matching getMonday.
-		return _date.AddDays(Convert.ToInt32(DayOfWeek.Sunday) - Convert.ToInt32(_date.DayOfWeek) + 7).ToString("yyyyMMdd", CultureInfo.GetCultureInfo("en-US"));
+		// Monday + 6, e.g. Wednesday 6th gives Sunday 10th; a Sunday _date gives itself, matching
+		// getMonday.
+		return _date.AddDays((7 - Convert.ToInt32(_date.DayOfWeek)) % 7).ToString("yyyyMMdd", CultureInfo.GetCultureInfo("en-US"));
 	}
 	
 	/// <summary>

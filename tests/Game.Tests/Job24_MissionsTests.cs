@@ -23,7 +23,8 @@ public class Job24_MissionsTests
         return t.gameObject;
     }
 
-    static readonly DateTime Monday = DateTime.Today.AddDays(1 - (int)DateTime.Today.DayOfWeek);
+    // A mission week runs Monday to Sunday.
+    static readonly DateTime Monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
 
     static string Ymd(DateTime d) => d.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
 
@@ -101,8 +102,10 @@ public class Job24_MissionsTests
         Assert.Equal("3", monday.End.transform.Find("CompleteLabel").GetComponent<UILabel>().text);
         Assert.StartsWith(Monday.ToString("dd("), monday.DayLabel.text);
         MissionWeekDayButtonSetting sunday = days.DayButtons[6].GetComponent<MissionWeekDayButtonSetting>();
-        Assert.True(sunday.Future.activeSelf && sunday.NotMission.activeSelf);
-        Assert.False(sunday.GetComponent<BoxCollider>().enabled);
+        bool sundayAhead = Monday.AddDays(6) > DateTime.Today;
+        Assert.True(sunday.Future.activeSelf);
+        Assert.Equal(sundayAhead, sunday.NotMission.activeSelf);
+        Assert.Equal(!sundayAhead, sunday.GetComponent<BoxCollider>().enabled);
         Assert.True(days.DayButtons[3].GetComponent<MissionWeekDayButtonSetting>().NotMission.activeSelf);
         Assert.False(week.MissionWeeklyRankingResultPopup.activeSelf);
 
@@ -111,7 +114,7 @@ public class Job24_MissionsTests
         Assert.True(game.RunUntil(() => game.Requests("tp1200") == 2), "week before not loaded");
         Click<MissionButtonEvent>("DayRight");
         Assert.Equal(Span(Monday), GameFixture.Label("DayGameObject/Daylabel"));
-        Assert.Equal(Monday.AddDays(-1), ValueManager.getInstance.OnMissionSaveCurrentDate);
+        Assert.Equal(Monday, ValueManager.getInstance.OnMissionSaveCurrentDate);
         Assert.True(game.RunUntil(() => game.Requests("tp1200") == 3));
         days.DayButtons[0].SendMessage("OnClick");
 

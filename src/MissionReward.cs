@@ -13,6 +13,7 @@ public class MissionReward : MonoBehaviour
     private GameObject ribbonGroup;
     private GameObject background1;
     private GameObject background2;
+    private string charSpriteName;
 	
 	private int		curIdx;
 
@@ -28,6 +29,7 @@ public class MissionReward : MonoBehaviour
         ribbonGroup = panel.Find("RibbonGroup").gameObject;
         background1 = panel.Find("Sprite_BG").gameObject;
         background2 = panel.Find("Sprite_BG2").gameObject;
+        charSpriteName = objCard.transform.Find("Character").GetComponent<UISprite>().spriteName;
     }
 
 	/// <summary>
@@ -113,8 +115,8 @@ public class MissionReward : MonoBehaviour
                 ribbonGroup.SetActive(true);
                 objCard.SetActive(true);
                 SoundManager.PlaySound(Sound.EFF_MIS_ITEM);
-                // Replaces every "0" in the current sprite name with the level number.
-                objCard.transform.Find("Character").GetComponent<UISprite>().spriteName = objCard.transform.Find("Character").GetComponent<UISprite>().spriteName.Replace("0", strCharNum);
+                // Replaces every "0" in the original sprite name with the level number.
+                objCard.transform.Find("Character").GetComponent<UISprite>().spriteName = charSpriteName.Replace("0", strCharNum);
                 break;
             // 아이템
             case 2:

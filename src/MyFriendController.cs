@@ -693,6 +693,8 @@ public class MyFriendController : MonoBehaviour
 		if (mode == 1)
 		{
 			yield return new WaitForSeconds(0.5f);
+			initForPageCount();
+			curPage = 1;
 			StartCoroutine("LoadData", "tp2070");				// 내 친구
 		}
 		else if (mode == 2)
@@ -838,10 +840,11 @@ public class MyFriendController : MonoBehaviour
 
 	void MoveToRecommend()
 	{
-		RecommendFriend();
-		// The recommend list is requested first, then the screen leaves modify mode. CompleteMode
-		// also starts a my-friends load.
 		CompleteMode();
+		// The screen leaves modify mode first. The my-friends load that CompleteMode starts is
+		// stopped before the recommend list is requested.
+		StopCoroutine("LoadData");
+		RecommendFriend();
 	}
 
 	void StartIndicator()

@@ -61,7 +61,6 @@ public class MyFriendUIGridInitialization : MonoBehaviour
     {
         IList fiCardList = (IList)obj[0];
         Hashtable fCardItem;
-        int j = 0;
         int ilistIndex = (int)obj[1];
         int iMaxIndex = (int)obj[2];
         int i = 0;
@@ -87,17 +86,15 @@ public class MyFriendUIGridInitialization : MonoBehaviour
 
             objMembernames = GameObject.FindGameObjectsWithTag("name_label");
             objRegions = GameObject.FindGameObjectsWithTag("area_label");
-            // j restarts at zero on each call, independent of i, so the label lookup always begins
-            // at the first tagged object.
-            Membername = objMembernames[j].GetComponent<UILabel>();
-            Region = objRegions[j].GetComponent<UILabel>();
+            // The last tagged labels, in creation order, belong to the row just created.
+            Membername = objMembernames[objMembernames.Length - 1].GetComponent<UILabel>();
+            Region = objRegions[objRegions.Length - 1].GetComponent<UILabel>();
             x = Membername.width + Membername.transform.localPosition.x + 5;
 
             // Unlike SetDataForItems, this also lowers the region label by 5 units.
             Region.transform.localPosition = new Vector3(x, Region.transform.localPosition.y - 5, Region.transform.localPosition.z);
 
             fGrid.name = "fItem";
-            j++;
 
             fGrid.transform.localPosition = new Vector3(0f, 0f, -1f);
             Destroy(fGrid.GetComponent<UIPanel>());

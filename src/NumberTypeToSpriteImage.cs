@@ -12,7 +12,7 @@ public class NumberTypeToSpriteImage : MonoBehaviour {
 	/// loaded fresh on every call and earlier children are not removed.
 	/// </summary>
 	public void NumberToString(long number){
-		NumberPrefab = Instantiate(Resources.Load ("Prefabs/numberToImage")) as GameObject;
+		NumberPrefab = Resources.Load ("Prefabs/numberToImage") as GameObject;
 		float currPositionX =0;
 		// "#,##0" groups by thousands, e.g. 1234567 becomes "1,234,567"; the separator follows the
 		// current culture, but only "," gets the separator sprite.

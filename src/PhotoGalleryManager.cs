@@ -37,6 +37,7 @@ public class PhotoGalleryManager : MonoBehaviour
 						Debug.Log( "Couldn't load texture from " + path ); 
 						return; 
 					} 
+					Destroy( texture );
 					PhotoGalleryManager.imagePath = path;
 				} 
 			}, "Select a PNG image", "image/png");

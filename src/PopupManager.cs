@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-#if UNITY_4_6 || UNITY_5_0
+#if !UNITY_4_6 && !UNITY_5_0
 using UnityEngine.SceneManagement;
 #endif
 

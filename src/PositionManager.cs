@@ -30,9 +30,9 @@ public class PositionManager : MonoBehaviour
 	#region Fields
 	public Vector2 currentPosition;
 	/// <summary>
-	/// Captured at construction; the editor gizmo overwrites these with bgWidth and bgHeight.
+	/// Read from the screen in Start; the editor gizmo overwrites these with bgWidth and bgHeight.
 	/// </summary>
-	private float screenWidth = Screen.width, screenHeight = Screen.height;
+	private float screenWidth, screenHeight;
 	public bool allowTransformDrag; // it would be buggy if dragging is possible
 
 
@@ -44,6 +44,8 @@ public class PositionManager : MonoBehaviour
 	{
 		// Height-only scaling, e.g. a 1080-pixel screen over 720 gives 1.5, so widths follow
 		// height, not aspect.
+		screenWidth = Screen.width;
+		screenHeight = Screen.height;
 		screenRatio = screenHeight/bgHeight;
 		// Scaled once in Start; a second Start call would scale the size again.
 		textureWidth *= screenRatio;
@@ -53,6 +55,10 @@ public class PositionManager : MonoBehaviour
 			// Percentages are fractions of the real screen, e.g. 0.25 on a 1920-wide screen gives
 			// 480 pixels.
 			anchorPositionInPixel = new Vector2(screenWidth*(anchorPositionInPercentage.x), screenHeight*(anchorPositionInPercentage.y));
+		}
+		else
+		{
+			anchorPositionInPixel *= screenRatio;
 		}
 		// This local shadows the currentPosition field, so the field is not updated at runtime.
 		Vector2 currentPosition = CoordinateTransformAnchor2Current(anchorPositionInPixel);

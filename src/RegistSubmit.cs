@@ -68,8 +68,9 @@ public class RegistSubmit : MonoBehaviour {
 		if (!string.IsNullOrEmpty(web.error))
         {
 
-            // Unlike the other screens, the indicator is not stopped on a transport error before
+            // The indicator is stopped on a transport error before
             // throwing.
+            StartCoroutine("StopIndicator");
             CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", this.gameObject);
 			throw new Exception (web.error);
         }
@@ -136,6 +137,7 @@ public class RegistSubmit : MonoBehaviour {
 		web = retry.WWW;
 		if (!string.IsNullOrEmpty(web.error))
         {
+			StartCoroutine("StopIndicator");
 			CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", this.gameObject);
 			throw new Exception (web.error);
         }

@@ -35,9 +35,8 @@ public static class SaveToWav
 	}
 	public static AudioClip TrimSilence(AudioClip clip, float min)
 	{
-		// Sized by clip.samples, which counts frames per channel, so with more than one channel
-		// only part of the data is read.
-		float[] samples = new float[clip.samples];  
+		// clip.samples counts frames per channel, so the buffer holds frames times channels.
+		float[] samples = new float[clip.samples * clip.channels];  
 		
 		clip.GetData(samples, 0);
 		
@@ -73,8 +72,8 @@ public static class SaveToWav
 				break;
 			}
 		}
-		// Removal starts at the last loud sample, so that sample is dropped too.
-		samples.RemoveRange(i, samples.Count - i);
+		// Removal starts just after the last loud sample, so that sample is kept.
+		samples.RemoveRange(i + 1, samples.Count - i - 1);
 		
 		AudioClip clip = AudioClip.Create("TempClip", samples.Count, channels, hz, _3D, stream);
 		clip.SetData(samples.ToArray(), 0);
@@ -98,7 +97,7 @@ public static class SaveToWav
 	
 	static void ConvertAndWrite(FileStream fileStream, AudioClip clip)
 	{
-		float[] samples = new float[clip.samples];
+		float[] samples = new float[clip.samples * clip.channels];
 		
 		clip.GetData(samples, 0);
 		

@@ -309,6 +309,8 @@ public class SearchWindowController : MonoBehaviour {
 	/********Index 셋팅*********/
 	private void setIndex(){
 		GameObject[] searchFriend = GameObject.FindGameObjectsWithTag("searchFriendItem");
+		// Rows are labelled in the order they were added under the grid.
+		Array.Sort(searchFriend, (a, b) => a.transform.GetSiblingIndex().CompareTo(b.transform.GetSiblingIndex()));
 		// Labels continue from start, so each row's label is its index into the whole list, which
 		// SetAction parses back.
 		int idx = this.start;

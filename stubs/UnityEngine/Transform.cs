@@ -40,6 +40,7 @@ namespace UnityEngine
         public Transform root => parentT is null ? this : parentT.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
+        public int GetSiblingIndex() => parentT is null ? EngineHost.roots.IndexOf(gameObject) : parentT.children.IndexOf(this);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Transform Find(string path)

@@ -30,6 +30,7 @@ public class SentenceBattleLeftTimer : MonoBehaviour
 	
 	public void OnTimerStart()
 	{
+		_isStop = true;
 		StartCoroutine("TimerStart");
 	}
 	

@@ -801,6 +801,8 @@ public class SentenceMaking : MonoBehaviour
 		
 		yield return StartCoroutine(WWWFactory.isResult(www));
 		
+		w = www.WWW;
+
 		if (!string.IsNullOrEmpty(w.error))
 		{
 			throw new System.Exception (w.error);

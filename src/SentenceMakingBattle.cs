@@ -252,8 +252,8 @@ public class SentenceMakingBattle : MonoBehaviour
 	{
 		Hashtable hashTable = new Hashtable();
 		hashTable ["room_id"] = BattleSocketManager._room.RoomId;
-		// The round number sent is always "1".
-		hashTable ["round_no"] = "1";
+		// The round number sent is the current round counter.
+		hashTable ["round_no"] = BattleSocketManager.battleRoundCount.ToString ();
 		hashTable ["score"] = RoundManager.GetComponent<NewSentenceBattleRoundManager>().MyWinCount;
 
 		WWW www = WWWFactory.create ("tp4120", hashTable);

@@ -192,7 +192,7 @@ public class SoundManager : MonoBehaviour {
         }
         // A name that is already stored makes this a no-op, so repeated calls add no extra
         // AudioSource components.
-        if (StoredAudioSource.get(sound.Name(), "").Equals(sound.Name()))
+        if (StoredAudioSource.ContainsKey(sound.Name()))
         {
             return;
         }

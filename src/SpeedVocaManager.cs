@@ -287,6 +287,11 @@ public class SpeedVocaManager : MonoBehaviour
 			}
 			StartCoroutine("StopIndicator");
 		}
+		else
+		{
+			StartCoroutine("StopIndicator");
+			CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", base.gameObject);
+		}
 	}
 
 	private void OnShowPopupNoData(string msg)

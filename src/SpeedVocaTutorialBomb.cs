@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -79,6 +80,7 @@ public class SpeedVocaTutorialBomb : MonoBehaviour {
         _isStopAnimation = true;
         _totalTime = time;
         _currentBomb = bomb;
+        StopCoroutine("OnSimAnimationStart");
         OnSetPos();
         StartCoroutine(OnAnimationStart(bomb));
     }
@@ -136,6 +138,7 @@ public class SpeedVocaTutorialBomb : MonoBehaviour {
     /// </summary>
     public void OnAnimationStop() {
         iTween.Pause(gameObject);
+        iTween.Stop(SimParticle);
         _isStopAnimation = false;
         StopAllCoroutines();
         StopCoroutine("OnSimAnimationStart");
@@ -274,7 +277,7 @@ public class SpeedVocaTutorialBomb : MonoBehaviour {
             // gives "07.46" and then "0746". This assumes the time stays under 100 s, since
             // OnTimerSet reads only the first four characters.
             if (_totalTime - currentTime >= 0f) {
-                OnTimerSet((_totalTime - currentTime).ToString("00.00").Replace(".", ""));
+                OnTimerSet((_totalTime - currentTime).ToString("00.00", CultureInfo.InvariantCulture).Replace(".", ""));
             }
 
             yield return null;

@@ -42,6 +42,13 @@ public class iTween : MonoBehaviour
             tween.enabled = false;
     }
 
+    // Stops every tween on the target.
+    public static void Stop(GameObject target)
+    {
+        foreach (iTween tween in target.GetComponents<iTween>())
+            tween.Dispose();
+    }
+
     // Stops every running tween in the scene whose kind starts with the given name (for example "ShakePosition" or "Move").
     public static void Stop(string type)
     {

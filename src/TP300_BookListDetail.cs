@@ -386,6 +386,9 @@ public class TP300_BookListDetail : MonoBehaviour
 
         if (!string.IsNullOrEmpty(www.error))
         {
+            StopIndicator();
+            BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.CONNECTED);
+            CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
             throw new Exception(www.error);
         }
 
@@ -542,6 +545,8 @@ public class TP300_BookListDetail : MonoBehaviour
 
         if (!string.IsNullOrEmpty(www.error))
         {
+            StopIndicator();
+            CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
             throw new Exception(www.error);
         }
 
@@ -772,6 +777,13 @@ public class TP300_BookListDetail : MonoBehaviour
 
         if (!string.IsNullOrEmpty(www.error))
         {
+            StopIndicator();
+            GameObject reviewPopup = GameObject.FindGameObjectWithTag("PopupWindow");
+            if (reviewPopup != null)
+            {
+                reviewPopup.SendMessage("DestroyReviewWriteWindow");
+            }
+            CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
             throw new Exception(www.error);
         }
 

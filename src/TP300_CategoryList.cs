@@ -53,6 +53,7 @@ public class TP300_CategoryList : MonoBehaviour {
 		www = retry.WWW;
 		
 		if (!string.IsNullOrEmpty (www.error)) {
+			StopIndicator ();
 			throw new System.Exception(www.error);
 		}
 		

@@ -111,7 +111,8 @@ public class TP300_PopupWindow : MonoBehaviour
 
 	private void DestroyReviewWriteWindow()
 	{
-		this.FadeOut(this.reviewWriteGrayLayer);
+		this.reviewWriteGrayLayer.GetComponent<Collider>().enabled = false;
+		this.reviewWriteGrayLayer.GetComponent<UITexture>().enabled = false;
 		this.reviewWriteWindow.SetActive(false);
 	}
 

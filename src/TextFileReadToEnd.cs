@@ -22,19 +22,21 @@ public class TextFileReadToEnd : MonoBehaviour {
 		FileInfo privateAndPolicy = new FileInfo("Assets/Resources/Textures/LoginRegist/privateAndpolicy.txt");
 
 		//★★Opentext2★★
-		TextReader readToEndData = termsAndConditions.OpenText();
+		TextReader readToEndData = termsAndConditions.Exists ? termsAndConditions.OpenText() : null;
 
-		TextReader readToprivatedata = privateAndPolicy.OpenText ();
+		TextReader readToprivatedata = privateAndPolicy.Exists ? privateAndPolicy.OpenText () : null;
 
 		if (readData != null)
 			readData.DiscardBufferedData();
 		// Both readers are closed unread, and the labels get fixed text instead of the files'
 		// contents.
-		readToEndData.Close();
+		if (readToEndData != null)
+			readToEndData.Close();
 
 		if (readData != null)
 			readData.DiscardBufferedData();
-		readToprivatedata.Close();
+		if (readToprivatedata != null)
+			readToprivatedata.Close();
 
 		//★★set value for TermsAndConditionsText Text File★★
 		TermsAndConditionsText.GetComponent<UILabel> ().text = "test";

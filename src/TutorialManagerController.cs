@@ -36,7 +36,7 @@ public class TutorialManagerController : MonoBehaviour {
 			setTutorialState(ht, tutorial_key, "Y");
 		} else if (type == Game_Type.SPEAKING) {
 			string tutorial_key = PlayerPrefs.GetString("SPEAKING_MODE").Equals("BASIC") ? "SPEAKING_BASIC_TUTORIAL_PLAYED" : "SPEAKING_TUTORIAL_PLAYED";
-			string tutorial_input_key = PlayerPrefs.GetString("SPEAKING_MODE").Equals("BASIC") ? "tutorial_sp_basic_yn" : "tutorial__expert_yn";
+			string tutorial_input_key = PlayerPrefs.GetString("SPEAKING_MODE").Equals("BASIC") ? "tutorial_sp_basic_yn" : "tutorial_sp_expert_yn";
 			
 			// The state is read before it is saved, so GameTutorialSelect gets the earlier value
 			// and a first run still passes an empty string.

@@ -80,9 +80,8 @@ public class UIDraggablePanel2 : UIScrollView
         if (tail.Prev != null)
             tail.Prev.Next = null;
         tail.Next = Head;
-        // Prev is set to the old head, not null, so after this call the new head's Prev does not
-        // end the chain.
-        tail.Prev = Head;
+        // Prev is set to null, so after this call the new head's Prev ends the chain.
+        tail.Prev = null;
         Head.Prev = tail;
 
         mList.RemoveAt(mList.Count - 1);
@@ -114,14 +113,13 @@ public class UIDraggablePanel2 : UIScrollView
     {
         get
         {
-            // The bounds come from mTrans on both ends, computed once until SetTemplate sets them
-            // again.
+            // The bounds come from the templates, or from mTrans before they exist, computed once
+            // until SetTemplate sets them again.
             if (!mCalculatedBounds)
             {
                 mCalculatedBounds = true;
-                mFirstTemplate = mTrans;
-                mLastTemplate = mTrans;
-                mBounds = NGUIMath.CalculateRelativeWidgetBounds(mTrans, mFirstTemplate, mLastTemplate != null, true);
+                Transform content = (mFirstTemplate != null) ? mFirstTemplate : mTrans;
+                mBounds = NGUIMath.CalculateRelativeWidgetBounds(mTrans, content, mLastTemplate != null, true);
             }
             return mBounds;
         }
@@ -226,10 +224,10 @@ public class UIDraggablePanel2 : UIScrollView
 
         mFirstTemplate.localPosition = Vector3.zero;
         // Horizontal: the last template sits at the last cell, e.g. 5 items × 100 wide give x=400.
-        // Vertical: it is a fixed 150 up.
+        // Vertical: it sits at totalHeight, which the caller gives as a negative offset down.
         mLastTemplate.localPosition = (Grid.arrangement == UIGrid.Arrangement.Horizontal) ?
             new Vector3(Grid.cellWidth * (count - 1), 0) :
-            new Vector3(0, 150);
+            new Vector3(0, totalHeight);
 
         mCalculatedBounds = true;
         mBounds = NGUIMath.CalculateRelativeWidgetBounds(mTrans, mFirstTemplate, mLastTemplate != null, true);
@@ -412,6 +410,10 @@ public class UIDraggablePanel2 : UIScrollView
             if (Grid.arrangement == UIGrid.Arrangement.Vertical && (t.localPosition.y) != t.gameObject.GetComponent<TP406_SentenceMainGrid_New>().PositionY)
             {
                 t.localPosition = new Vector3(0, t.gameObject.GetComponent<TP406_SentenceMainGrid_New>().PositionY, depth);
+            }
+            else if (Grid.arrangement == UIGrid.Arrangement.Horizontal)
+            {
+                t.localPosition = new Vector3(Grid.cellWidth * mList[i].Index, 0, depth);
             }
         }
     }

@@ -248,11 +248,11 @@ public class VocaBattleManager : MonoBehaviour, IItemUseable
         CubeSetActiveState(false);
 
         // If the floor has no Panel_Sub, this either leaves a five-floor cube or restarts on the
-        // cube's current floor. StopCoroutine takes effect at the next yield, so the Find on the
-        // following line still runs against this floor.
+        // cube's current floor, and this entry ends here.
         if (_selectFloor.transform.Find("Panel_Sub") == null)
         {
             CubeInStopCoroutine();
+            yield break;
         }
 
         _singleSet = _selectFloor.transform.Find("Panel_Sub").transform.Find("SingleCount").gameObject;
@@ -615,9 +615,13 @@ public class VocaBattleManager : MonoBehaviour, IItemUseable
         yield return StartCoroutine(WWWFactory.isResult(wwwRetry));
         www = wwwRetry.WWW;
 
-        // A transport error throws inside the coroutine, which ends it without closing the room.
+        // A transport error shows the failure popup and closes the room.
         if (string.IsNullOrEmpty(www.error).Equals(false))
-            throw new Exception(www.error);
+        {
+            CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", this.gameObject);
+            _room.RequestClose();
+            yield break;
+        }
 
         Hashtable table = JSonUtils.JSONStringToHashtable(www.text);
 

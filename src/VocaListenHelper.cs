@@ -99,10 +99,12 @@ public class VocaListenHelper : MonoBehaviour {
 	private void KrSound() {
 		mode = 2;
 		
-		// The Korean track is opened only for country code KR, but mode is still set to 2, so the
-		// next finish goes back to the first voice.
+		// The Korean track is opened only for country code KR; otherwise the first voice is
+		// played again.
 		if(File.Exists(fullPath + hyeryun_sound) && ValueManager.getInstance.OnCountryCode.Equals("KR")) {
 			MP3Player.Open(fullPath + hyeryun_sound);
+		} else {
+			soundPlay();
 		}
 	}
 	

@@ -770,17 +770,23 @@ public class VocaMissionController : MonoBehaviour {
         // new block of nine starts, and then continue from slot calNumber.
         if(nextNumber < arrData.Count){
             if(nextNumber  <  9){
+                if(cubePlusNumber > 0){
+                    cubePlusNumber = 0;
+                    nextLength = count;
+                    yield return StartCoroutine("CubeEffectWithNextQuestion");
+                }
                 yield return StartCoroutine("AutoPlay", MainContents.transform.Find(nextNumber.ToString() + "Cube").gameObject);
             } else if(nextNumber  >=  9){
                 //미리 그 자리로 이동시키기
                 int multiply = GetMultipleValue();
+                bool isNewBlock = cubePlusNumber != 9 * multiply;
 				
                 cubePlusNumber = 9 * multiply;
                 minusNumber = 9 * multiply;
                 calNumber = nextNumber - minusNumber;
 				
                 if(calNumber >= 0){
-                    if (nextNumber % 9 == 0)
+                    if (isNewBlock)
                     {
                         yield return StartCoroutine("CubeEffectWithNextQuestion");
                     }
@@ -1051,11 +1057,12 @@ public class VocaMissionController : MonoBehaviour {
         int number = 0;
         // Range(0, length - 1) with ints never returns length - 1, so the decoy comes from every
         // letter but the last. The loop keeps drawing until the decoy differs from the expected
-        // letter both by index and by character.
+        // letter by index, and also by character when some drawable letter differs.
         if(length > 2){
+            bool hasOther = Replace_Answer_spell.Substring(0, length - 1).Replace(Replace_Answer_spell[no].ToString(), "").Length > 0;
             do{
                 number = UnityEngine.Random.Range(0, length - 1);
-            } while (no == number || Replace_Answer_spell[no].ToString().Equals(Replace_Answer_spell[number].ToString()));
+            } while (no == number || (hasOther && Replace_Answer_spell[no].ToString().Equals(Replace_Answer_spell[number].ToString())));
         }else if(length == 1){
             number = 0;
         }else{
@@ -1285,7 +1292,7 @@ public class VocaMissionController : MonoBehaviour {
                         spellCheckSeq2();
                     }
 					
-                    yield return false;
+                    yield break;
                 }else{
                     yield return false;
                 }

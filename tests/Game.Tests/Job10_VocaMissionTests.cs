@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -60,6 +61,20 @@ public class Job10_VocaMissionTests
 
         Assert.True(game.RunUntil(() => GameObject.Find("StepClear(Clone)") != null), "no step result shown");
         Assert.Equal("100", GameScore_Multiscreen.ht_Score_Setting["score"]);
+        Assert.Equal("5", GameScore_Multiscreen.ht_Score_Setting["starcount"]);
+    }
+
+    [Fact]
+    public void Job10_VocaMission_WordWithTheFirstTwoLettersAlike_PlayedToItsResult()
+    {
+        using var game = new GameFixture();
+        string words = File.ReadAllText(Path.Combine(game.Server.RepliesFolder, "tp4004.json"));
+        game.Reply("tp4004", words.Replace("\"dog\"", "\"eel\""));
+        VocaMissionController mission = Scene(game);
+
+        Play(game, mission, "eel", "개");
+
+        Assert.True(game.RunUntil(() => GameObject.Find("StepClear(Clone)") != null), "no step result shown");
         Assert.Equal("5", GameScore_Multiscreen.ht_Score_Setting["starcount"]);
     }
 

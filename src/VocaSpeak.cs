@@ -145,12 +145,18 @@ public class VocaSpeak : MonoBehaviour
 
 		if(this.isPause)
 		{
-			beep.Pause();
+			if (beep != null)
+			{
+				beep.Pause();
+			}
 			MP3Player.Pause();
 		}
 		else
 		{
-			beep.Play();
+			if (beep != null)
+			{
+				beep.Play();
+			}
 			MP3Player.Play();
 		}
 	}
@@ -414,6 +420,11 @@ public class VocaSpeak : MonoBehaviour
 				yield return new WaitForSeconds(0.5f);
 				yield return StartCoroutine("showAlertWithMessage", result_message);
 			}
+		}
+		else
+		{
+			StartCoroutine(DismissIndicator());
+			SendMessageWithShowBottom();
 		}
 	}
 	int _reRectCount = 0;

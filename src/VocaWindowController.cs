@@ -116,6 +116,7 @@ public class VocaWindowController : MonoBehaviour {
 	VocaWordInfo _wordInfo;
 
 	bool _isPcModeStudy5State;
+	bool _pausedPcModeStudy5State;
 
 	public GameObject PcModeKeyboardIcon;
 
@@ -150,6 +151,8 @@ public class VocaWindowController : MonoBehaviour {
 		this.feverCount = 0;
 		
 		this.word_spell_count = 0;
+		_s4TryagainCount = 0;
+		_s4FeverCount = 0;
 
 		this.word_count = 0;
 
@@ -618,6 +621,7 @@ public class VocaWindowController : MonoBehaviour {
 		WWW www = WWWFactory.create("tp4030", parameters);
         var www_retry = new WWWRetry(www, "tp4030", parameters);
         yield return StartCoroutine(WWWFactory.isResult(www_retry));
+        www = www_retry.WWW;
 		if (!string.IsNullOrEmpty(www.error)) {
             throw new Exception(www.error);
 		}
@@ -969,10 +973,10 @@ public class VocaWindowController : MonoBehaviour {
 		if( length > 2 )
 		{
 			while (true) {
-				// Range's upper bound is exclusive, so the last character is never chosen as a
+				// Range's upper bound is exclusive, so passing length lets every character be chosen as a
 				// distractor. A word whose other letters all equal the expected one never exits
 				// this loop, for example "aaa".
-				resultNumber = UnityEngine.Random.Range(0, length - 1 );
+				resultNumber = UnityEngine.Random.Range(0, length );
 				if ( this.no != resultNumber ) {
 					if ( !this.Replace_Answer_spell[this.no].ToString().Equals(this.Replace_Answer_spell[resultNumber].ToString()) ) {
 						break;
@@ -1076,8 +1080,6 @@ public class VocaWindowController : MonoBehaviour {
 			nextNumber ++;
 	
 		if( nextNumber < arrData.Count ) {
-			_s4TryagainCount = 0;
-			_s4FeverCount = 0;
 
 			// Words 0 to 8 sit directly on cubes 0 to 8 from the first fill. Later words go
 			// through the paging branch.
@@ -1501,7 +1503,7 @@ public class VocaWindowController : MonoBehaviour {
 					Spell_Answer_Label.text = "";
 
 			        StartCoroutine ("StartStudy06");
-					yield return false;
+					yield break;
 				}
 				else {
 					yield return false;
@@ -1864,6 +1866,7 @@ public class VocaWindowController : MonoBehaviour {
 	void OnClickPause( object sender, EventArgs e) {
 		// VC는 따로 생명란에서 pause 호출 gui버튼 뿐임
 		_runtime.Pause();
+		_pausedPcModeStudy5State = _isPcModeStudy5State;
 		_isPcModeStudy5State = false;
 		Hashtable ht = (Hashtable)list[this.cubeIndex];
 		chap_sent_cd = ht.getObject ( "chap_sent_cd", "" ).ToString();
@@ -1879,7 +1882,7 @@ public class VocaWindowController : MonoBehaviour {
 	void OnClickPauseExit( object sender, EventArgs e) {
 		// VC는 따로 생명란에서 pause 호출 gui버튼 뿐임
 		_runtime.Resume();
-		_isPcModeStudy5State = true;
+		_isPcModeStudy5State = _pausedPcModeStudy5State;
 		if(Study02 != null && Study02.activeSelf == true)
 			Study02.SendMessage("SetPause", false);
 		if(Study03 != null && Study03.activeSelf == true)

@@ -229,6 +229,20 @@ public class Job08_VocabularyTests
     }
 
     [Fact]
+    public void Job08_Vocabulary_WordWhoseOnlyOtherLetterIsLast_SpelledToTheSpeakingStep()
+    {
+        using var game = new GameFixture();
+        string chapter = File.ReadAllText(Path.Combine(game.Server.RepliesFolder, "tp4004.json"));
+        game.Reply("tp4004", chapter.Replace("\"cat\"", "\"eel\""));
+        VocaWindowController voca = Scene(game);
+
+        // At the first letter the only letter unlike it, and so the only decoy, is the last.
+        VocaScene.Spell(game, "eel");
+
+        Assert.True(game.RunUntil(() => voca.S6_RESULT_LABEL_IMAGE.spriteName == "result_title_02", 900), "no speaking score shown");
+    }
+
+    [Fact]
     public void Job08_Vocabulary_LowSpeechScore_RecordsOnceMoreThenShowsTheScore()
     {
         using var game = new GameFixture("voca_speech_low");

@@ -54,7 +54,7 @@ public class WaveHelper
 	
 	private static void ConvertAndWrite( FileStream fileStream, AudioClip clip )
 	{
-		float[] samples = new float[ clip.samples ];
+		float[] samples = new float[ clip.samples * clip.channels ];
 		
 		clip.GetData( samples, 0 );
 		

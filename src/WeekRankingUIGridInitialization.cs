@@ -124,10 +124,10 @@ public class WeekRankingUIGridInitialization : MonoBehaviour {
                 GameObject[] temp = GameObject.FindGameObjectsWithTag("name_label");
                 GameObject[] temp2 = GameObject.FindGameObjectsWithTag("email_label");
 
-                 // positionCount counts rows built in this call, so tag results are indexed from 0
-                 // even when start is above 0.
-                 UILabel nameLabel = temp[positionCount].GetComponent<UILabel>();
-                 UILabel emailLabel = temp2[positionCount].GetComponent<UILabel>();
+                 // Labels are taken from this row's own children, so rows from earlier pages are
+                 // never picked.
+                 UILabel nameLabel = FindTaggedLabel(item, "name_label");
+                 UILabel emailLabel = FindTaggedLabel(item, "email_label");
 
                 // Each name label is shifted 6 right and 10 down, and the email below follows it.
                 nameLabel.transform.localPosition = new Vector3(nameLabel.transform.localPosition.x+6,nameLabel.transform.localPosition.y-10,-2);
@@ -144,5 +144,14 @@ public class WeekRankingUIGridInitialization : MonoBehaviour {
             }
         }
         GetComponent<UIGrid>().Reposition();
+    }
+
+    private static UILabel FindTaggedLabel(GameObject root, string tag) {
+        foreach (UILabel label in root.GetComponentsInChildren<UILabel>(true)) {
+            if (label.CompareTag(tag)) {
+                return label;
+            }
+        }
+        return null;
     }
 }

@@ -100,9 +100,12 @@ public class XmlHelper
         }
         if (flag)
         {
-            // RemoveAll clears every child and the node's attributes as well. Without existing
+            // Every child is cleared while the node's attributes are kept. Without existing
             // CDATA, the new section is appended next to the current content.
-            node.RemoveAll();
+            while (node.HasChildNodes)
+            {
+                node.RemoveChild(node.FirstChild);
+            }
         }
         return CreateCDataNode(node, strValue);
     }

@@ -23,7 +23,7 @@ public class ZipHelper
 		foreach (FileInfo fileInfo in sourceDir.GetFiles("*.*", SearchOption.AllDirectories)) {
 			// Entry names are relative to the source folder, for example root/a/b.txt becomes
 			// a/b.txt, so the folder layout is kept inside the archive.
-			string relativePath = fileInfo.FullName.Substring(sourceDir.FullName.Length + 1);
+			string relativePath = fileInfo.FullName.Substring(sourceDir.FullName.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length + 1);
 
 			// 압축파일 안에 폴더구조를 생성
 			zipOutputStream.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry(relativePath));

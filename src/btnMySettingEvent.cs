@@ -453,7 +453,7 @@ public class btnMySettingEvent : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Destroy(selectedTexture);
-            yield return null;
+            yield break;
         }
 
         myProfileTexture.mainTexture = selectedTexture;

@@ -36,10 +36,10 @@ public class registStep04 : MonoBehaviour {
 			UILocalize localizeInfo = step2_B2C_FC.transform.Find("Label_FC_1").GetComponent<UILocalize>();
 			localizeInfo.key = "MAIN_MSG_JOIN_ASSIGN_CLASS";
 			localizeInfo.value = Localization.Get(localizeInfo.key);
-			// This sets Label_FC_2's key, but the value refresh below reads localizeInfo, which
-			// still points at Label_FC_1.
-			step2_B2C_FC.transform.Find("Label_FC_2").GetComponent<UILocalize>().key = "MAIN_MSG_JOIN_ASSIGN_CLASS_USE";
-			localizeInfo.value = Localization.Get (localizeInfo.key);
+			// This sets Label_FC_2's key and refreshes Label_FC_2's value from it.
+			UILocalize localizeInfo2 = step2_B2C_FC.transform.Find("Label_FC_2").GetComponent<UILocalize>();
+			localizeInfo2.key = "MAIN_MSG_JOIN_ASSIGN_CLASS_USE";
+			localizeInfo2.value = Localization.Get (localizeInfo2.key);
 			
 			step2_B2C_FC.transform.Find("label_step2_homepage").GetComponent<UILabel>().text = AcademySelectButton.strHomePageVal;
 			

@@ -18,6 +18,7 @@ public class CheckBoxStateNormalMember : MonoBehaviour
         yield return StartCoroutine(WWWFactory.isResult(retry));
         www = retry.WWW;
         if (!string.IsNullOrEmpty(www.error)) {
+            StartCoroutine("StopIndicator");
             CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
             throw new System.Exception(www.error);
         }

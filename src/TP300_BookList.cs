@@ -139,9 +139,9 @@ public class TP300_BookList : MonoBehaviour {
 		www = retry.WWW;
 
 		if (!string.IsNullOrEmpty(www.error)) { 
+			StartCoroutine("StopIndicator");
 			CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
-			// Throwing ends this coroutine after the popup, so the indicator stays up and no list
-			// is drawn.
+			// Throwing ends this coroutine after the popup, so no list is drawn.
 			throw new Exception(www.error);
 		} else {
 			Hashtable ht_output	= JSonUtils.JSONStringToHashtable( www.text);
@@ -438,6 +438,7 @@ public class TP300_BookList : MonoBehaviour {
 		www = retry.WWW;
 
 		if (!string.IsNullOrEmpty(www.error)) { 
+			StartCoroutine("StopIndicator");
 			CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
 			throw new Exception(www.error);
 		} else {
@@ -532,6 +533,7 @@ public class TP300_BookList : MonoBehaviour {
 		yield return StartCoroutine(WWWFactory.isResult (retry));
 		www = retry.WWW;
 		if (!string.IsNullOrEmpty(www.error)) { 
+			StartCoroutine("StopIndicator");
 			CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
 			throw new Exception(www.error);
 		} else {
@@ -640,6 +642,7 @@ public class TP300_BookList : MonoBehaviour {
 		yield return StartCoroutine(WWWFactory.isResult (retry));
 		www = retry.WWW;
 		if (!string.IsNullOrEmpty(www.error)) { 
+			StartCoroutine("StopIndicator");
 			CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
 			throw new Exception(www.error);
 		} else {

@@ -140,10 +140,11 @@ public class TP300_BookListDetail : MonoBehaviour
         yield return StartCoroutine( WWWFactory.isResult(wr));
         w = wr.WWW;
 
-        // A failed request shows a popup whose OK leads back to the main scene. The throw then
-        // ends the coroutine, so the indicator is never stopped on this path.
+        // A failed request stops the indicator and shows a popup whose OK leads back to the main
+        // scene. The throw then ends the coroutine.
         if (!string.IsNullOrEmpty(w.error))
         {
+            StopIndicator();
             CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
 
             throw new Exception(w.error);

@@ -50,9 +50,9 @@ public class TP300_ProgramList : MonoBehaviour
 		response = wwwRetry.WWW;
 		if (!string.IsNullOrEmpty(response.error))
 		{
+			StopIndicator();
 			CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", base.gameObject);
-			// Thrown after the popup so the coroutine stops here; the indicator is then left
-			// running until the popup leads back to the main scene.
+			// Thrown after the popup so the coroutine stops here.
 			throw new Exception(response.error);
 		}
 		Hashtable JsonData = JSonUtils.JSONStringToHashtable(response.text);

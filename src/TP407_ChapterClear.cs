@@ -114,10 +114,11 @@ public class TP407_ChapterClear : MonoBehaviour {
         yield return StartCoroutine(WWWFactory.isResult(retry));
         www = retry.WWW;
 
-        // On a failed request the coroutine stops here, so the indicator is never stopped and no
-        // scores, stars or chapter info are shown.
+        // On a failed request the indicator is stopped and the coroutine ends here, so no scores,
+        // stars or chapter info are shown.
         if (!string.IsNullOrEmpty(www.error))
         {
+            StopIndicator();
             throw new Exception(www.error);
         }
 

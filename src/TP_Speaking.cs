@@ -443,6 +443,7 @@ public class TP_Speaking : MonoBehaviour
 
 		if(!string.IsNullOrEmpty(www.error))
 		{
+			StartCoroutine("StopIndicator");
 			CommonFunction.NetworkCheckPopup ("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
 			// Throwing ends the coroutine after the popup, so a failed load never reaches
 			// SetDataList.

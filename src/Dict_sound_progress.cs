@@ -708,6 +708,7 @@ public class Dict_sound_progress : MonoBehaviour
 		WWW www = WWWFactory.create("tp4030", httpData);
 		WWWRetry wwwRetry = new WWWRetry(www, "tp4030", httpData);
 		yield return StartCoroutine(WWWFactory.isResult(wwwRetry));
+		www = wwwRetry.WWW;
 
 		if (!string.IsNullOrEmpty(www.error)) {
 			throw new Exception(www.error);

@@ -623,6 +623,7 @@ public class Sentence_LM_Setting : MonoBehaviour {
         WWW www = WWWFactory.create("tp4030", ht);
         WWWRetry retry = new WWWRetry( www , "tp4030", ht);
         yield return StartCoroutine( WWWFactory.isResult( retry ) );
+        www = retry.WWW;
         if (!String.IsNullOrEmpty(www.error)) {
             throw new Exception(www.error);
         }

@@ -199,6 +199,7 @@ public class SpeedVocaManager : MonoBehaviour
 		WWW w = WWWFactory.create("tp4030", data);
 		WWWRetry retry = new WWWRetry(w, "tp4030", data);
 		yield return StartCoroutine(WWWFactory.isResult(retry));
+		w = retry.WWW;
 		// On a request error, the exception ends the coroutine before the return to the library.
 		if (!string.IsNullOrEmpty(w.error))
 		{

@@ -1639,6 +1639,7 @@ public class TP_Speaking : MonoBehaviour
 		WWW www = WWWFactory.create ("tp4030", wwwParam);
 		WWWRetry wwwRetry = new WWWRetry (www, "tp4030", wwwParam);
 		yield return StartCoroutine (WWWFactory.isResult (wwwRetry));
+		www = wwwRetry.WWW;
 
 		if (!string.IsNullOrEmpty (www.error)) {
 			throw new Exception (www.error);

@@ -209,7 +209,7 @@ public class MissionMultiscreen : MonoBehaviour
 				// missing key is read as 0, so it always counts as not shown.
 				string weeklyResultDate = PlayerPrefs.GetString("MISSION_WEEKLY_RESULT_DATE");
 				DateTime dateTodayTime = DateTime.Today;
-				DateTime mondayTime = dateTodayTime.AddDays(Convert.ToInt32(DayOfWeek.Monday) - Convert.ToInt32(dateTodayTime.DayOfWeek));
+				DateTime mondayTime = dateTodayTime.AddDays(-((Convert.ToInt32(dateTodayTime.DayOfWeek) + 6) % 7));
 				int dateToday = Convert.ToInt32(dateTodayTime.ToString("yyyyMMdd", CultureInfo.GetCultureInfo("en-US")));
 				int dateMonday = Convert.ToInt32(mondayTime.ToString("yyyyMMdd", CultureInfo.GetCultureInfo("en-US")));
 

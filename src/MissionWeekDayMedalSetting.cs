@@ -9,11 +9,11 @@ public class MissionWeekDayMedalSetting : MonoBehaviour {
 	public void OnMedalImageSetting(Hashtable data, DateTime startDate)
 	{
 		DateTime today      = DateTime.Today;
-		// The week is keyed by its Monday; on a Sunday DayOfWeek is 0, so this gives the following
-		// day, e.g. Sunday 7th maps to Monday 8th.
-		DateTime cMonday    = today.AddDays(Convert.ToInt32(DayOfWeek.Monday) - Convert.ToInt32(DateTime.Today.DayOfWeek));
+		// The week is keyed by its Monday; a Sunday is the last day of its week, e.g. Sunday 7th
+		// maps to Monday 1st.
+		DateTime cMonday    = today.AddDays(-((Convert.ToInt32(DateTime.Today.DayOfWeek) + 6) % 7));
 
-		DateTime sMonday    = startDate.AddDays(Convert.ToInt32(DayOfWeek.Monday) - Convert.ToInt32(startDate.DayOfWeek));
+		DateTime sMonday    = startDate.AddDays(-((Convert.ToInt32(startDate.DayOfWeek) + 6) % 7));
 		int weekMedal   = Convert.ToInt32(data.getObject("week_medal","0").ToString());
 
 		// The week that started on startDate is still running, so its medal is not final and the

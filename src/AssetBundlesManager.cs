@@ -112,7 +112,9 @@ public class AssetBundlesManager : MonoBehaviour {
 			Debug.Log("atlasName:" + atlasName);
 			GameObject obj = assetBundle.LoadAsset(atlasName, typeof(GameObject)) as GameObject;
 			Debug.Log("replaceAtlas:" + (obj == null));
-			// A name missing from the bundle makes obj null, and this line then throws.
+			// A name missing from the bundle makes obj null, and that atlas is left as it is.
+			if (obj == null)
+				continue;
 			uiAtlas.replacement = obj.GetComponent<UIAtlas>();
 		}
 
@@ -123,6 +125,8 @@ public class AssetBundlesManager : MonoBehaviour {
 			string fontName = uiFont.name.Replace("ref", resolutionType);   
 			Debug.Log("fontName:" + fontName);
 			GameObject obj = assetBundle.LoadAsset(fontName, typeof(GameObject)) as GameObject;
+			if (obj == null)
+				continue;
 			uiFont.replacement = obj.GetComponent<UIFont>();
 		}
 		// Unload(false) frees the bundle but keeps the loaded atlases and fonts that the

@@ -257,10 +257,10 @@ public class TP300_BookList : MonoBehaviour {
 			i++;
 		}
 
-		// One background row per five books, rounded up, with at least two on page 1; for example
-		// 7 books need 2 rows and 11 books need 3.
+		// One background row per five books, rounded up, with at least two on page 1 or on an
+		// emptied page; for example 7 books need 2 rows and 11 books need 3.
 		int bj				= Mathf.CeilToInt((float)i/5);
-		if(page_num == 1 && bj < 2){
+		if((page_num == 1 || i == 0) && bj < 2){
 			bj = 2;
 		}
 
@@ -594,7 +594,7 @@ public class TP300_BookList : MonoBehaviour {
 	void setTipContents(){
 		for(int i=0; i<20; i++){
 			// Makes up to 20 tries to pick a tip different from the last one; with a single tip it
-			// stays on index 0. An empty tip list makes the lookup below fail.
+			// stays on index 0. With an empty tip list no text is set.
 			int tipIdx2		= UnityEngine.Random.Range(0, htTip.Count);
 			if(tipIdx != tipIdx2){
 				tipIdx		= tipIdx2;
@@ -603,7 +603,9 @@ public class TP300_BookList : MonoBehaviour {
 		}
 		
 		ExtensionFunction.VisibleOnButtonSprite(GameObject.Find("Btn_tip_next").GetComponent<UIButton>());
-		GameObject.Find("txt_tip_contents").GetComponent<UILabel>().text = ((Hashtable)htTip[tipIdx]).getObject("message","").ToString();
+		if(htTip.Count > 0){
+			GameObject.Find("txt_tip_contents").GetComponent<UILabel>().text = ((Hashtable)htTip[tipIdx]).getObject("message","").ToString();
+		}
 	}
 
 	

@@ -320,7 +320,7 @@ public class TP300_BookListDetail : MonoBehaviour
     /// <summary>
     /// This is the download entry point, reached either straight away or from the OK of the
     /// mobile-data warning. The socket channel is paused for the download and set back to connected
-    /// in OnDownloadFinished.
+    /// in OnDownloadFinished, or in OnError when the download is given up.
     /// </summary>
     void OKPressedWifi()
     {
@@ -483,6 +483,7 @@ public class TP300_BookListDetail : MonoBehaviour
 
     void OnError(object sender, ContentsHelperEventArgs e)
     {
+        BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.CONNECTED);
     }
 
     /// <summary>

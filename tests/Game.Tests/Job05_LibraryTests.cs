@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using com.timecontents.tp.client;
 using UnityEngine;
 using Xunit;
 using static GameFixture;
@@ -236,6 +237,15 @@ public class Job05_LibraryTests
         Assert.True(game.RunUntil(() => game.Requests("tp3020") == 2), "shelf not reloaded after delete");
         Assert.Equal(1, game.Requests("tp3021"));
         Assert.False(Directory.Exists(folder));
+
+        // Emptying a later page while other pages keep books shows that page's empty rows.
+        Click("PagingPref/btn_next");
+        Assert.True(game.RunUntil(() => game.Requests("tp3020") == 3 && GameFixture.Label("PagingPref/txt_curpage") == "2"));
+        game.Reply("tp3020", "{ \"result_code\": \"0000\", \"total_count\": \"30\", \"list\": [] }");
+        Click("P000000101/Checkbox");
+        Click("btn_book_delete");
+        Assert.True(game.RunUntil(() => game.Requests("tp3020") == 4 && GameObject.Find("P000000101") == null), "page not emptied");
+        Assert.NotNull(GameObject.Find("itemback_1"));
         Click("btn_book_finish");
         Assert.NotNull(GameObject.Find("btn_my"));
         Assert.Null(GameObject.Find("btn_book_delete"));
@@ -317,6 +327,31 @@ public class Job05_LibraryTests
         Assert.Equal("voca", ValueManager.getInstance.hashValue["study_kind"]);
     }
 
+    // A download given up at its retry offer sets the battle channel back from its pause.
+    [Fact]
+    public void Job05_Library_DownloadGivenUp_ConnectsTheChannelAgain()
+    {
+        using var game = new GameFixture("library_paid");
+        DetailAndPopup();
+        Library(game);
+        NamedLabel("SelectMsgLabel");
+        Progress("P000000101");
+        game.Root<BattleSocketManager>();
+        BattleSocketManager.Connect2BattleServer("100", "ws://127.0.0.1:" + game.Server.Port + "/battle");
+        game.Reply("tp3061", "{ \"result_code\": \"0000\", \"file_url\": \"http://{host}/contents/missing.zip\" }");
+        Assert.True(game.RunUntil(() => GameFixture.Label("P000000101/Label") == "Animal Friends"));
+        Click("P000000101");
+        Assert.True(game.RunUntil(() => GameObject.Find("btn_download") != null && game.Requests("tp3030") == 1));
+        game.Frames(5);
+
+        Click("btn_download");
+        Assert.True(game.RunUntil(() => GameFixture.Label("SelectMsgLabel") == "LIB_MSG_001", 600), "no retry offer");
+        Assert.Equal(SessionStateType.PAUSE, BattleSocketManager._channel.SessionState);
+        PopupManager.ForwardCancelEvent();
+        game.Frames(10);
+        Assert.Equal(SessionStateType.CONNECTED, BattleSocketManager._channel.SessionState);
+    }
+
     [Fact]
     public void Job05_Library_VideoBook_GoesStraightToItsVideos()
     {
@@ -356,10 +391,15 @@ public class Job05_LibraryTests
         Assert.Equal("SUBJ_READ", GameFixture.Label("category_list/LabelData"));
     }
 
-    [Fact]
-    public void Job05_Library_DownloadMode_FetchesEachSelectedBookInTurn()
+    // A download reply without tips still fetches the books.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void Job05_Library_DownloadMode_FetchesEachSelectedBookInTurn(bool tips)
     {
         using var game = new GameFixture();
+        if (!tips)
+            game.Reply("tp3061", "{ \"result_code\": \"0000\", \"file_url\": \"http://{host}/contents/P000000101.zip\" }");
         Library(game, "btn_program");
         Progress("P000000101", "P000000102");
         Assert.True(game.RunUntil(() => GameObject.Find("ProgramGrid/11") != null));

@@ -53,8 +53,8 @@ public class VocaBattleNowPlaying : MonoBehaviour
 
 			// Highlight changes only after the finger has reached the right end, not while it is
 			// moving.
-			Left.GetComponent<UISprite>().spriteName = _leftImgNameON;
-			Right.GetComponent<UISprite>().spriteName = _rightImgNameOFF;
+			Left.GetComponent<UISprite>().spriteName = _leftImgNameOFF;
+			Right.GetComponent<UISprite>().spriteName = _rightImgNameON;
 			
 			TweenScale.Begin(Finger.gameObject, _delayTime, _clickUpScale);
 			TweenPosition.Begin(Finger.gameObject, _delayTime, _centerPosition);
@@ -64,8 +64,8 @@ public class VocaBattleNowPlaying : MonoBehaviour
 			TweenPosition.Begin(Finger.gameObject, _delayTime, _leftPosition);
 			yield return new WaitForSeconds(_delayTime);
 
-			Left.GetComponent<UISprite>().spriteName = _leftImgNameOFF;
-			Right.GetComponent<UISprite>().spriteName = _rightImgNameON;
+			Left.GetComponent<UISprite>().spriteName = _leftImgNameON;
+			Right.GetComponent<UISprite>().spriteName = _rightImgNameOFF;
 			
 			TweenScale.Begin(Finger.gameObject, _delayTime, _clickUpScale);
 			TweenPosition.Begin(Finger.gameObject, _delayTime, _centerPosition);

@@ -165,4 +165,20 @@ public class Job27_VocaBattleTests
         Assert.True(pair.Game.RunUntil(() => Application.loadedLevelName == "BattleLobby", 1000), "not back in the lobby");
         Assert.Null(BattleSocketManager._room);
     }
+
+    // The guide's finger lights the choice it lands on: first the right one, then the left one.
+    [Fact]
+    public void Job27_VocaBattle_GuideFinger_LightsTheChoiceItLandsOn()
+    {
+        using var game = new GameFixture();
+        VocaBattleNowPlaying guide = game.Root<VocaBattleNowPlaying>();
+        UISprite left = Part(guide.gameObject, "Left", typeof(UISprite)).GetComponent<UISprite>();
+        UISprite right = Part(guide.gameObject, "Right", typeof(UISprite)).GetComponent<UISprite>();
+        (guide.Left, guide.Right, guide.Finger) = (left.gameObject, right.gameObject, Part(guide.gameObject, "Finger"));
+
+        game.Frames(8);
+        Assert.Equal(("img_word_b06_02_off", "img_word_b06_03_on"), (left.spriteName, right.spriteName));
+        game.Frames(12);
+        Assert.Equal(("img_word_b06_02_on", "img_word_b06_03_off"), (left.spriteName, right.spriteName));
+    }
 }

@@ -40,9 +40,9 @@ public class CommonNumberToSprite : MonoBehaviour {
 			NTFloat = float.Parse(num);
 		}
 		
-		// The integer part is taken from the float's own text, so very large values that print in
-		// exponent form do not parse as int here.
-		string strNum = NTFloat.ToString().Split('.')[0].ToString();//소수점 이하 버림
+		// The integer part is taken from the float's own text, printed without exponent form so
+		// that large values and tiny fractions parse as int here.
+		string strNum = NTFloat.ToString("0.##########").Split('.')[0].ToString();//소수점 이하 버림
 		int nTemp1;
 		
 		
@@ -59,10 +59,10 @@ public class CommonNumberToSprite : MonoBehaviour {
 			strNum = "-"+strNum;
 		}
 		
-		// The fraction is copied as the float prints it, so precision is whatever float.ToString
-		// gives, not the input's digits.
-		if(NTFloat.ToString().IndexOf(".")>-1){
-			strNum = strNum+"."+NTFloat.ToString().Split('.')[1];
+		// The fraction is copied as the float prints it, so precision is the float's seven
+		// significant digits, not the input's digits.
+		if(NTFloat.ToString("0.##########").IndexOf(".")>-1){
+			strNum = strNum+"."+NTFloat.ToString("0.##########").Split('.')[1];
 		}
 		
 		strNum = strNum+strper;
@@ -185,7 +185,7 @@ public class CommonNumberToSprite : MonoBehaviour {
 		}
 		
 		
-		string strNum = NTFloat.ToString().Split('.')[0].ToString();//소수점 이하 버림
+		string strNum = NTFloat.ToString("0.##########").Split('.')[0].ToString();//소수점 이하 버림
 		int nTemp1;
 		
 		
@@ -200,8 +200,8 @@ public class CommonNumberToSprite : MonoBehaviour {
 			strNum = "-"+strNum;
 		}
 		
-		if(NTFloat.ToString().IndexOf(".")>-1){
-			strNum = strNum+"."+NTFloat.ToString().Split('.')[1];
+		if(NTFloat.ToString("0.##########").IndexOf(".")>-1){
+			strNum = strNum+"."+NTFloat.ToString("0.##########").Split('.')[1];
 		}
 		
 		strNum = strNum+strper;
@@ -257,7 +257,6 @@ public class CommonNumberToSprite : MonoBehaviour {
 					strtemp = nNumArray[i].ToString();
 				}
 				
-				// Children left over from a longer earlier number are not removed here.
 				numberChild = gameObject.transform.Find("number"+(nArray-i));//찾기
 				
 				if(numberChild == null)
@@ -273,6 +272,15 @@ public class CommonNumberToSprite : MonoBehaviour {
 				numberPrefab.transform.localPosition = new Vector3(-fNumLength, 0, -0.5f);
 				// Width here comes from localScale.x, not the sprite width used in NumberToString.
 				fNumLength += numberPrefab.transform.localScale.x-nSubNum;
+			}
+			// Children left over from a longer earlier number are removed.
+			for(int j = gameObject.transform.childCount; j > nArray; j--)
+			{
+				numberChild = gameObject.transform.Find("number"+j);
+				if(numberChild != null)
+				{
+					NGUITools.Destroy(numberChild.gameObject);
+				}
 			}
 		}
 		return fNumLength;

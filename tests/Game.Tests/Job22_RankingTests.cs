@@ -243,4 +243,24 @@ public class Job22_RankingTests
         game.Frames(1);
         Assert.Null(GameObject.FindGameObjectWithTag("RankingChange"));
     }
+
+    // Scores and ranks drawn in digit sprites: a tiny fraction keeps its digits, and a shorter number
+    // drawn over a longer one leaves none of the longer one's digits.
+    [Fact]
+    public void Job22_Ranking_NumberSprites_TinyFractionAndShorterNumberRedrawn()
+    {
+        using var game = new GameFixture();
+        StudyScene.Prefab("numberToImage").AddComponent<UISprite>();
+        string[] Digits(CommonNumberToSprite number) => Enumerable.Range(0, number.transform.childCount)
+            .Select(i => number.transform.GetChild(i).GetComponent<UISprite>().spriteName.Substring(4)).Reverse().ToArray();
+        CommonNumberToSprite fraction = game.Root<CommonNumberToSprite>(), score = game.Root<CommonNumberToSprite>();
+        foreach (CommonNumberToSprite number in new[] { fraction, score })
+            (number.isSystemStatus, number.strSpriteName) = ("", "num_");
+
+        fraction.NumberToString("0.00002");
+        Assert.Equal(new[] { "0", "12", "0", "0", "0", "0", "2" }, Digits(fraction));
+        score.DontDestroyNumberToString("1234", "");
+        score.DontDestroyNumberToString("56", "");
+        Assert.Equal(new[] { "5", "6" }, Digits(score));
+    }
 }

@@ -72,10 +72,15 @@ public class Dict_Sequence03_Setting : MonoBehaviour {
         // letter buttons instead.
         if (ValueManager.getInstance.OnCountryCode != "JP" && !string.IsNullOrEmpty(Input.inputString) && _isShowPopupState == true) {
             // A character outside printable ASCII is taken to mean a non-English keyboard layout.
-            // Input is then locked until the popup's OK handler sets _isShowPopupState back.
+            // Input is then locked until the popup's OK handler sets _isShowPopupState back. Space,
+            // Backspace and Enter are skipped.
             foreach (char ch in Input.inputString) {
                 if (_isShowPopupState == false) {
                     break;
+                }
+
+                if (ch == ' ' || ch == '\b' || ch == '\n' || ch == '\r') {
+                    continue;
                 }
 
                 string key = ch.ToString();

@@ -262,7 +262,8 @@ public class Job15_DictationTests
     }
 
     // Reaching the last life in the word step moves to spelling the words still hidden (typed on the
-    // keyboard outside Japan); a wrong key costs time; the finished sentence is reported with the lives left.
+    // keyboard outside Japan); a wrong key costs time, Enter, Space and Backspace are skipped; the finished
+    // sentence is reported with the lives left.
     [Fact]
     public void Job15_Dictation_LastLifeInWordStep_SpellsTheHiddenWords()
     {
@@ -275,11 +276,12 @@ public class Job15_DictationTests
         Assert.Equal(1, PlayerPrefs.GetInt("DICT_LIFE_COUNT"));
         Assert.Equal(new[] { "She" }, StudyStage.Shown(s.Seq3.parent_Ex_Sentence));
         UILabel typed = s.Seq3.InputBox.transform.Find("Label").GetComponent<UILabel>();
-        for (int i = 0; i < "rexadsabook".Length; i++)
+        const string keys = "re\n x\bads\rabook"; // Enter, Space and Backspace are skipped
+        for (int i = 0; i < keys.Length; i++)
         {
-            Input.inputString = "rexadsabook".Substring(i, 1);
+            Input.inputString = keys.Substring(i, 1);
             game.Frames(1);
-            if (i == 3)
+            if (i == 6)
                 Assert.Equal("rea", typed.text);
         }
         Assert.True(Study_TimeGauage_Manager.fNowTime >= 0.9f);

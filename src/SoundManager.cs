@@ -315,15 +315,19 @@ public class SoundManager : MonoBehaviour {
 
     public static void RetrunSoundPitch()
     {
-        AudioSource[] asources = Instance.gameObject.GetComponents<AudioSource>();
+        // One tween drives every looping source back to pitch 1 over 0.5 s; TweenPitchTo's shared
+        // tweenSource would move only the last one.
+        iTween.ValueTo(Instance.gameObject, iTween.Hash("from", 0f, "to", 1f, "onupdatetarget", Instance.gameObject, "onupdate", "TweenLoopPitchUpdate", "time", 0.5f));
+    }
+    void TweenLoopPitchUpdate(float theValue)
+    {
+        AudioSource[] asources = GetComponents<AudioSource>();
 
         foreach (AudioSource item in asources)
         {
             if (item.loop)
             {
-                // Every looping source shares the one tweenSource field, so each call redirects
-                // the updates and only the last source is driven back to pitch 1 over 0.5 s.
-                TweenPitchTo(item, 1, 0.5f);
+                item.pitch = Mathf.Lerp(item.pitch, 1, theValue);
             }
         }
     }

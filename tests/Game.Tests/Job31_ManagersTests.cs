@@ -95,6 +95,14 @@ public class Job31_ManagersTests
         Assert.Equal(0.3f, music.volume);
         Assert.Equal(0f, effect.volume);
         Assert.Equal(0f, SoundManager.PlaySound(Sound.EFF_BTN_CLK).volume);
+
+        // The pitch reset brings every looping source back to 1.
+        AudioSource[] loops = { music, SoundManager.Instance.gameObject.AddComponent<AudioSource>() };
+        foreach (AudioSource loop in loops)
+            (loop.loop, loop.pitch) = (true, 1.5f);
+        SoundManager.RetrunSoundPitch();
+        game.Frames(20);
+        Assert.All(loops, loop => Assert.Equal(1f, loop.pitch));
     }
 
     [Fact]

@@ -219,6 +219,7 @@ public class MicrophoneHelper : MonoBehaviour , IMicrophoneHelper
 		{
 			RecordPlayState = false;
 			StopCoroutine( "RecordingSound_Play_Go" );
+			GetComponent<AudioSource>().Stop();
 		}
 	}
     //마이크 소리 다시 녹음기능 end

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class TP_Speaking : MonoBehaviour
 {
@@ -1108,11 +1109,10 @@ public class TP_Speaking : MonoBehaviour
 		while(fNowTime > 0.0f)
 		{
 			fNowTime -= Time.deltaTime;
-			// The countdown is shown by splitting the float's text at the dot; Split('.')[1]
-			// assumes the text has a fractional part, which a whole value such as "2" does not
-			// have.
-			txt_game_timer_sec.text       = _commonFunction.setYearDate(int.Parse(fNowTime.ToString().Split('.')[0]));
-			txt_game_timer_mile.text       = fNowTime.ToString().Split('.')[1].ToString().Substring(0, 1);
+			// The countdown is shown by splitting the float's text at the dot; the text is written
+			// with a dot and at least one decimal, never in exponent form, so "2" reads "2.0".
+			txt_game_timer_sec.text       = _commonFunction.setYearDate(int.Parse(fNowTime.ToString("0.0#########", CultureInfo.InvariantCulture).Split('.')[0]));
+			txt_game_timer_mile.text       = fNowTime.ToString("0.0#########", CultureInfo.InvariantCulture).Split('.')[1].ToString().Substring(0, 1);
 			
 			yield return null;
 		}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -139,6 +140,13 @@ public class Job17_SpeakingTests
         // The model can be heard again from the result; its bar runs to the end.
         GameObject.Find("btn_sound_original").SendMessage("OnClick");
         Assert.True(game.RunUntil(() => GameObject.Find("ResultPlayProgressBar").GetComponent<UISlider>().value == 1f, 90));
+        // The recording's own replay stops at once when stopped.
+        MicrophoneHelper mic = GameObject.Find("MicrophoneObject").GetComponent<MicrophoneHelper>();
+        mic.RecordingSound_Play(3);
+        game.Frames(2);
+        Assert.True(mic.GetComponent<AudioSource>().isPlaying);
+        mic.RecordingSound_Stop();
+        Assert.False(mic.GetComponent<AudioSource>().isPlaying);
 
         // Next: the second sentence plays on its own (visited today), is recorded and scored.
         s.Next.SendMessage("OnClick");
@@ -158,6 +166,23 @@ public class Job17_SpeakingTests
         Assert.True(game.RunUntil(() => GameFixture.Label("ChapterNameLabel") == "Greetings"));
         game.Frames(70);
         s.Play.SendMessage("OnClick");
+    }
+
+    // Where a comma is the decimal mark, the recording countdown still counts down its tenths.
+    [Fact]
+    public void Job17_Speaking_CommaDecimalMark_CountdownShowsTenths()
+    {
+        using var game = new GameFixture();
+        Scene s = Speaking(game);
+        PlayFirst(game, s);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Assert.True(game.RunUntil(() => GameFixture.Label("txt_game_timer_mile") == "5", 400), "no tenths counted");
+            Assert.True(game.RunUntil(() => s.Result.popWindow.activeSelf, 400), "result did not show");
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     // An attempt scored as failed costs a life and records the sentence again (attempt 2 in the file

@@ -262,8 +262,8 @@ public class Job15_DictationTests
     }
 
     // Reaching the last life in the word step moves to spelling the words still hidden (typed on the
-    // keyboard outside Japan); a wrong key costs time, Enter, Space and Backspace are skipped; the finished
-    // sentence is reported with the lives left.
+    // keyboard outside Japan); a wrong key costs time while Enter, Space and Backspace are skipped; the
+    // finished sentence is reported with the lives left.
     [Fact]
     public void Job15_Dictation_LastLifeInWordStep_SpellsTheHiddenWords()
     {
@@ -276,7 +276,7 @@ public class Job15_DictationTests
         Assert.Equal(1, PlayerPrefs.GetInt("DICT_LIFE_COUNT"));
         Assert.Equal(new[] { "She" }, StudyStage.Shown(s.Seq3.parent_Ex_Sentence));
         UILabel typed = s.Seq3.InputBox.transform.Find("Label").GetComponent<UILabel>();
-        const string keys = "re\n x\bads\rabook"; // Enter, Space and Backspace are skipped
+        const string keys = "re\n x\bads\rabook";
         for (int i = 0; i < keys.Length; i++)
         {
             Input.inputString = keys.Substring(i, 1);
